@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using Object = UnityEngine.Object;
 using UnityEngine;
 using ObveZa.MonoBehaviour.WWW.Json;
-using ObveZa.MonoBehaviour.Utility;
-using ObveZa.MonoBehaviour.Serializable;
 
 using TapjoyUnity;
 
@@ -1711,11 +1709,11 @@ public class MainManager : MonoBehaviour {
 			AllSpriteTranslationEnglish(true);
 		}
 	}
-	public void AllSpriteTranslationJapanese (bool buttonFlag) {
+	public void AllSpriteTranslationJapanese (bool buttonFlag = false) {
 		InitPlayerPrefs();
 		CheckAndChangeSpriteTable(languageJapanese, buttonFlag);
 	}
-	public void AllSpriteTranslationEnglish (bool buttonFlag) {
+	public void AllSpriteTranslationEnglish (bool buttonFlag = false) {
 		InitPlayerPrefs();
 		CheckAndChangeSpriteTable(languageEnglish, buttonFlag);
 	}
@@ -1764,7 +1762,7 @@ public class MainManager : MonoBehaviour {
 		}
 	}
 	
-	public bool GetLanguageIsJapanese (bool buttonCheckFlag) {
+	public bool GetLanguageIsJapanese (bool buttonCheckFlag = false) {
 		if(buttonCheckFlag) {
 			// A missing key reads as 0, which equals languageJapanese, so an unset language counts
 			// as Japanese.
@@ -1798,7 +1796,7 @@ public class MainManager : MonoBehaviour {
 		}
 	}
 	
-	public static bool Japanese (bool buttonCheckFlag) {
+	public static bool Japanese (bool buttonCheckFlag = false) {
 		if(buttonCheckFlag) {
 			if(PlayerPrefs.GetInt(settingButtonLanguageKey) == MainManager.languageJapanese) {
 				return true;

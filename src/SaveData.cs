@@ -350,7 +350,7 @@ public class SaveData : MonoBehaviour
 	/// <param name='save'>
 	/// セーブデータ　セーブするならtrue
 	/// </param>
-	public void SetLevelFromStar(bool save)
+	public void SetLevelFromStar(bool save = false)
 	{
 		// Reads stage star totals through WorldManager, so stage data must already be loaded.
 		int		allStageStarsNum	= WorldManager.getStageStarsNumAll();	// 全ステージの星数

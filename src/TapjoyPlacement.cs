@@ -1,6 +1,5 @@
 using UnityEngine;
 using TapjoyUnity;
-using UnityEngine.UI;
 
 /// <summary>
 /// Handles the Tapjoy offer wall placement and the currency exchange.

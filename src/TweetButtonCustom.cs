@@ -62,7 +62,7 @@ public class TweetButtonCustom : Cross.Android.TweetButton {
 	/// <summary>
 	/// ツイート結果
 	/// </summary>
-	void TweetSuccess (Cross.JsonOperation jo) {
+	void TweetSuccess (ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo) {
 		if (jo == null) {
 			return;
 		}

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using ZDatabase;
-using Tapjoy;
 
 public class Setting : MonoBehaviour {
 

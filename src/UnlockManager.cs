@@ -71,7 +71,7 @@ public class UnlockManager : MonoBehaviour {
 	public void CheckUnlockItem()
 	{
 		//チュートリアル中（ゲーム開始前）はアイテム解放をしない
-		if (WorldManager.worldMode != WorldMode.NormalAdventure)
+		if (WorldManager.worldMode != WorldManager.Mode.Normal)
 		{
 			return;
 		}
@@ -201,7 +201,7 @@ public class UnlockManager : MonoBehaviour {
     public void CheckUnlockCat()
     {
         //チュートリアル中（ゲーム開始前）はアイテム解放をしない
-        if (WorldManager.worldMode != WorldMode.NormalAdventure)
+        if (WorldManager.worldMode != WorldManager.Mode.Normal)
         {
             return;
         }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using ObveZa.MonoBehaviour.WWW.Json;
 
 namespace Cross.Android{
 	public class BillingControllerCustom : BillingController {

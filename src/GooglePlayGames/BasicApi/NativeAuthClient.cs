@@ -1,11 +1,6 @@
 using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.Events;
 using GooglePlayGames.BasicApi.Multiplayer;
-using GooglePlayGames.BasicApi.Quests;
 using GooglePlayGames.BasicApi.SavedGame;
-using GooglePlayGames.Native.Events;
-using GooglePlayGames.Native.PInvoke;
-using GooglePlayGames.OurUtils;
 
 namespace GooglePlayGames.BasicApi
 {
