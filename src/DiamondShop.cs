@@ -490,7 +490,7 @@ public class DiamondShop : MonoBehaviour
     /// </summary>
     public static int HeartRecoverNum
     {
-        get { return PlayerPrefs.GetInt(HeartRecoverNumKey, ContinueDiamondDefaultNum); }
+        get { return PlayerPrefs.GetInt(HeartRecoverNumKey, HeartRecoverDefaultNum); }
         set { PlayerPrefs.SetInt(HeartRecoverNumKey, value); }
     }
     /// <summary>
@@ -498,8 +498,8 @@ public class DiamondShop : MonoBehaviour
     /// </summary>
     public static bool HeartRecoverSale
     {
-        get { return PlayerPrefs.GetInt(StageUnlockSaleKey, 0) == 1; }
-        set { PlayerPrefs.SetInt(StageUnlockSaleKey, value ? 1 : 0); }
+        get { return PlayerPrefs.GetInt(HeartRecoverSaleKey, 0) == 1; }
+        set { PlayerPrefs.SetInt(HeartRecoverSaleKey, value ? 1 : 0); }
     }
 
     /// <summary>

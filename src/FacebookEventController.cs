@@ -119,6 +119,7 @@ public sealed class FacebookEventController : MonoBehaviour
                 throw new Exception("JSON Parse error");
             }
         }
+        FB.AppRequest(FriendSelectorMessage, null, filters, FriendSelectorExcludeIds, max, FriendSelectorData, FriendSelectorTitle, Callback);
     }
 
     /// <summary>

@@ -368,6 +368,7 @@ public class MainManager : MonoBehaviour {
 		
 		// 広告
 		InitAdvertisement();
+		InitReferrerAd();
 		
 		// The button positions must be captured before the first OpenInformationDialog can move
 		// them.

@@ -911,8 +911,8 @@ public class StageSelectManager : MonoBehaviour
 		StageItem stageItem = null;
         switch (itemName)
         {
-            case "Wind": num = 0; break;
-            case "Next": num = 1; break;
+            case "Wind": num = 0; stageItem = windSkill; break;
+            case "Next": num = 1; stageItem = nextSkill; break;
         }
 
         //イベントのアイテム情報からアイテム購入価格を取得して比較を行う
