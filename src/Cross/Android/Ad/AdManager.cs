@@ -1,0 +1,10 @@
+namespace Cross.Android.Ad
+{
+	public static class AdManager
+	{
+		// Whether the ad network has an ad ready.
+		public static bool IsLoaded {
+			get { return AdNetwork.IsLoaded; }
+		}
+	}
+}

@@ -1,0 +1,46 @@
+// Stand-in for the phone's local notifications (not a real device).
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Device
+{
+	/// <summary>
+	/// Nothing is ever shown; scheduled notifications wait in Scheduled until cancelled.
+	/// </summary>
+	public static class Notifications
+	{
+		public class Entry
+		{
+			public int Id;
+			public string Ticker;
+			public string Title;
+			public string Text;
+			public long DelayMs;
+		}
+
+		public static readonly List<Entry> Scheduled = new List<Entry>();
+		public static readonly List<Entry> Cancelled = new List<Entry>();
+
+		// One with the same id is replaced, as the phone does.
+		public static void Schedule(int id, string ticker, string title, string text, long delayMs)
+		{
+			Cancel(id);
+			Scheduled.Add(new Entry { Id = id, Ticker = ticker, Title = title, Text = text, DelayMs = delayMs });
+			Debug.Log("Notification " + id + " in " + delayMs + " ms: " + text);
+		}
+
+		public static void Cancel(int id)
+		{
+			foreach (Entry e in Scheduled.FindAll(e => e.Id == id)) {
+				Scheduled.Remove(e);
+				Cancelled.Add(e);
+			}
+		}
+
+		public static void CancelAll()
+		{
+			Cancelled.AddRange(Scheduled);
+			Scheduled.Clear();
+		}
+	}
+}
