@@ -79,11 +79,6 @@ public class ORMAccessMst : MonoBehaviour
 		return dbManager.Query("SELECT id, star, coin FROM mst_stage_coin ORDER BY id", r => new Mst_Stage_Coin { id = r.GetInt32(0), star = r.GetInt32(1), coin = r.GetInt32(2) });
 	}
 
-	public List<Mst_Cat> GetMstCatAll()
-	{
-		return dbManager.Query("SELECT id, image_id FROM mst_cat ORDER BY id", r => new Mst_Cat { id = r.GetInt32(0), image_id = r.GetInt32(1) });
-	}
-
 	/// <summary>
 	/// Stage count and map size of a WorldManager.Mode; null when the mode has no row.
 	/// </summary>
