@@ -41,7 +41,7 @@ public static class Boot
 		// The scene manager's object is the root the boot objects live under; it marks itself
 		// DontDestroyOnLoad, so all of them outlive the first scene.
 		GameObject root = Inactive("SceneManager", null);
-		s.loading = Inactive("Loading", root);
+		s.loading = Make("Loading", root);
 		s.fade = Make("Fade", root).AddComponent<UIPanel>();
 		s.sceneManager = root.AddComponent<SceneManager2>();
 		s.sceneManager.loading = s.loading;

@@ -1,0 +1,393 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Reward videos (UnityAdsButton, AdColonyButton), the offer wall (TapjoyPlacement,
+/// TapjoyShowOfferButton), banners (BannerObject, BannerAdCheck), MainManager's special ad and the
+/// install referrer's interstitial.
+/// </summary>
+public class AdTests : GameTest
+{
+	readonly int bannerCount = BannerObject.bannerviewCount;
+	readonly DiamondShop.UnityAdsType adsType = DiamondShop.unityAdsType;
+	readonly int[] shares = { DiamondShop.UnityAdsParcent, DiamondShop.AdColonyParcent, DiamondShop.AdLovinParcent };
+
+	public override void Dispose()
+	{
+		DiamondShop.UnityAdsParcent = shares[0];
+		DiamondShop.AdColonyParcent = shares[1];
+		DiamondShop.AdLovinParcent = shares[2];
+		DiamondShop.unityAdsType = adsType;
+		BannerObject.bannerviewCount = bannerCount;
+		BannerObject.controller = null;
+		base.Dispose();
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+
+	static T Add<T>(string name, GameObject parent) where T : Component
+	{
+		return Child(name, parent).AddComponent<T>();
+	}
+
+	static GameObject Child(string name, GameObject parent)
+	{
+		GameObject g = new GameObject(name);
+		if (parent != null) g.transform.SetParent(parent.transform, false);
+		return g;
+	}
+
+	static MessageWindow Window(string name, GameObject parent, bool open)
+	{
+		MessageWindow w = Add<MessageWindow>(name, parent);
+		w.window = Child("Window", w.gameObject);
+		w.label = Add<UILabel>("Label", w.window);
+		w.gameObject.SetActive(open);
+		return w;
+	}
+
+	// The reward video panel: the button (by the name AppLovin calls back), its info window with
+	// the heart gauge, the loading and got-item windows.
+	UnityAdsButton AdsButton(bool withAdColony)
+	{
+		GameObject go = new GameObject("Unity Ads Button");
+		go.SetActive(false);
+		UnityAdsButton b = go.AddComponent<UnityAdsButton>();
+		Set(b, "buttonObject", Child("Button", go));
+		GameObject start = Child("StartButton", go);
+		start.transform.localPosition = new Vector3(120f, -300f, 0f);
+		Set(b, "buttonObjectCenter", start);
+		Set(b, "loadWindow", Window("LoadWindow", go, false));
+		MessageWindow got = Window("GetItemWindow", go, false);
+		Set(b, "getItemWindow", got);
+		Set(b, "getItemSprite", Add<UISprite>("Icon", got.window));
+		MessageWindow info = Window("InfoWindow", go, true);
+		Set(b, "infoWindow", info);
+		Set(b, "heartSprite", Add<UISprite>("Heart", info.window));
+		Set(b, "infoLabel", Add<UILabel>("Info", info.window));
+		Set(b, "restNumLabel", Add<UILabel>("Rest", info.window));
+		Set(b, "animationFilter", Child("Filter", go));
+		if (withAdColony) b.adColony = Add<AdColonyButton>("AdColony", go);
+		go.SetActive(true);
+		return b;
+	}
+
+	static T Get<T>(object target, string field)
+	{
+		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+	}
+
+	// Boots and waits until the shop's settings and the user id have come from the server.
+	void BootShop()
+	{
+		DiamondShop.unityAdsType = DiamondShop.UnityAdsType.Max;
+		Boot();
+		RunUntil(() => DiamondShop.unityAdsType != DiamondShop.UnityAdsType.Max && SaveData.instance.data.user_id > 0, 3000);
+	}
+
+	static ServerRequest[] Mine(string path, int from)
+	{
+		return Server.Requests.Skip(from).Where(r => r.Path == path && r.Form.GetValueOrDefault("device_id") == Global.deviceId).ToArray();
+	}
+
+	// Job 19: each Unity Ads video adds a heart to the gauge; at the maximum the life is granted,
+	// the gauge empties and the day's showing is used.
+	[Fact]
+	public void UnityAdsVideoFillsGaugeAndGrantsLife()
+	{
+		BootShop();
+		Assert.Equal(100, DiamondShop.UnityAdsParcent);
+		SaveData.Data d = SaveData.instance.data;
+		d.chancePoint = 2;
+		d.unityAdsHeartNum = 3;
+		d.unityAdsDaily = 0;
+		UnityAdsButton b = AdsButton(false);
+		Run(3f);
+		UISprite heart = Get<UISprite>(b, "heartSprite");
+		Assert.Equal(0.6f, heart.fillAmount, 3);
+		Assert.Equal("あと2回でライフ1つゲット！", Get<UILabel>(b, "restNumLabel").text);
+
+		int before = Server.Requests.Count;
+		b.SendMessage("OnClick");
+		Assert.Equal(4, d.unityAdsHeartNum);
+		Run(1f);
+		Assert.Equal(0.8f, heart.fillAmount, 3);
+		Assert.Equal("あと1回でライフ1つゲット！", Get<UILabel>(b, "restNumLabel").text);
+
+		b.SendMessage("OnClick");
+		RunUntil(() => Mine("history/insertUserAction", before).Length == 2, 3000);
+		Assert.Equal(0, d.unityAdsHeartNum);
+		Assert.Equal(3, d.chancePoint);
+		Assert.Equal(1, d.unityAdsDaily);
+		Assert.True(Get<MessageWindow>(b, "getItemWindow").openFlag);
+		Assert.Equal("life", Get<UISprite>(b, "getItemSprite").spriteName);
+		Assert.False(Get<MessageWindow>(b, "infoWindow").openFlag);
+		ServerRequest[] sent = Mine("history/insertUserAction", before);
+		Assert.Equal(new[] { "4", "5" }, sent.Select(r => r.Form["action_state02"]));
+		Assert.All(sent, r => Assert.Equal("106", r.Form["action_category"]));
+		Assert.Empty(Host.Errors);
+	}
+
+	// Job 19: an AdColony reward video (the share picks it) adds its amount and grants the life at
+	// the maximum.
+	[Fact]
+	public void AdColonyVideoGrantsLifeAtMaximum()
+	{
+		BootShop();
+		DiamondShop.AdColonyParcent = 100;
+		SaveData.Data d = SaveData.instance.data;
+		d.chancePoint = 1;
+		d.unityAdsHeartNum = DiamondShop.UnityAdsHeartMaxNum - 1;
+		UnityAdsButton b = AdsButton(true);
+		Run(0.2f);
+
+		int before = Server.Requests.Count;
+		b.SendMessage("OnClick");
+		RunUntil(() => Mine("history/insertUserAction", before).Length == 1, 3000);
+		Assert.Equal(2, d.chancePoint);
+		Assert.Equal(0, d.unityAdsHeartNum);
+		Assert.False(Get<MessageWindow>(b, "loadWindow").gameObject.activeSelf);
+		ServerRequest r = Mine("history/insertUserAction", before).Single();
+		Assert.Equal("107", r.Form["action_category"]);
+		Assert.Equal(DiamondShop.UnityAdsHeartMaxNum.ToString(), r.Form["action_state02"]);
+	}
+
+	// One roll of 0-99 split in order AdColony, AppLovin, Unity Ads; a missing AdColony button
+	// passes its share on; shares below 100 in total leave the rest with no ad.
+	[Theory]
+	[InlineData(100, 0, 0, true, "107")]
+	[InlineData(0, 100, 0, true, "106")]
+	[InlineData(0, 0, 100, true, "106 loading")]
+	[InlineData(100, 0, 0, false, "106")]
+	[InlineData(0, 0, 0, true, "")]
+	public void VideoSharesPickTheNetwork(int adColony, int appLovin, int unity, bool hasAdColony, string expect)
+	{
+		BootShop();
+		DiamondShop.AdColonyParcent = adColony;
+		DiamondShop.AdLovinParcent = appLovin;
+		DiamondShop.UnityAdsParcent = unity;
+		SaveData.instance.data.unityAdsHeartNum = 0;
+		UnityAdsButton b = AdsButton(hasAdColony);
+		Run(0.2f);
+
+		int before = Server.Requests.Count;
+		b.SendMessage("OnClick");
+		Run(0.2f);
+		if (expect != "") RunUntil(() => Mine("history/insertUserAction", before).Length == 1, 3000);
+		string got = string.Join(" ", Mine("history/insertUserAction", before).Select(r => r.Form["action_category"]));
+		if (Get<MessageWindow>(b, "loadWindow").gameObject.activeSelf) got += " loading";
+		Assert.Equal(expect, got);
+		Assert.Equal(expect == "" ? 0 : 1, SaveData.instance.data.unityAdsHeartNum);
+	}
+
+	// UnityAdsButton shows the video button by the server's timing type: each day up to the daily
+	// number, at the first lobby, any time; never with full lives or in the Cage scene. A hidden
+	// button moves the start button back to the centre.
+	[Theory]
+	[InlineData("Daily", 0, 2, "", true)]
+	[InlineData("Daily", 3, 2, "", false)]
+	[InlineData("Daily", 0, 5, "", false)]
+	[InlineData("AnyTime", 9, 4, "", true)]
+	[InlineData("AnyTime", 0, 2, "Cage", false)]
+	[InlineData("Start", 9, 2, "", true)]
+	[InlineData("None", 0, 2, "", false)]
+	public void VideoButtonFollowsTimingAndDailyLimit(string type, int daily, int lives, string level, bool shown)
+	{
+		BootShop();
+		Assert.Equal(DiamondShop.UnityAdsType.Daily, DiamondShop.unityAdsType);
+		Assert.Equal(3, DiamondShop.UnityAdsDailyDispNum);
+		DiamondShop.unityAdsType = (DiamondShop.UnityAdsType)Enum.Parse(typeof(DiamondShop.UnityAdsType), type);
+		SaveData.instance.data.unityAdsDaily = daily;
+		SaveData.instance.data.chancePoint = lives;
+		if (level != "") Host.SetLoadedLevel(level);
+		UnityAdsButton b = AdsButton(false);
+		Run(0.1f);
+		Assert.Equal(shown, Get<GameObject>(b, "buttonObject").activeSelf);
+		Assert.Equal(shown || level != "" ? 120f : 0f, Get<GameObject>(b, "buttonObjectCenter").transform.localPosition.x);
+	}
+
+	// Job 19: the offer wall opens (Tapjoy for a player outside Japanese), and on closing its earned
+	// points become jewels with a message.
+	[Fact]
+	public void OfferWallTurnsEarnedPointsIntoJewels()
+	{
+		BootShop();
+		MainManager m = boot.mainManager;
+		m.tapJoyMessageObject = Child("TapjoyMessage", m.gameObject);
+		m.tapJoyMessageWindow = Window("TapjoyWindow", m.tapJoyMessageObject, false);
+		m.tapJoyMessageWindowTitle = Add<UILabel>("Title", m.tapJoyMessageObject);
+		m.tapJoyMessageObject.SetActive(false);
+		PlayerPrefs.SetInt(MainManager.settingLanguageKey, MainManager.languageEnglish);
+		SaveData.Data d = SaveData.instance.data;
+		d.diamondPoint = 7;
+		d.tapJoyPoints = 0;
+		Add<TapjoyPlacement>("Tapjoy", null);
+		TapjoyShowOfferButton button = Add<TapjoyShowOfferButton>("OfferButton", null);
+		Run(0.2f);
+		TapjoyUnity.Tapjoy.Credit(30 - TapjoyUnity.Tapjoy.Balance);
+		int opened = CARWall.Opened, before = Server.Requests.Count;
+
+		button.SendMessage("OnClick");
+		RunUntil(() => Mine("history/insertUserAction", before).Length == 1, 3000);
+		Assert.Equal(37, d.diamondPoint);
+		Assert.Equal(30, d.tapJoyPoints);
+		Assert.Equal(0, TapjoyUnity.Tapjoy.Balance);
+		Assert.Equal(opened, CARWall.Opened);
+		Assert.True(m.tapJoyMessageWindow.openFlag);
+		Assert.Equal("x30", m.tapJoyMessageWindow.text);
+		Assert.Equal("You got Jewel!", m.tapJoyMessageWindowTitle.text);
+		ServerRequest r = Mine("history/insertUserAction", before).Single();
+		Assert.Equal("101", r.Form["action_category"]);
+		Assert.Equal("37", r.Form["action_state03"]);
+
+		button.SendMessage("OnClick");
+		Run(0.5f);
+		Assert.Equal(37, d.diamondPoint);
+		Assert.Single(Mine("history/insertUserAction", before));
+		Assert.Empty(Host.Errors);
+	}
+
+	// A Japanese player gets the CA Reward wall by the place's percentage, keyed by the user id;
+	// without a user id nothing opens.
+	[Fact]
+	public void JapaneseOfferWallIsCARewardForKnownUser()
+	{
+		BootShop();
+		Add<TapjoyPlacement>("Tapjoy", null);
+		TapjoyShowOfferButton button = Add<TapjoyShowOfferButton>("OfferButton", null);
+		Assert.Equal(100, DiamondShop.TapjoyAndCARewardList[0].caRewardPercentage);
+		Run(0.2f);
+		int opened = CARWall.Opened;
+
+		button.SendMessage("OnClick");
+		Assert.Equal(opened + 1, CARWall.Opened);
+		Assert.Equal(SaveData.instance.data.user_id.ToString(), CARWall.Settings["userKey"]);
+
+		int id = SaveData.instance.data.user_id;
+		SaveData.instance.data.user_id = 0;
+		button.SendMessage("OnClick");
+		Assert.Equal(opened + 1, CARWall.Opened);
+		SaveData.instance.data.user_id = id;
+	}
+
+	// Job 19: the banner registers its ad controller and MainManager's banner check shows it as the
+	// shop's setting says: hidden when the server turns banners off, or for a paying user when the
+	// server hides them from such users.
+	[Fact]
+	public void BannerFollowsShopSetting()
+	{
+		Boot();
+		GameObject check = new GameObject("BannerCheck");
+		check.SetActive(false);
+		BannerAdCheck bannerCheck = check.AddComponent<BannerAdCheck>();
+		GameObject banner = Child("Banner", check);
+		Cross.Android.Ad.AdController controller = banner.AddComponent<Cross.Android.Ad.AdController>();
+		banner.AddComponent<BannerObject>();
+		Set(bannerCheck, "banner", banner);
+		Set(boot.mainManager, "bannerAdCheck", bannerCheck);
+		int count = BannerObject.bannerviewCount;
+		check.SetActive(true);
+		Run(0.1f);
+		Assert.Equal(count + 1, BannerObject.bannerviewCount);
+		Assert.Same(controller, BannerObject.controller);
+
+		banner.SetActive(false);
+		boot.mainManager.SetBannerAdCheck();
+		Assert.True(banner.activeSelf);
+
+		DiamondShop.BannerDisp = false;
+		boot.mainManager.SetBannerAdCheck();
+		Assert.False(banner.activeSelf);
+
+		DiamondShop.BannerDisp = true;
+		PlayerPrefs.SetInt("BannerNoDispAdUserKey", 1);
+		boot.mainManager.SetBannerAdCheck();
+		Assert.True(banner.activeSelf);
+		SaveData.instance.data.isPurchase = 1;
+		boot.mainManager.SetBannerAdCheck();
+		Assert.False(banner.activeSelf);
+	}
+
+	// Job 19: a special ad asked of MainManager plays once on its next frame, of the kind asked.
+	[Fact]
+	public void SpecialAdPlaysOnceOnNextFrame()
+	{
+		Boot();
+		int shown = AdNetwork.Shown.Count;
+		boot.mainManager.PlaySpecialAd((int)Cross.AdSetting.Video);
+		Assert.Equal(shown, AdNetwork.Shown.Count);
+		Run(0.5f);
+		Assert.Equal(new[] { "Video" }, AdNetwork.Shown.Skip(shown));
+	}
+
+	// MainManagers of earlier tests stay subscribed to the static referrer event; only the live
+	// one may answer it.
+	static void DropStaleReferrerHandlers()
+	{
+		FieldInfo f = typeof(Device.Referrer).GetField("Saved", BindingFlags.Static | BindingFlags.NonPublic);
+		Delegate all = (Delegate)f.GetValue(null);
+		if (all == null) return;
+		Delegate keep = null;
+		foreach (Delegate h in all.GetInvocationList())
+			if (!(h.Target is MainManager m) || m != null) keep = Delegate.Combine(keep, h);
+		f.SetValue(null, keep);
+	}
+
+	// Job 19: an install referrer of a type the server lists makes the start-up lookup play the
+	// referrer interstitial; the stored type is then cleared.
+	[Fact]
+	public void ReferrerAtStartPlaysInterstitial()
+	{
+		DropStaleReferrerHandlers();
+		Device.Referrer.Receive(1);
+		int shown = AdNetwork.Shown.Count, before = Server.Requests.Count;
+		Boot();
+		RunUntil(() => boot.mainManager.referrerInterstitial.gameObject.activeSelf, 3000);
+		Assert.Single(Mine("referrer/loadAdReferrerType", before));
+		Assert.Equal(new[] { "Interstitial" }, AdNetwork.Shown.Skip(shown));
+		Assert.True(boot.mainManager.adReferrerFlag);
+		Assert.True(boot.mainManager.backbuttonAdFlag);
+		Assert.Equal(1, PlayerPrefs.GetInt(MainManager.RewardOpenNumKey));
+		Assert.Equal(-1, Device.Referrer.Type);
+		Assert.Empty(Host.Errors);
+	}
+
+	// A referrer arriving after start is looked up once; a type the server does not list plays
+	// nothing; from the third listed match on the interstitial still plays but the flag stays off.
+	[Fact]
+	public void ReferrerLookupRules()
+	{
+		DropStaleReferrerHandlers();
+		int shown = AdNetwork.Shown.Count, before = Server.Requests.Count;
+		Boot();
+		Assert.Empty(Mine("referrer/loadAdReferrerType", before));
+		Device.Referrer.Receive(7);
+		RunUntil(() => Device.Referrer.Type == -1, 3000);
+		Assert.Single(Mine("referrer/loadAdReferrerType", before));
+		Assert.Equal(-1, Device.Referrer.Type);
+		Assert.Equal(shown, AdNetwork.Shown.Count);
+		Assert.False(boot.mainManager.referrerInterstitial.gameObject.activeSelf);
+		Device.Referrer.Receive(1);
+		Run(0.5f);
+		Assert.Single(Mine("referrer/loadAdReferrerType", before));
+		Assert.Equal(shown, AdNetwork.Shown.Count);
+
+		// A later run of the app, after two referrer interstitials.
+		Host.Reset();
+		DropStaleReferrerHandlers();
+		PlayerPrefs.SetInt(MainManager.RewardOpenNumKey, 2);
+		Device.Referrer.Receive(2);
+		Boot();
+		RunUntil(() => boot.mainManager.referrerInterstitial.gameObject.activeSelf, 3000);
+		Assert.Equal(new[] { "Interstitial" }, AdNetwork.Shown.Skip(shown));
+		Assert.False(boot.mainManager.adReferrerFlag);
+		Assert.Equal(3, PlayerPrefs.GetInt(MainManager.RewardOpenNumKey));
+	}
+}

@@ -1,0 +1,300 @@
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+public class DialogAndSettingsTests : GameTest
+{
+	JsonNode savedIncentives;
+
+	public override void Dispose()
+	{
+		if (savedIncentives != null) ServerData()["incentive_list"] = savedIncentives;
+		base.Dispose();
+	}
+
+	static JsonObject ServerData()
+	{
+		return (JsonObject)typeof(GameServer).GetField("data", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Server);
+	}
+
+	void ServeIncentives(string json)
+	{
+		savedIncentives = ServerData()["incentive_list"].DeepClone();
+		ServerData()["incentive_list"] = JsonNode.Parse(json);
+	}
+
+	// Runs frames for the given real time, so that replies on their way arrive and are handled.
+	void Settle(int ms = 300)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (watch.ElapsedMilliseconds < ms) Run(1f / 30f);
+	}
+
+	// Boots and waits until the start-up replies (user status first of all) have been handled.
+	void BootAnswered()
+	{
+		Boot();
+		Stopwatch watch = Stopwatch.StartNew();
+		while (boot.mainManager.LoadUserStatusFirst && watch.ElapsedMilliseconds < 10000) Run(1f / 30f);
+		Assert.False(boot.mainManager.LoadUserStatusFirst);
+		Settle();
+	}
+
+	void Answered(string path, int from)
+	{
+		RunUntil(() => Server.Requests.Skip(from).Any(r => r.Path == path));
+		Settle();
+	}
+
+	bool OpenDialog(int dispType)
+	{
+		int from = Server.Requests.Count;
+		boot.mainManager.OpenInformationDialog(dispType);
+		Answered("user/loadIncentiveFlgResource", from);
+		return boot.informationDialog.openFlag;
+	}
+
+	static GameObject Child(string name, GameObject parent)
+	{
+		GameObject g = new GameObject(name);
+		g.transform.SetParent(parent.transform, false);
+		return g;
+	}
+
+	static T Add<T>(string name, GameObject parent) where T : Component
+	{
+		return Child(name, parent).AddComponent<T>();
+	}
+
+	static UISprite Sprite(string name, GameObject parent, string spriteName)
+	{
+		UISprite s = Add<UISprite>(name, parent);
+		s.spriteName = spriteName;
+		return s;
+	}
+
+	static void SetField(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+
+	// Job 6: the server's information dialog shows its texts, and its positive button pays the reward.
+	[Fact]
+	public void InformationDialogShowsServerMessageAndPositiveButtonPaysReward()
+	{
+		BootAnswered();
+		int from = Server.Requests.Count;
+		boot.mainManager.OpenInformationDialog((int)MainManager.IncentiveParamsType.TitleRate);
+		RunUntil(() => boot.informationDialog.openFlag);
+
+		ServerRequest request = Server.Requests.Skip(from).Single(r => r.Path == "user/loadIncentiveFlgResource");
+		Assert.Equal("0", request.Form["disp_type"]);
+		Assert.Equal("jp", request.Form["country_code"]);
+		Assert.Equal("Information", boot.mainManager.informationDialogTitle.text);
+		Assert.Equal("Visit our page and get 5 jewels!", boot.informationDialog.text);
+		Assert.Equal("Get", boot.mainManager.informationDialogPositiveLabel.text);
+		Assert.Equal("Later", boot.mainManager.informationDialogNegativeLabel.text);
+		Assert.True(boot.mainManager.informationDialogNegativeObject.activeSelf);
+
+		boot.positiveButton.SendMessage("OnClick");
+		Assert.False(boot.informationDialog.openFlag);
+		Assert.Equal(5, SaveData.instance.data.diamondPoint);
+		Assert.Equal(1, SaveData.instance.data.incentiveParam);
+		Assert.Contains("https://www.example/", Host.OpenedUrls);
+		Assert.True(SaveData.instance.GetDialogOkIdList(1));
+		Assert.Empty(Host.Errors);
+	}
+
+	// Incentive rules: shown only on every n-th login; a one-time dialog goes once accepted (not
+	// after a single decline); an id whose digit in incentiveParam is set is not offered again.
+	[Fact]
+	public void IncentiveDialogFollowsIntervalOneTimeAndDigitRules()
+	{
+		const string item = "{{ \"id\": {0}, \"activeFlg\": 1, \"dispType\": {1}, \"intervalType\": -1, \"intervalVolume\": {2}, " +
+			"\"textCode\": 0, \"isOneTimeOnly\": {3}, \"incentiveType\": 21, \"incentiveVolume\": {4}, \"title\": \"T{0}\", " +
+			"\"message\": \"M{0}\", \"textOk\": \"Ok\", \"textNg\": \"No\", \"url\": \"https://www.example/{0}\" }}";
+		ServeIncentives("[" + string.Format(item, 4, 0, 2, 0, 1) + "," + string.Format(item, 2, 1, 0, -1, 5) + "," +
+			string.Format(item, 3, 2, 0, -1, 7) + "]");
+
+		BootAnswered();
+		Assert.Equal(1, SaveData.instance.data.loginTotal);
+		Assert.False(OpenDialog(0));
+		Assert.True(OpenDialog(1));
+		Assert.Equal("T2", boot.mainManager.informationDialogTitle.text);
+		boot.negativeButton.SendMessage("OnClick");
+		Assert.True(OpenDialog(2));
+		boot.positiveButton.SendMessage("OnClick");
+		Assert.Equal(100, SaveData.instance.data.incentiveParam);
+		Assert.Equal(7, SaveData.instance.data.diamondPoint);
+		Host.Pause(true);
+
+		// A second run in which the accepted mark of id 3 is gone but its digit is still set.
+		Host.Reset();
+		PlayerPrefs.DeleteKey(SaveData.dialogOkIdListKey + 3);
+		BootAnswered();
+		Assert.Equal(2, SaveData.instance.data.loginTotal);
+		Assert.True(OpenDialog(0));
+		Assert.Equal("T4", boot.mainManager.informationDialogTitle.text);
+		boot.positiveButton.SendMessage("OnClick");
+		Assert.True(OpenDialog(1));
+		Assert.Equal("T2", boot.mainManager.informationDialogTitle.text);
+		boot.positiveButton.SendMessage("OnClick");
+		Assert.False(OpenDialog(2));
+		Assert.Equal(1110, SaveData.instance.data.incentiveParam);
+		Assert.Equal(13, SaveData.instance.data.diamondPoint);
+		Assert.Empty(Host.Errors);
+	}
+
+	// Job 7: the settings screen switches sound, effects, notifications and language.
+	[Fact]
+	public void SettingsScreenSwitchesSoundNotificationsAndLanguage()
+	{
+		BootAnswered();
+		GameObject root = new GameObject("Setting");
+		root.SetActive(false);
+		Setting setting = root.AddComponent<Setting>();
+		setting.SoundCheckSprite = Sprite("SoundOn", root, "");
+		setting.SoundOffCheckSprite = Sprite("SoundOff", root, "");
+		setting.SECheckSprite = Sprite("SeOn", root, "");
+		setting.SEOffCheckSprite = Sprite("SeOff", root, "");
+		setting.lifeNotificationCheckSprite = Sprite("NoticeOn", root, "");
+		setting.lifeNotificationOffCheckSprite = Sprite("NoticeOff", root, "");
+		setting.LanguageJpCheckSprite = Sprite("LangJp", root, "");
+		setting.LanguageEnCheckSprite = Sprite("LangEn", root, "");
+		setting.ButtonLanguageJpCheckSprite = Sprite("ButtonJp", root, "");
+		setting.ButtonLanguageEnCheckSprite = Sprite("ButtonEn", root, "");
+		setting.nameInputButtonLabel = Add<UILabel>("NameButton", root);
+		SetField(setting, "desLabel", Add<UILabel>("Des", root));
+		SetField(setting, "contactIDLabel", Add<UILabel>("ContactId", root));
+		UISprite logo = Sprite("Logo", root, "logo_30_jp");
+		UISprite pass = Sprite("Pass", root, "bt_pass_jp");
+		root.SetActive(true);
+		Run(0.1f);
+
+		Assert.Equal("bt_on_1", setting.SoundCheckSprite.spriteName);
+		Assert.True(setting.LanguageJpCheckSprite.gameObject.activeSelf);
+		Assert.Equal("確認・変更", setting.nameInputButtonLabel.text);
+		Assert.Equal(SaveData.instance.data.resisteredId, ((UILabel)typeof(Setting).GetField("contactIDLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(setting)).text);
+		Assert.False(string.IsNullOrEmpty(SaveData.instance.data.resisteredId));
+
+		root.SendMessage("ToggleMute", "true");
+		root.SendMessage("ToggleMuteSE", "true");
+		Assert.True(SaveData.instance.data.muteFlag);
+		Assert.False(boot.mainManager.bgm.isPlaying);
+		Assert.Equal("bt_on_2", setting.SoundCheckSprite.spriteName);
+		Assert.Equal("bt_off_1", setting.SEOffCheckSprite.spriteName);
+		boot.mainManager.PlaySound(MainManager.SoundType.TouchSound);
+		Assert.False(boot.mainManager.soundList[(int)MainManager.SoundType.TouchSound].isPlaying);
+
+		SaveData.instance.data.chancePoint = 2;
+		root.SendMessage("ToggleNotification", "true");
+		Assert.Equal("bt_on_2", setting.lifeNotificationCheckSprite.spriteName);
+		Device.Notifications.Scheduled.Clear();
+		Host.Pause(true);
+		Assert.Empty(Device.Notifications.Scheduled);
+		Host.Pause(false);
+
+		root.SendMessage("SetEnLanguage");
+		root.SendMessage("SetEnButtonLanguage");
+		Run(0.1f);
+		Assert.Equal(MainManager.languageEnglish, PlayerPrefs.GetInt(MainManager.settingLanguageKey));
+		Assert.Equal("logo_30", logo.spriteName);
+		Assert.Equal("bt_pass_en", pass.spriteName);
+		Assert.True(setting.LanguageEnCheckSprite.gameObject.activeSelf);
+		Assert.False(setting.LanguageJpCheckSprite.gameObject.activeSelf);
+		Assert.True(setting.ButtonLanguageEnCheckSprite.gameObject.activeSelf);
+		Assert.Equal("Change", setting.nameInputButtonLabel.text);
+		Assert.Equal("・ Contact ID", ((UILabel)typeof(Setting).GetField("desLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(setting)).text);
+		Assert.Empty(Host.Errors);
+	}
+
+	// Language rule: the default follows the country unless a choice is stored; text and button
+	// sprites switch separately, hidden ones too, and other sprites are left alone.
+	[Fact]
+	public void LanguageSwitchFollowsCountryStoredChoiceAndSpriteTables()
+	{
+		System.Environment.SetEnvironmentVariable("GAME_COUNTRY", "US");
+		BootAnswered();
+		GameObject ui = new GameObject("Ui");
+		UISprite logo = Sprite("Logo", ui, "logo_30_jp");
+		logo.gameObject.SetActive(false);
+		UISprite pass = Sprite("Pass", ui, "bt_pass_jp");
+		UISprite bonus = Sprite("Bonus", ui, "login_bonus_tx_jp");
+		UISprite other = Sprite("Other", ui, "bt_on_1");
+
+		boot.mainManager.AllSpriteTranslationInit();
+		Assert.Equal(MainManager.languageEnglish, PlayerPrefs.GetInt(MainManager.settingLanguageKey));
+		Assert.False(boot.mainManager.GetLanguageIsJapanese(true));
+		Assert.Equal("logo_30", logo.spriteName);
+		Assert.Equal("bt_pass_en", pass.spriteName);
+		Assert.Equal("login_bonus_tx", bonus.spriteName);
+		Assert.Equal("bt_on_1", other.spriteName);
+
+		boot.mainManager.AllSpriteTranslationJapanese(false);
+		Assert.Equal("logo_30_jp", logo.spriteName);
+		Assert.Equal("bt_pass_en", pass.spriteName);
+		boot.mainManager.AllSpriteTranslationJapanese(true);
+		Assert.Equal("bt_pass_jp", pass.spriteName);
+		Assert.Equal("login_bonus_tx_jp", bonus.spriteName);
+
+		PlayerPrefs.SetInt(MainManager.settingLanguageKey, MainManager.languageJapanese);
+		boot.mainManager.AllSpriteTranslationInit();
+		Assert.True(boot.mainManager.GetLanguageIsJapanese());
+		Assert.Equal("logo_30_jp", logo.spriteName);
+		Assert.Equal("bt_pass_en", pass.spriteName);
+	}
+
+	// Job 8: name entry drops the illegal characters as typed, saves the name and sends it.
+	[Fact]
+	public void NameEntryFiltersIllegalCharactersAndSavesName()
+	{
+		BootAnswered();
+		GameObject root = new GameObject("NameInputWindow");
+		root.SetActive(false);
+		NameInputWindow nameWindow = root.AddComponent<NameInputWindow>();
+		nameWindow.window = Add<MessageWindow>("Dialog", root);
+		nameWindow.window.window = Child("Window", nameWindow.window.gameObject);
+		nameWindow.titleText = Add<UILabel>("Title", nameWindow.window.window);
+		UIInput input = Add<UIInput>("Input", nameWindow.window.window);
+		UIInputCheckIllegal check = input.gameObject.AddComponent<UIInputCheckIllegal>();
+		input.onChange.Add(new EventDelegate(check, "CheckIllegal"));
+		nameWindow.inputName = input;
+		nameWindow.window.Close();
+		root.SetActive(true);
+		Run(0.1f);
+		Assert.False(nameWindow.window.openFlag);
+
+		nameWindow.Open();
+		Assert.True(nameWindow.window.openFlag);
+		Assert.Equal("お家の名前を決めましょう！", nameWindow.titleText.text);
+		Assert.Equal("10文字以内で入力してください", input.defaultText);
+
+		input.value = "Ken&_ji";
+		Assert.Equal("Kenji", input.value);
+		int from = Server.Requests.Count;
+		root.SendMessage("SaveUserName");
+		Assert.False(nameWindow.window.openFlag);
+		Assert.Equal("Kenji", SaveData.instance.data.userName);
+		Assert.True(NameInputWindow.AlreadyNameInputFlag);
+		RunUntil(() => Server.Requests.Skip(from).Any(r => r.Path == "user/updateUserStatus"));
+		Assert.Equal("Kenji", Server.Requests.Skip(from).First(r => r.Path == "user/updateUserStatus").Form["user_name"]);
+		Assert.Empty(Host.Errors);
+	}
+
+	// The illegal-character filter: '&' and '_' go, everything else stays.
+	[Theory]
+	[InlineData("a&b_c", "abc")]
+	[InlineData("&&__", "")]
+	[InlineData("日本&語_", "日本語")]
+	[InlineData("plain name", "plain name")]
+	[InlineData("", "")]
+	public void IllegalCharacterFilterRemovesAmpersandAndUnderscore(string text, string expected)
+	{
+		string value = text;
+		Assert.Equal(expected, UIInputCheckIllegal.CheckIllegalReflect(ref value));
+		Assert.Equal(expected, value);
+	}
+}
