@@ -18,6 +18,10 @@ public static class Program
 		Say("data folder: " + Application.persistentDataPath);
 		Say("game server: " + (Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "(unset: the URLs as written)"));
 
+		// The phone reports the install referrer, as after an install through an ad link.
+		Device.Referrer.Receive(1);
+		Say("install referrer: type 1");
+
 		BootScene scene = Boot.Build();
 		SaveData.Data d = SaveData.instance.data;
 		if (d.loginTotal > 0)
