@@ -933,15 +933,14 @@ public class StageSelectManager : MonoBehaviour
         {
             if (planetNum <= 0)
             {
-                // An already ticked item is being unticked, so its price goes back to the
-                // provisional total.
+                // An already ticked item is being unticked, so its price is no longer held.
                 if (stageItem.checkSprite.gameObject.activeSelf)
 				{
-                    header.diamondDummy += itemPrice;
+                    header.diamondDummy -= itemPrice;
                 }
 				else
 				{
-                    header.diamondDummy -= itemPrice;
+                    header.diamondDummy += itemPrice;
                 }
             }
 			

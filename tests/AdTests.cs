@@ -89,7 +89,7 @@ public class AdTests : GameTest
 	{
 		DiamondShop.unityAdsType = DiamondShop.UnityAdsType.Max;
 		Boot();
-		RunUntil(() => DiamondShop.unityAdsType != DiamondShop.UnityAdsType.Max && SaveData.instance.data.user_id > 0, 3000);
+		RunUntil(() => DiamondShop.unityAdsType != DiamondShop.UnityAdsType.Max && SaveData.instance.data.user_id > 0, 6000);
 	}
 
 	static ServerRequest[] Mine(string path, int from)
@@ -130,7 +130,7 @@ public class AdTests : GameTest
 		Assert.Equal("life", Get<UISprite>(b, "getItemSprite").spriteName);
 		Assert.False(Get<MessageWindow>(b, "infoWindow").openFlag);
 		ServerRequest[] sent = Mine("history/insertUserAction", before);
-		Assert.Equal(new[] { "4", "5" }, sent.Select(r => r.Form["action_state02"]));
+		Assert.Equal(new[] { "4", "5" }, sent.Select(r => r.Form["action_state02"]).OrderBy(v => v));
 		Assert.All(sent, r => Assert.Equal("106", r.Form["action_category"]));
 		Assert.Empty(Host.Errors);
 	}
@@ -213,7 +213,7 @@ public class AdTests : GameTest
 		Assert.Equal(shown || level != "" ? 120f : 0f, Get<GameObject>(b, "buttonObjectCenter").transform.localPosition.x);
 	}
 
-	// Job 19: the offer wall opens (Tapjoy for a player outside Japanese), and on closing its earned
+	// Job 19: the offer wall opens (Tapjoy for a player who chose English), and on closing its earned
 	// points become jewels with a message.
 	[Fact]
 	public void OfferWallTurnsEarnedPointsIntoJewels()

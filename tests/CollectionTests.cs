@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static SceneParts;
 
 /// <summary>
 /// The collection shelf and its coin gacha, the scratch card, and the ball and lane choice that
@@ -8,28 +9,6 @@ using Xunit;
 /// </summary>
 public class CollectionTests : GameTest
 {
-	static GameObject Make(string name, GameObject parent)
-	{
-		GameObject g = new GameObject(name);
-		if (parent != null) g.transform.SetParent(parent.transform, false);
-		return g;
-	}
-
-	static T Add<T>(string name, GameObject parent) where T : Component
-	{
-		return Make(name, parent).AddComponent<T>();
-	}
-
-	static MessageWindow Window(string name, GameObject parent)
-	{
-		GameObject g = Make(name, parent);
-		MessageWindow w = g.AddComponent<MessageWindow>();
-		w.window = Make("Window", g);
-		w.label = Add<UILabel>("Label", w.window);
-		w.window.SetActive(false);
-		g.SetActive(false);
-		return w;
-	}
 
 	static void Own(params int[] items)
 	{
@@ -302,5 +281,32 @@ public class CollectionTests : GameTest
 		Host.Pause(true);
 		Assert.Contains(SaveData.instance.oRMAccess.GetDataInt(), r => r.Id == (int)SaveData.tbl_data_int_index.ballNum && r.Data == 4);
 		Assert.Empty(Host.Errors);
+	}
+}
+
+// Scene parts built as a scene file would hold them: plain objects, components and closed dialogs.
+static class SceneParts
+{
+	public static GameObject Make(string name, GameObject parent)
+	{
+		GameObject g = new GameObject(name);
+		if (parent != null) g.transform.SetParent(parent.transform, false);
+		return g;
+	}
+
+	public static T Add<T>(string name, GameObject parent) where T : Component
+	{
+		return Make(name, parent).AddComponent<T>();
+	}
+
+	public static MessageWindow Window(string name, GameObject parent)
+	{
+		GameObject g = Make(name, parent);
+		MessageWindow w = g.AddComponent<MessageWindow>();
+		w.window = Make("Window", g);
+		w.label = Add<UILabel>("Label", w.window);
+		w.window.SetActive(false);
+		g.SetActive(false);
+		return w;
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
@@ -27,34 +28,46 @@ public class DialogAndSettingsTests : GameTest
 	}
 
 	// Runs frames for the given real time, so that replies on their way arrive and are handled.
-	void Settle(int ms = 300)
+	void Settle(int ms = 500)
 	{
 		Stopwatch watch = Stopwatch.StartNew();
 		while (watch.ElapsedMilliseconds < ms) Run(1f / 30f);
 	}
 
-	// Boots and waits until the start-up replies (user status first of all) have been handled.
+	// Runs frames until the condition holds, for at most ten seconds of real time.
+	void WaitFor(System.Func<bool> condition)
+	{
+		Stopwatch watch = Stopwatch.StartNew();
+		while (!condition() && watch.ElapsedMilliseconds < 10000) Run(1f / 30f);
+		Assert.True(condition(), "not reached in 10 s");
+	}
+
+	bool Asked(string path, int from)
+	{
+		return Server.Requests.Skip(from).Any(r => r.Path == path && r.Form.GetValueOrDefault("device_id") == Global.deviceId);
+	}
+
+	// Boots and waits until the start-up replies (user status, shop settings) have been handled.
 	void BootAnswered()
 	{
 		Boot();
-		Stopwatch watch = Stopwatch.StartNew();
-		while (boot.mainManager.LoadUserStatusFirst && watch.ElapsedMilliseconds < 10000) Run(1f / 30f);
-		Assert.False(boot.mainManager.LoadUserStatusFirst);
+		WaitFor(() => !boot.mainManager.LoadUserStatusFirst && PlayerPrefs.HasKey(DiamondShop.HeartPriceKey));
 		Settle();
 	}
 
-	void Answered(string path, int from)
-	{
-		RunUntil(() => Server.Requests.Skip(from).Any(r => r.Path == path));
-		Settle();
-	}
-
-	bool OpenDialog(int dispType)
+	// Asks for the dialog of a display type; when none should show, waits until the request is
+	// in and its reply has had time to be handled.
+	void OpenDialog(int dispType, bool shows)
 	{
 		int from = Server.Requests.Count;
 		boot.mainManager.OpenInformationDialog(dispType);
-		Answered("user/loadIncentiveFlgResource", from);
-		return boot.informationDialog.openFlag;
+		if (shows) {
+			WaitFor(() => boot.informationDialog.openFlag);
+			return;
+		}
+		WaitFor(() => Asked("user/loadIncentiveFlgResource", from));
+		Settle();
+		Assert.False(boot.informationDialog.openFlag);
 	}
 
 	static GameObject Child(string name, GameObject parent)
@@ -81,18 +94,17 @@ public class DialogAndSettingsTests : GameTest
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
-	// Job 6: the server's information dialog shows its texts, and its positive button pays the reward.
+	// Job 6: at start the version check finds nothing to show and hands on to the server's
+	// information dialog, which shows its texts; its positive button pays the reward.
 	[Fact]
 	public void InformationDialogShowsServerMessageAndPositiveButtonPaysReward()
 	{
 		BootAnswered();
-		int from = Server.Requests.Count;
-		boot.mainManager.OpenInformationDialog((int)MainManager.IncentiveParamsType.TitleRate);
-		RunUntil(() => boot.informationDialog.openFlag);
+		WaitFor(() => boot.informationDialog.openFlag);
 
-		ServerRequest request = Server.Requests.Skip(from).Single(r => r.Path == "user/loadIncentiveFlgResource");
-		Assert.Equal("0", request.Form["disp_type"]);
-		Assert.Equal("jp", request.Form["country_code"]);
+		ServerRequest[] asked = Server.Requests.Where(r => r.Path == "user/loadIncentiveFlgResource" && r.Form["device_id"] == Global.deviceId).ToArray();
+		Assert.Equal(new[] { "3", "0" }, asked.Select(r => r.Form["disp_type"]));
+		Assert.Equal("jp", asked[1].Form["country_code"]);
 		Assert.Equal("Information", boot.mainManager.informationDialogTitle.text);
 		Assert.Equal("Visit our page and get 5 jewels!", boot.informationDialog.text);
 		Assert.Equal("Get", boot.mainManager.informationDialogPositiveLabel.text);
@@ -121,11 +133,11 @@ public class DialogAndSettingsTests : GameTest
 
 		BootAnswered();
 		Assert.Equal(1, SaveData.instance.data.loginTotal);
-		Assert.False(OpenDialog(0));
-		Assert.True(OpenDialog(1));
+		OpenDialog(0, false);
+		OpenDialog(1, true);
 		Assert.Equal("T2", boot.mainManager.informationDialogTitle.text);
 		boot.negativeButton.SendMessage("OnClick");
-		Assert.True(OpenDialog(2));
+		OpenDialog(2, true);
 		boot.positiveButton.SendMessage("OnClick");
 		Assert.Equal(100, SaveData.instance.data.incentiveParam);
 		Assert.Equal(7, SaveData.instance.data.diamondPoint);
@@ -136,13 +148,13 @@ public class DialogAndSettingsTests : GameTest
 		PlayerPrefs.DeleteKey(SaveData.dialogOkIdListKey + 3);
 		BootAnswered();
 		Assert.Equal(2, SaveData.instance.data.loginTotal);
-		Assert.True(OpenDialog(0));
+		OpenDialog(0, true);
 		Assert.Equal("T4", boot.mainManager.informationDialogTitle.text);
 		boot.positiveButton.SendMessage("OnClick");
-		Assert.True(OpenDialog(1));
+		OpenDialog(1, true);
 		Assert.Equal("T2", boot.mainManager.informationDialogTitle.text);
 		boot.positiveButton.SendMessage("OnClick");
-		Assert.False(OpenDialog(2));
+		OpenDialog(2, false);
 		Assert.Equal(1110, SaveData.instance.data.incentiveParam);
 		Assert.Equal(13, SaveData.instance.data.diamondPoint);
 		Assert.Empty(Host.Errors);
@@ -167,8 +179,9 @@ public class DialogAndSettingsTests : GameTest
 		setting.ButtonLanguageJpCheckSprite = Sprite("ButtonJp", root, "");
 		setting.ButtonLanguageEnCheckSprite = Sprite("ButtonEn", root, "");
 		setting.nameInputButtonLabel = Add<UILabel>("NameButton", root);
-		SetField(setting, "desLabel", Add<UILabel>("Des", root));
-		SetField(setting, "contactIDLabel", Add<UILabel>("ContactId", root));
+		UILabel des = Add<UILabel>("Des", root), contactId = Add<UILabel>("ContactId", root);
+		SetField(setting, "desLabel", des);
+		SetField(setting, "contactIDLabel", contactId);
 		UISprite logo = Sprite("Logo", root, "logo_30_jp");
 		UISprite pass = Sprite("Pass", root, "bt_pass_jp");
 		root.SetActive(true);
@@ -177,8 +190,9 @@ public class DialogAndSettingsTests : GameTest
 		Assert.Equal("bt_on_1", setting.SoundCheckSprite.spriteName);
 		Assert.True(setting.LanguageJpCheckSprite.gameObject.activeSelf);
 		Assert.Equal("確認・変更", setting.nameInputButtonLabel.text);
-		Assert.Equal(SaveData.instance.data.resisteredId, ((UILabel)typeof(Setting).GetField("contactIDLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(setting)).text);
 		Assert.False(string.IsNullOrEmpty(SaveData.instance.data.resisteredId));
+		Assert.Equal(SaveData.instance.data.resisteredId, contactId.text);
+		Assert.True(boot.mainManager.bgm.isPlaying);
 
 		root.SendMessage("ToggleMute", "true");
 		root.SendMessage("ToggleMuteSE", "true");
@@ -207,7 +221,7 @@ public class DialogAndSettingsTests : GameTest
 		Assert.False(setting.LanguageJpCheckSprite.gameObject.activeSelf);
 		Assert.True(setting.ButtonLanguageEnCheckSprite.gameObject.activeSelf);
 		Assert.Equal("Change", setting.nameInputButtonLabel.text);
-		Assert.Equal("・ Contact ID", ((UILabel)typeof(Setting).GetField("desLabel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(setting)).text);
+		Assert.Equal("・ Contact ID", des.text);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -279,7 +293,7 @@ public class DialogAndSettingsTests : GameTest
 		Assert.False(nameWindow.window.openFlag);
 		Assert.Equal("Kenji", SaveData.instance.data.userName);
 		Assert.True(NameInputWindow.AlreadyNameInputFlag);
-		RunUntil(() => Server.Requests.Skip(from).Any(r => r.Path == "user/updateUserStatus"));
+		WaitFor(() => Asked("user/updateUserStatus", from));
 		Assert.Equal("Kenji", Server.Requests.Skip(from).First(r => r.Path == "user/updateUserStatus").Form["user_name"]);
 		Assert.Empty(Host.Errors);
 	}

@@ -14,7 +14,6 @@ public class ServerSyncTests : GameTest
 	{
 		public string invitation_code;
 		public string change_code;
-		public string deviceId;
 		public bool status;
 	}
 

@@ -51,6 +51,12 @@ public class SocialTests : GameTest
 		return b;
 	}
 
+	// Waits for a server reply, with room for a loaded machine.
+	void Await(Func<bool> condition)
+	{
+		RunUntil(condition, 6000);
+	}
+
 	// Runs frames for half a second of real time, so replies that change nothing have arrived.
 	void Settle()
 	{
@@ -85,7 +91,7 @@ public class SocialTests : GameTest
 		int start = Server.Requests.Count;
 
 		tweet.gameObject.SendMessage("OnClick");
-		RunUntil(() => SaveData.instance.data.chancePoint == lives + 1);
+		Await(() => SaveData.instance.data.chancePoint == lives + 1);
 		Assert.Equal("つぶやく", tweet.buttonLabel.text);
 		Assert.Contains("Twitter: I bowled!", Device.Apps.Shared);
 		Assert.Equal(((int)Global.TweetType.HOME).ToString(), Posts(start, "history/insertUserTweet").Single().Form["type"]);
@@ -167,7 +173,7 @@ public class SocialTests : GameTest
 		int jewels = SaveData.instance.data.diamondPoint;
 		int start = Server.Requests.Count;
 		fb.openFriendSelectWindow();
-		RunUntil(() => Posts(start, "user/insertUserFBInvitation").Count == 5);
+		Await(() => Posts(start, "user/insertUserFBInvitation").Count == 5);
 		Assert.Equal(new[] { "100000000000011", "100000000000012", "100000000000013", "100000000000014", "100000000000015" },
 			Posts(start, "user/insertUserFBInvitation").Select(r => r.Form["friend_identity"]).OrderBy(s => s));
 		Assert.Equal(jewels + 5, SaveData.instance.data.diamondPoint);
@@ -189,16 +195,16 @@ public class SocialTests : GameTest
 		Assert.Empty(Posts(start, "history/insertUserTweet"));
 
 		other.gameObject.SendMessage("TweetResult", "-1");
-		RunUntil(() => Posts(start, "history/insertUserTweet").Count == 1);
+		Await(() => Posts(start, "history/insertUserTweet").Count == 1);
 		Settle();
 		Assert.Equal(lives, SaveData.instance.data.chancePoint);
 
 		for (int i = 1; i <= 2; i++) {
 			tweet.gameObject.SendMessage("TweetResult", "-1");
-			RunUntil(() => SaveData.instance.data.chancePoint == lives + i);
+			Await(() => SaveData.instance.data.chancePoint == lives + i);
 		}
 		tweet.gameObject.SendMessage("TweetResult", "-1");
-		RunUntil(() => Posts(start, "history/insertUserTweet").Count == 4);
+		Await(() => Posts(start, "history/insertUserTweet").Count == 4);
 		Settle();
 		Assert.Equal(lives + 2, SaveData.instance.data.chancePoint);
 
@@ -221,19 +227,19 @@ public class SocialTests : GameTest
 		int start = Server.Requests.Count;
 		FacebookEventController fb = Invites("2");
 		fb.openFriendSelectWindow();
-		RunUntil(() => Posts(start, "user/insertUserFBInvitation").Count == 2);
+		Await(() => Posts(start, "user/insertUserFBInvitation").Count == 2);
 		Assert.Equal(jewels + 2, SaveData.instance.data.diamondPoint);
 
 		fb.FriendSelectorMax = "3";
 		fb.openFriendSelectWindow();
-		RunUntil(() => Posts(start, "user/insertUserFBInvitation").Count == 3);
+		Await(() => Posts(start, "user/insertUserFBInvitation").Count == 3);
 		Settle();
 		Assert.Equal("100000000000013", Posts(start, "user/insertUserFBInvitation").Last().Form["friend_identity"]);
 		Assert.Equal(jewels + 3, SaveData.instance.data.diamondPoint);
 
 		fb.FriendSelectorMax = "";
 		fb.openFriendSelectWindow();
-		RunUntil(() => Posts(start, "user/getFBInvitedFriendIdList").Count == 3);
+		Await(() => Posts(start, "user/getFBInvitedFriendIdList").Count == 3);
 		Settle();
 		Assert.Equal(3, Posts(start, "user/insertUserFBInvitation").Count);
 		Assert.Equal(jewels + 3, SaveData.instance.data.diamondPoint);

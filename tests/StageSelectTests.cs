@@ -4,50 +4,30 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static SceneParts;
 
-/// <summary>
-/// The stage select screen (worlds, ready window, play, play lock, item unlocks, mascot, map
-/// background) and the daily login bonus.
-/// </summary>
+// The stage select screen (worlds, ready window, play, play lock, item unlocks, mascot, map
+// background) and the daily login bonus.
 public class StageSelectTests : GameTest
 {
-	public StageSelectTests()
+	public StageSelectTests() { ResetStatics(); }
+
+	public override void Dispose() { ResetStatics(); base.Dispose(); }
+
+	// The screen's state that the game keeps in statics across scene loads.
+	static void ResetStatics()
 	{
-		// The screen's state that the game keeps in statics across scene loads.
 		WorldManager.worldMode = WorldManager.Mode.Normal;
 		WorldManager.SetWorldNumber(-1);
 		WorldManager.SetStageNumber(1);
 		StageSelectManager.firstFlag = true;
-		StageSelectManager.ReadyWindowStartOpen = false;
-		StageSelectManager.KlondikeWindowOpen = false;
+		StageSelectManager.ReadyWindowStartOpen = StageSelectManager.KlondikeWindowOpen = false;
 		StageSelectManager.ItemDefaultUseNo = -1;
 		StageMapManager.CurrentMode = StageMapManager.Mode.Normal;
 		StageMapManager.autoNextStageOpen = false;
 		StageData.OldMapFlag = StageData.OldMapEventFlag = StageData.EndlessEventFlag = false;
 		DiamondShop.DifficultStageFree = false;
-	}
-
-	static GameObject Make(string name, GameObject parent)
-	{
-		GameObject g = new GameObject(name);
-		if (parent != null) g.transform.SetParent(parent.transform, false);
-		return g;
-	}
-
-	static T Add<T>(string name, GameObject parent) where T : Component
-	{
-		return Make(name, parent).AddComponent<T>();
-	}
-
-	static MessageWindow Window(string name, GameObject parent)
-	{
-		GameObject g = Make(name, parent);
-		MessageWindow w = g.AddComponent<MessageWindow>();
-		w.window = Make("Window", g);
-		w.label = Add<UILabel>("Label", w.window);
-		w.window.SetActive(false);
-		g.SetActive(false);
-		return w;
+		LoginBonus.isBonus = RouletteManager.RouletteBonusFlag = false;
 	}
 
 	static void SetField(object target, string field, object value)
@@ -83,9 +63,6 @@ public class StageSelectTests : GameTest
 	static StageItem Item(string name, GameObject parent)
 	{
 		StageItem item = Add<StageItem>(name, parent);
-		item.numLabel = Add<UILabel>("Num", item.gameObject);
-		item.itemSprite = Add<UISprite>("Sprite", item.gameObject);
-		item.lockSprite = Add<UISprite>("Lock", item.gameObject);
 		item.checkSprite = Add<UISprite>("Check", item.gameObject);
 		item.checkSprite.gameObject.SetActive(false);
 		item.buyButton = Add<BuyDiamondButton>("Buy", item.gameObject);
@@ -104,7 +81,6 @@ public class StageSelectTests : GameTest
 		s.prevWorldButton = Make("PrevWorld", root);
 		s.nextWorldButton = Make("NextWorld", root);
 		s.stageStarNum = Add<UILabel>("StarNum", root);
-		s.rankingStarSprite = Add<UISprite>("RankingStar", root);
 		s.tapJoyObject = Make("Tapjoy", root);
 		s.animeFilter = Make("AnimeFilter", root);
 		s.animeFilter.SetActive(false);
@@ -141,6 +117,7 @@ public class StageSelectTests : GameTest
 		s.playLockCollider = s.playLock.AddComponent<BoxCollider>();
 		s.playLockAnimeFilter = Make("LockFilter", s.playLock);
 		s.playLockParticle = Add<ParticleSystem>("LockParticle", ready);
+		s.playLockParticle.playOnAwake = false;
 		s.buyLockStageButton = Add<BoxCollider>("BuyLockButton", s.playLock);
 
 		s.playLockWindow = Window("PlayLockWindow", root);
@@ -267,10 +244,10 @@ public class StageSelectTests : GameTest
 			Assert.Equal("もう少し待ってね！", s.playLockTextWindow.text);
 			Run(0.5f);
 			Assert.True(s.playLock.activeSelf);
+			Assert.False(s.playLockParticle.isPlaying);
 			return;
 		}
 		// The unlock closes the window, spins the lock away and lets the stage be played.
-		for (int i = 0; i < 5; i++) { Run(0.1f); Console.WriteLine("DBG " + SaveData.instance.playUnlockFlag + " " + s.playLockWindow.window.activeSelf + " " + GetField<bool>(s, "playLockAnimeFlag") + " " + s.playLockSprite.transform.localScale + " " + s.playLockSprite.GetComponent<iTween>() + " errs " + string.Join(";", Host.Errors)); }
 		RunUntil(() => !s.playLock.activeSelf);
 		Assert.False(s.playLockWindow.openFlag);
 		Assert.False(SaveData.instance.playLockFlag);
@@ -278,8 +255,8 @@ public class StageSelectTests : GameTest
 		Assert.True(s.playLockParticle.isPlaying);
 		Run(0.1f);
 		Assert.True(s.playButtonCollider.enabled);
-		RunUntil(() => Server.Requests.Skip(requests).Any(r => r.Path == "user/insertUserAction"));
-		ServerRequest action = Server.Requests.Skip(requests).First(r => r.Path == "user/insertUserAction");
+		RunUntil(() => Server.Requests.Skip(requests).Any(r => r.Path == "history/insertUserAction"));
+		ServerRequest action = Server.Requests.Skip(requests).First(r => r.Path == "history/insertUserAction");
 		Assert.Equal(Global.deviceId, action.Form["device_id"]);
 		Assert.Equal("9", action.Form["action_category"]);
 		Assert.Equal(lockStage.ToString(), action.Form["action_state01"]);
@@ -369,8 +346,6 @@ public class StageSelectTests : GameTest
 		b.bonusTotalY = 1;
 		b.items = new List<LoginBonus.Items> { LoginBonus.Items.Heart, LoginBonus.Items.Diamond1, LoginBonus.Items.Heart,
 			LoginBonus.Items.Diamond1, LoginBonus.Items.Heart, LoginBonus.Items.Heart, LoginBonus.Items.Diamond2 };
-		b.desList = new List<string>();
-		b.desEnList = new List<string>();
 		b.spriteScls = Enumerable.Repeat(new Vector2(80f, 80f), 7).ToList();
 		root.SetActive(true);
 		return b;
