@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -27,74 +25,30 @@ public class AdTests : GameTest
 		base.Dispose();
 	}
 
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-	}
-
-	static T Add<T>(string name, GameObject parent) where T : Component
-	{
-		return Child(name, parent).AddComponent<T>();
-	}
-
-	static GameObject Child(string name, GameObject parent)
-	{
-		GameObject g = new GameObject(name);
-		if (parent != null) g.transform.SetParent(parent.transform, false);
-		return g;
-	}
-
-	static MessageWindow Window(string name, GameObject parent, bool open)
-	{
-		MessageWindow w = Add<MessageWindow>(name, parent);
-		w.window = Child("Window", w.gameObject);
-		w.label = Add<UILabel>("Label", w.window);
-		w.gameObject.SetActive(open);
-		return w;
-	}
-
 	// The reward video panel: the button (by the name AppLovin calls back), its info window with
 	// the heart gauge, the loading and got-item windows.
 	UnityAdsButton AdsButton(bool withAdColony)
 	{
-		GameObject go = new GameObject("Unity Ads Button");
-		go.SetActive(false);
+		GameObject go = Inactive("Unity Ads Button");
 		UnityAdsButton b = go.AddComponent<UnityAdsButton>();
-		Set(b, "buttonObject", Child("Button", go));
-		GameObject start = Child("StartButton", go);
+		Set(b, "buttonObject", Make("Button", go));
+		GameObject start = Make("StartButton", go);
 		start.transform.localPosition = new Vector3(120f, -300f, 0f);
 		Set(b, "buttonObjectCenter", start);
-		Set(b, "loadWindow", Window("LoadWindow", go, false));
-		MessageWindow got = Window("GetItemWindow", go, false);
+		Set(b, "loadWindow", Window("LoadWindow", go));
+		MessageWindow got = Window("GetItemWindow", go);
 		Set(b, "getItemWindow", got);
 		Set(b, "getItemSprite", Add<UISprite>("Icon", got.window));
-		MessageWindow info = Window("InfoWindow", go, true);
+		MessageWindow info = Window("InfoWindow", go);
+		info.Open();
 		Set(b, "infoWindow", info);
 		Set(b, "heartSprite", Add<UISprite>("Heart", info.window));
 		Set(b, "infoLabel", Add<UILabel>("Info", info.window));
 		Set(b, "restNumLabel", Add<UILabel>("Rest", info.window));
-		Set(b, "animationFilter", Child("Filter", go));
+		Set(b, "animationFilter", Make("Filter", go));
 		if (withAdColony) b.adColony = Add<AdColonyButton>("AdColony", go);
 		go.SetActive(true);
 		return b;
-	}
-
-	static T Get<T>(object target, string field)
-	{
-		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-	}
-
-	// Boots and waits until the shop's settings and the user id have come from the server.
-	void BootShop()
-	{
-		DiamondShop.unityAdsType = DiamondShop.UnityAdsType.Max;
-		Boot();
-		RunUntil(() => DiamondShop.unityAdsType != DiamondShop.UnityAdsType.Max && SaveData.instance.data.user_id > 0, 6000);
-	}
-
-	static ServerRequest[] Mine(string path, int from)
-	{
-		return Server.Requests.Skip(from).Where(r => r.Path == path && r.Form.GetValueOrDefault("device_id") == Global.deviceId).ToArray();
 	}
 
 	// Job 19: each Unity Ads video adds a heart to the gauge; at the maximum the life is granted,
@@ -102,7 +56,7 @@ public class AdTests : GameTest
 	[Fact]
 	public void UnityAdsVideoFillsGaugeAndGrantsLife()
 	{
-		BootShop();
+		Boot();
 		Assert.Equal(100, DiamondShop.UnityAdsParcent);
 		SaveData.Data d = SaveData.instance.data;
 		d.chancePoint = 2;
@@ -122,7 +76,7 @@ public class AdTests : GameTest
 		Assert.Equal("あと1回でライフ1つゲット！", Get<UILabel>(b, "restNumLabel").text);
 
 		b.SendMessage("OnClick");
-		RunUntil(() => Mine("history/insertUserAction", before).Length == 2, 3000);
+		RunUntil(() => Mine("history/insertUserAction", before).Length == 2);
 		Assert.Equal(0, d.unityAdsHeartNum);
 		Assert.Equal(3, d.chancePoint);
 		Assert.Equal(1, d.unityAdsDaily);
@@ -140,7 +94,7 @@ public class AdTests : GameTest
 	[Fact]
 	public void AdColonyVideoGrantsLifeAtMaximum()
 	{
-		BootShop();
+		Boot();
 		DiamondShop.AdColonyParcent = 100;
 		SaveData.Data d = SaveData.instance.data;
 		d.chancePoint = 1;
@@ -150,7 +104,7 @@ public class AdTests : GameTest
 
 		int before = Server.Requests.Count;
 		b.SendMessage("OnClick");
-		RunUntil(() => Mine("history/insertUserAction", before).Length == 1, 3000);
+		RunUntil(() => Mine("history/insertUserAction", before).Length == 1);
 		Assert.Equal(2, d.chancePoint);
 		Assert.Equal(0, d.unityAdsHeartNum);
 		Assert.False(Get<MessageWindow>(b, "loadWindow").gameObject.activeSelf);
@@ -169,7 +123,7 @@ public class AdTests : GameTest
 	[InlineData(0, 0, 0, true, "")]
 	public void VideoSharesPickTheNetwork(int adColony, int appLovin, int unity, bool hasAdColony, string expect)
 	{
-		BootShop();
+		Boot();
 		DiamondShop.AdColonyParcent = adColony;
 		DiamondShop.AdLovinParcent = appLovin;
 		DiamondShop.UnityAdsParcent = unity;
@@ -180,7 +134,7 @@ public class AdTests : GameTest
 		int before = Server.Requests.Count;
 		b.SendMessage("OnClick");
 		Run(0.2f);
-		if (expect != "") RunUntil(() => Mine("history/insertUserAction", before).Length == 1, 3000);
+		if (expect != "") RunUntil(() => Mine("history/insertUserAction", before).Length == 1);
 		string got = string.Join(" ", Mine("history/insertUserAction", before).Select(r => r.Form["action_category"]));
 		if (Get<MessageWindow>(b, "loadWindow").gameObject.activeSelf) got += " loading";
 		Assert.Equal(expect, got);
@@ -200,7 +154,7 @@ public class AdTests : GameTest
 	[InlineData("None", 0, 2, "", false)]
 	public void VideoButtonFollowsTimingAndDailyLimit(string type, int daily, int lives, string level, bool shown)
 	{
-		BootShop();
+		Boot();
 		Assert.Equal(DiamondShop.UnityAdsType.Daily, DiamondShop.unityAdsType);
 		Assert.Equal(3, DiamondShop.UnityAdsDailyDispNum);
 		DiamondShop.unityAdsType = (DiamondShop.UnityAdsType)Enum.Parse(typeof(DiamondShop.UnityAdsType), type);
@@ -218,10 +172,10 @@ public class AdTests : GameTest
 	[Fact]
 	public void OfferWallTurnsEarnedPointsIntoJewels()
 	{
-		BootShop();
+		Boot();
 		MainManager m = boot.mainManager;
-		m.tapJoyMessageObject = Child("TapjoyMessage", m.gameObject);
-		m.tapJoyMessageWindow = Window("TapjoyWindow", m.tapJoyMessageObject, false);
+		m.tapJoyMessageObject = Make("TapjoyMessage", m.gameObject);
+		m.tapJoyMessageWindow = Window("TapjoyWindow", m.tapJoyMessageObject);
 		m.tapJoyMessageWindowTitle = Add<UILabel>("Title", m.tapJoyMessageObject);
 		m.tapJoyMessageObject.SetActive(false);
 		PlayerPrefs.SetInt(MainManager.settingLanguageKey, MainManager.languageEnglish);
@@ -235,7 +189,7 @@ public class AdTests : GameTest
 		int opened = CARWall.Opened, before = Server.Requests.Count;
 
 		button.SendMessage("OnClick");
-		RunUntil(() => Mine("history/insertUserAction", before).Length == 1, 3000);
+		RunUntil(() => Mine("history/insertUserAction", before).Length == 1);
 		Assert.Equal(37, d.diamondPoint);
 		Assert.Equal(30, d.tapJoyPoints);
 		Assert.Equal(0, TapjoyUnity.Tapjoy.Balance);
@@ -259,7 +213,7 @@ public class AdTests : GameTest
 	[Fact]
 	public void JapaneseOfferWallIsCARewardForKnownUser()
 	{
-		BootShop();
+		Boot();
 		Add<TapjoyPlacement>("Tapjoy", null);
 		TapjoyShowOfferButton button = Add<TapjoyShowOfferButton>("OfferButton", null);
 		Assert.Equal(100, DiamondShop.TapjoyAndCARewardList[0].caRewardPercentage);
@@ -284,10 +238,9 @@ public class AdTests : GameTest
 	public void BannerFollowsShopSetting()
 	{
 		Boot();
-		GameObject check = new GameObject("BannerCheck");
-		check.SetActive(false);
+		GameObject check = Inactive("BannerCheck");
 		BannerAdCheck bannerCheck = check.AddComponent<BannerAdCheck>();
-		GameObject banner = Child("Banner", check);
+		GameObject banner = Make("Banner", check);
 		Cross.Android.Ad.AdController controller = banner.AddComponent<Cross.Android.Ad.AdController>();
 		banner.AddComponent<BannerObject>();
 		Set(bannerCheck, "banner", banner);
@@ -327,29 +280,15 @@ public class AdTests : GameTest
 		Assert.Equal(new[] { "Video" }, AdNetwork.Shown.Skip(shown));
 	}
 
-	// MainManagers of earlier tests stay subscribed to the static referrer event; only the live
-	// one may answer it.
-	static void DropStaleReferrerHandlers()
-	{
-		FieldInfo f = typeof(Device.Referrer).GetField("Saved", BindingFlags.Static | BindingFlags.NonPublic);
-		Delegate all = (Delegate)f.GetValue(null);
-		if (all == null) return;
-		Delegate keep = null;
-		foreach (Delegate h in all.GetInvocationList())
-			if (!(h.Target is MainManager m) || m != null) keep = Delegate.Combine(keep, h);
-		f.SetValue(null, keep);
-	}
-
 	// Job 19: an install referrer of a type the server lists makes the start-up lookup play the
 	// referrer interstitial; the stored type is then cleared.
 	[Fact]
 	public void ReferrerAtStartPlaysInterstitial()
 	{
-		DropStaleReferrerHandlers();
 		Device.Referrer.Receive(1);
 		int shown = AdNetwork.Shown.Count, before = Server.Requests.Count;
 		Boot();
-		RunUntil(() => boot.mainManager.referrerInterstitial.gameObject.activeSelf, 3000);
+		RunUntil(() => boot.mainManager.referrerInterstitial.gameObject.activeSelf);
 		Assert.Single(Mine("referrer/loadAdReferrerType", before));
 		Assert.Equal(new[] { "Interstitial" }, AdNetwork.Shown.Skip(shown));
 		Assert.True(boot.mainManager.adReferrerFlag);
@@ -364,12 +303,11 @@ public class AdTests : GameTest
 	[Fact]
 	public void ReferrerLookupRules()
 	{
-		DropStaleReferrerHandlers();
 		int shown = AdNetwork.Shown.Count, before = Server.Requests.Count;
 		Boot();
 		Assert.Empty(Mine("referrer/loadAdReferrerType", before));
 		Device.Referrer.Receive(7);
-		RunUntil(() => Device.Referrer.Type == -1, 3000);
+		RunUntil(() => Device.Referrer.Type == -1);
 		Assert.Single(Mine("referrer/loadAdReferrerType", before));
 		Assert.Equal(-1, Device.Referrer.Type);
 		Assert.Equal(shown, AdNetwork.Shown.Count);
@@ -380,12 +318,11 @@ public class AdTests : GameTest
 		Assert.Equal(shown, AdNetwork.Shown.Count);
 
 		// A later run of the app, after two referrer interstitials.
-		Host.Reset();
-		DropStaleReferrerHandlers();
+		Restart();
 		PlayerPrefs.SetInt(MainManager.RewardOpenNumKey, 2);
 		Device.Referrer.Receive(2);
 		Boot();
-		RunUntil(() => boot.mainManager.referrerInterstitial.gameObject.activeSelf, 3000);
+		RunUntil(() => boot.mainManager.referrerInterstitial.gameObject.activeSelf);
 		Assert.Equal(new[] { "Interstitial" }, AdNetwork.Shown.Skip(shown));
 		Assert.False(boot.mainManager.adReferrerFlag);
 		Assert.Equal(3, PlayerPrefs.GetInt(MainManager.RewardOpenNumKey));

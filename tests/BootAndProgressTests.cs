@@ -1,23 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class BootAndProgressTests : GameTest
 {
-	// Boots and waits (in real time too) until the first start-up exchange with the server is over.
-	void BootRegistered()
-	{
-		Boot();
-		RunUntil(() => !boot.mainManager.LoadUserStatusFirst && SaveData.instance.data.deviceId == Global.deviceId, 3000);
-	}
-
-	List<string> Sent(string device, int from)
-	{
-		return Server.Requests.Skip(from).Where(r => r.Form.GetValueOrDefault("device_id") == device).Select(r => r.Path).ToList();
-	}
-
 	// Job 1: the first scene asks for the title once, behind an opaque fade, then fades in and plays the map music.
 	[Fact]
 	public void Boot_LoadsTitleBehindFadeAndPlaysMapMusic()
@@ -41,8 +28,7 @@ public class BootAndProgressTests : GameTest
 	[Fact]
 	public void SceneManager_SwapsRootsBehindTheLoadFade()
 	{
-		GameObject root = new GameObject("Scenes");
-		root.SetActive(false);
+		GameObject root = Inactive("Scenes");
 		GameObject title = new GameObject("TitleRoot");
 		GameObject game = new GameObject("GameRoot");
 		GameObject cover = new GameObject("Load");
@@ -87,7 +73,7 @@ public class BootAndProgressTests : GameTest
 	[Fact]
 	public void Progress_SavedOnPause_IsLoadedOnTheNextRun()
 	{
-		BootRegistered();
+		Boot();
 		string device = Global.deviceId;
 		SaveData save = SaveData.instance;
 		save.data.diamondPoint = 42;
@@ -100,11 +86,11 @@ public class BootAndProgressTests : GameTest
 		save.StageSave(1, 1, 1);
 		int before = Server.Requests.Count;
 		Host.Pause(true);
-		RunUntil(() => Sent(device, before).Contains("user/updateUserStatus"));
+		RunUntil(() => Mine("user/updateUserStatus", before).Any());
 		before = Server.Requests.Count;
 
 		// The next start of the app on the same data folder.
-		Host.Reset();
+		Restart();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Boot();
 		SaveData.Data data = SaveData.instance.data;
@@ -116,8 +102,8 @@ public class BootAndProgressTests : GameTest
 		Assert.Equal(new[] { 1 }, SaveData.instance.stageStarsData.difficult);
 		Assert.Equal(2, data.loginTotal);
 		// The prefs remember the first load from the server is done: this run only saves.
-		RunUntil(() => Sent(device, before).Contains("user/updateUserStatus"));
-		Assert.DoesNotContain("user/loadUserStatusJewel12d", Sent(device, before));
+		RunUntil(() => Mine("user/updateUserStatus", before).Any());
+		Assert.Empty(Mine("user/loadUserStatusJewel12d", before));
 		Assert.Empty(Host.Errors);
 	}
 
@@ -125,7 +111,7 @@ public class BootAndProgressTests : GameTest
 	[Fact]
 	public void Lives_RefillOverTimeAndWhileAway_NotifiedOnPause()
 	{
-		BootRegistered();
+		Boot();
 		SaveData.instance.data.chancePoint = 2;
 		SaveData.instance.data.addChanceTimer = DiamondShop.HeartRecoverNum;
 		Run(600f, 1f);
@@ -158,7 +144,7 @@ public class BootAndProgressTests : GameTest
 	[InlineData(3, 0, 300f, -500, 3, 300f)]
 	public void Lives_OfflineRefillStopsAtTheCap(int lives, int addChance, float timer, int awaySeconds, int expectedLives, float expectedTimer)
 	{
-		BootRegistered();
+		Boot();
 		SaveData.Data data = SaveData.instance.data;
 		Host.Pause(true);
 		data.chancePoint = lives;
@@ -175,7 +161,7 @@ public class BootAndProgressTests : GameTest
 	[Fact]
 	public void SaveData_RoundTripWithInvertedFlags()
 	{
-		BootRegistered();
+		Boot();
 		SaveData save = SaveData.instance;
 		save.data.muteFlag = true;
 		save.data.muteSEFlag = false;
@@ -197,7 +183,7 @@ public class BootAndProgressTests : GameTest
 		Assert.Equal("1234", items[4]);
 
 		// The next start, read before any frame runs.
-		Host.Reset();
+		Restart();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		global::Boot.Build();
 		SaveData.Data data = SaveData.instance.data;

@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static SceneParts;
 
 /// <summary>
 /// The collection shelf and its coin gacha, the scratch card, and the ball and lane choice that
@@ -9,7 +8,6 @@ using static SceneParts;
 /// </summary>
 public class CollectionTests : GameTest
 {
-
 	static void Own(params int[] items)
 	{
 		foreach (int i in items) SaveData.instance.oRMAccess.UpdateCollection(i);
@@ -18,8 +16,7 @@ public class CollectionTests : GameTest
 	// The collection scene: the shelf with its template rack, the gacha panel and its windows.
 	CollectionManager BuildCollection()
 	{
-		GameObject root = Make("Collection", null);
-		root.SetActive(false);
+		GameObject root = Inactive("Collection");
 		CollectionManager c = root.AddComponent<CollectionManager>();
 		GameObject shelf = Make("Shelf", root);
 		c.rackBase = Add<Rack>("RackBase", shelf);
@@ -154,8 +151,7 @@ public class CollectionTests : GameTest
 	public void ScratchingACardAddsItsItemToTheCollection()
 	{
 		Boot();
-		GameObject root = Make("Scratch", null);
-		root.SetActive(false);
+		GameObject root = Inactive("Scratch");
 		ScratchManager s = root.AddComponent<ScratchManager>();
 		GameObject grid = Make("Grid", root);
 		s.scratchBase = Add<ScratchObject>("Card", grid);
@@ -204,8 +200,7 @@ public class CollectionTests : GameTest
 
 	BallButton[] BuildBalls(out MessageWindow error)
 	{
-		GameObject root = Make("BallChange", null);
-		root.SetActive(false);
+		GameObject root = Inactive("BallChange");
 		BallChangeManager m = root.AddComponent<BallChangeManager>();
 		GameObject grid = Make("Grid", root);
 		error = Window("ErrorWindow", root);
@@ -222,8 +217,7 @@ public class CollectionTests : GameTest
 
 	LaneButton[] BuildLanes(out MessageWindow error)
 	{
-		GameObject root = Make("LaneChange", null);
-		root.SetActive(false);
+		GameObject root = Inactive("LaneChange");
 		LaneChangeManager m = root.AddComponent<LaneChangeManager>();
 		GameObject grid = Make("Grid", root);
 		error = Window("ErrorWindow", root);
@@ -281,32 +275,5 @@ public class CollectionTests : GameTest
 		Host.Pause(true);
 		Assert.Contains(SaveData.instance.oRMAccess.GetDataInt(), r => r.Id == (int)SaveData.tbl_data_int_index.ballNum && r.Data == 4);
 		Assert.Empty(Host.Errors);
-	}
-}
-
-// Scene parts built as a scene file would hold them: plain objects, components and closed dialogs.
-static class SceneParts
-{
-	public static GameObject Make(string name, GameObject parent)
-	{
-		GameObject g = new GameObject(name);
-		if (parent != null) g.transform.SetParent(parent.transform, false);
-		return g;
-	}
-
-	public static T Add<T>(string name, GameObject parent) where T : Component
-	{
-		return Make(name, parent).AddComponent<T>();
-	}
-
-	public static MessageWindow Window(string name, GameObject parent)
-	{
-		GameObject g = Make(name, parent);
-		MessageWindow w = g.AddComponent<MessageWindow>();
-		w.window = Make("Window", g);
-		w.label = Add<UILabel>("Label", w.window);
-		w.window.SetActive(false);
-		g.SetActive(false);
-		return w;
 	}
 }

@@ -1,60 +1,9 @@
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
-using System.Reflection;
-using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
 public class DialogAndSettingsTests : GameTest
 {
-	JsonNode savedIncentives;
-
-	public override void Dispose()
-	{
-		if (savedIncentives != null) ServerData()["incentive_list"] = savedIncentives;
-		base.Dispose();
-	}
-
-	static JsonObject ServerData()
-	{
-		return (JsonObject)typeof(GameServer).GetField("data", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Server);
-	}
-
-	void ServeIncentives(string json)
-	{
-		savedIncentives = ServerData()["incentive_list"].DeepClone();
-		ServerData()["incentive_list"] = JsonNode.Parse(json);
-	}
-
-	// Runs frames for the given real time, so that replies on their way arrive and are handled.
-	void Settle(int ms = 500)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (watch.ElapsedMilliseconds < ms) Run(1f / 30f);
-	}
-
-	// Runs frames until the condition holds, for at most ten seconds of real time.
-	void WaitFor(System.Func<bool> condition)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!condition() && watch.ElapsedMilliseconds < 10000) Run(1f / 30f);
-		Assert.True(condition(), "not reached in 10 s");
-	}
-
-	bool Asked(string path, int from)
-	{
-		return Server.Requests.Skip(from).Any(r => r.Path == path && r.Form.GetValueOrDefault("device_id") == Global.deviceId);
-	}
-
-	// Boots and waits until the start-up replies (user status, shop settings) have been handled.
-	void BootAnswered()
-	{
-		Boot();
-		WaitFor(() => !boot.mainManager.LoadUserStatusFirst && PlayerPrefs.HasKey(DiamondShop.HeartPriceKey));
-		Settle();
-	}
-
 	// Asks for the dialog of a display type; when none should show, waits until the request is
 	// in and its reply has had time to be handled.
 	void OpenDialog(int dispType, bool shows)
@@ -62,36 +11,12 @@ public class DialogAndSettingsTests : GameTest
 		int from = Server.Requests.Count;
 		boot.mainManager.OpenInformationDialog(dispType);
 		if (shows) {
-			WaitFor(() => boot.informationDialog.openFlag);
+			RunUntil(() => boot.informationDialog.openFlag);
 			return;
 		}
-		WaitFor(() => Asked("user/loadIncentiveFlgResource", from));
+		RunUntil(() => Mine("user/loadIncentiveFlgResource", from).Any());
 		Settle();
 		Assert.False(boot.informationDialog.openFlag);
-	}
-
-	static GameObject Child(string name, GameObject parent)
-	{
-		GameObject g = new GameObject(name);
-		g.transform.SetParent(parent.transform, false);
-		return g;
-	}
-
-	static T Add<T>(string name, GameObject parent) where T : Component
-	{
-		return Child(name, parent).AddComponent<T>();
-	}
-
-	static UISprite Sprite(string name, GameObject parent, string spriteName)
-	{
-		UISprite s = Add<UISprite>(name, parent);
-		s.spriteName = spriteName;
-		return s;
-	}
-
-	static void SetField(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 	}
 
 	// Job 6: at start the version check finds nothing to show and hands on to the server's
@@ -99,10 +24,10 @@ public class DialogAndSettingsTests : GameTest
 	[Fact]
 	public void InformationDialogShowsServerMessageAndPositiveButtonPaysReward()
 	{
-		BootAnswered();
-		WaitFor(() => boot.informationDialog.openFlag);
+		Boot();
+		RunUntil(() => boot.informationDialog.openFlag);
 
-		ServerRequest[] asked = Server.Requests.Where(r => r.Path == "user/loadIncentiveFlgResource" && r.Form["device_id"] == Global.deviceId).ToArray();
+		ServerRequest[] asked = Mine("user/loadIncentiveFlgResource");
 		Assert.Equal(new[] { "3", "0" }, asked.Select(r => r.Form["disp_type"]));
 		Assert.Equal("jp", asked[1].Form["country_code"]);
 		Assert.Equal("Information", boot.mainManager.informationDialogTitle.text);
@@ -128,10 +53,10 @@ public class DialogAndSettingsTests : GameTest
 		const string item = "{{ \"id\": {0}, \"activeFlg\": 1, \"dispType\": {1}, \"intervalType\": -1, \"intervalVolume\": {2}, " +
 			"\"textCode\": 0, \"isOneTimeOnly\": {3}, \"incentiveType\": 21, \"incentiveVolume\": {4}, \"title\": \"T{0}\", " +
 			"\"message\": \"M{0}\", \"textOk\": \"Ok\", \"textNg\": \"No\", \"url\": \"https://www.example/{0}\" }}";
-		ServeIncentives("[" + string.Format(item, 4, 0, 2, 0, 1) + "," + string.Format(item, 2, 1, 0, -1, 5) + "," +
+		Serve("incentive_list", "[" + string.Format(item, 4, 0, 2, 0, 1) + "," + string.Format(item, 2, 1, 0, -1, 5) + "," +
 			string.Format(item, 3, 2, 0, -1, 7) + "]");
 
-		BootAnswered();
+		Boot();
 		Assert.Equal(1, SaveData.instance.data.loginTotal);
 		OpenDialog(0, false);
 		OpenDialog(1, true);
@@ -144,9 +69,9 @@ public class DialogAndSettingsTests : GameTest
 		Host.Pause(true);
 
 		// A second run in which the accepted mark of id 3 is gone but its digit is still set.
-		Host.Reset();
+		Restart();
 		PlayerPrefs.DeleteKey(SaveData.dialogOkIdListKey + 3);
-		BootAnswered();
+		Boot();
 		Assert.Equal(2, SaveData.instance.data.loginTotal);
 		OpenDialog(0, true);
 		Assert.Equal("T4", boot.mainManager.informationDialogTitle.text);
@@ -164,9 +89,8 @@ public class DialogAndSettingsTests : GameTest
 	[Fact]
 	public void SettingsScreenSwitchesSoundNotificationsAndLanguage()
 	{
-		BootAnswered();
-		GameObject root = new GameObject("Setting");
-		root.SetActive(false);
+		Boot();
+		GameObject root = Inactive("Setting");
 		Setting setting = root.AddComponent<Setting>();
 		setting.SoundCheckSprite = Sprite("SoundOn", root, "");
 		setting.SoundOffCheckSprite = Sprite("SoundOff", root, "");
@@ -180,8 +104,8 @@ public class DialogAndSettingsTests : GameTest
 		setting.ButtonLanguageEnCheckSprite = Sprite("ButtonEn", root, "");
 		setting.nameInputButtonLabel = Add<UILabel>("NameButton", root);
 		UILabel des = Add<UILabel>("Des", root), contactId = Add<UILabel>("ContactId", root);
-		SetField(setting, "desLabel", des);
-		SetField(setting, "contactIDLabel", contactId);
+		Set(setting, "desLabel", des);
+		Set(setting, "contactIDLabel", contactId);
 		UISprite logo = Sprite("Logo", root, "logo_30_jp");
 		UISprite pass = Sprite("Pass", root, "bt_pass_jp");
 		root.SetActive(true);
@@ -231,7 +155,7 @@ public class DialogAndSettingsTests : GameTest
 	public void LanguageSwitchFollowsCountryStoredChoiceAndSpriteTables()
 	{
 		System.Environment.SetEnvironmentVariable("GAME_COUNTRY", "US");
-		BootAnswered();
+		Boot();
 		GameObject ui = new GameObject("Ui");
 		UISprite logo = Sprite("Logo", ui, "logo_30_jp");
 		logo.gameObject.SetActive(false);
@@ -265,18 +189,15 @@ public class DialogAndSettingsTests : GameTest
 	[Fact]
 	public void NameEntryFiltersIllegalCharactersAndSavesName()
 	{
-		BootAnswered();
-		GameObject root = new GameObject("NameInputWindow");
-		root.SetActive(false);
+		Boot();
+		GameObject root = Inactive("NameInputWindow");
 		NameInputWindow nameWindow = root.AddComponent<NameInputWindow>();
-		nameWindow.window = Add<MessageWindow>("Dialog", root);
-		nameWindow.window.window = Child("Window", nameWindow.window.gameObject);
+		nameWindow.window = Window("Dialog", root);
 		nameWindow.titleText = Add<UILabel>("Title", nameWindow.window.window);
 		UIInput input = Add<UIInput>("Input", nameWindow.window.window);
 		UIInputCheckIllegal check = input.gameObject.AddComponent<UIInputCheckIllegal>();
 		input.onChange.Add(new EventDelegate(check, "CheckIllegal"));
 		nameWindow.inputName = input;
-		nameWindow.window.Close();
 		root.SetActive(true);
 		Run(0.1f);
 		Assert.False(nameWindow.window.openFlag);
@@ -293,8 +214,8 @@ public class DialogAndSettingsTests : GameTest
 		Assert.False(nameWindow.window.openFlag);
 		Assert.Equal("Kenji", SaveData.instance.data.userName);
 		Assert.True(NameInputWindow.AlreadyNameInputFlag);
-		WaitFor(() => Asked("user/updateUserStatus", from));
-		Assert.Equal("Kenji", Server.Requests.Skip(from).First(r => r.Path == "user/updateUserStatus").Form["user_name"]);
+		RunUntil(() => Mine("user/updateUserStatus", from).Any());
+		Assert.Equal("Kenji", Mine("user/updateUserStatus", from).First().Form["user_name"]);
 		Assert.Empty(Host.Errors);
 	}
 

@@ -17,30 +17,11 @@ public class GiftAndResultTests : GameTest
 		void CountEnd(string value) { got.Add("CountEnd"); }
 	}
 
-	static T Add<T>(string name, GameObject parent) where T : Component
-	{
-		return Child(name, parent).AddComponent<T>();
-	}
-
-	static GameObject Child(string name, GameObject parent)
-	{
-		GameObject g = new GameObject(name);
-		if (parent != null) g.transform.SetParent(parent.transform, false);
-		return g;
-	}
-
-	static GameObject Inactive(string name)
-	{
-		GameObject g = new GameObject(name);
-		g.SetActive(false);
-		return g;
-	}
-
 	// One gift entry as the window's template holds it: labels, icon, and a Get button whose tap
 	// reaches the entry.
 	static GiftIndex GiftEntry(GameObject parent)
 	{
-		GameObject go = Child("GiftIndex", parent);
+		GameObject go = Make("GiftIndex", parent);
 		GiftIndex index = go.AddComponent<GiftIndex>();
 		index.textLabel = Add<UILabel>("Text", go);
 		index.insertTimeLabel = Add<UILabel>("InsertTime", go);
@@ -48,9 +29,8 @@ public class GiftAndResultTests : GameTest
 		index.getCountLabel = Add<UILabel>("Count", go);
 		index.icon = Add<UISprite>("Icon", go);
 		index.background = Add<UISprite>("Background", go);
-		index.getButton = Add<TouchMessage>("GetButton", go);
+		index.getButton = Button(Make("GetButton", go), go, "OnClick");
 		Add<UILabel>("Label", index.getButton.gameObject);
-		index.getButton.sendObjects.Add(new CountDown.SendObject { sendObject = go, methodName = "OnClick" });
 		return index;
 	}
 
@@ -63,13 +43,11 @@ public class GiftAndResultTests : GameTest
 		w.giftTabLabel = Add<UILabel>("Label", w.giftTabSprite.gameObject);
 		w.recordTabSprite = Add<UISprite>("RecordTab", root);
 		w.recordTabLabel = Add<UILabel>("Label", w.recordTabSprite.gameObject);
-		w.messageWindow = Add<MessageWindow>("Dialog", root);
-		w.messageWindow.window = Child("Window", w.messageWindow.gameObject);
-		w.messageWindow.gameObject.SetActive(false);
+		w.messageWindow = Window("Dialog", root);
 		w.indexOriginal = GiftEntry(w.draggablePanel.gameObject);
 		w.newLabel = Add<UISprite>("New", root);
-		w.openButton = Child("OpenButton", root);
-		w.openButton.AddComponent<TouchMessage>().sendObjects.Add(new CountDown.SendObject { sendObject = root, methodName = "ClickOpenButton" });
+		w.openButton = Make("OpenButton", root);
+		Button(w.openButton, root, "ClickOpenButton");
 		root.SetActive(true);
 		return w;
 	}
@@ -79,11 +57,6 @@ public class GiftAndResultTests : GameTest
 		return w.draggablePanel.GetComponentsInChildren<GiftIndex>().ToArray();
 	}
 
-	static ServerRequest[] Mine(string path, int from)
-	{
-		return Server.Requests.Skip(from).Where(r => r.Path == path && r.Form.GetValueOrDefault("device_id") == Global.deviceId).ToArray();
-	}
-
 	// Job 17: the server's presents are listed; claiming one grants it, and it moves to history.
 	[Fact]
 	public void GiftBoxListsPresentsAndClaimMovesToHistory()
@@ -91,7 +64,7 @@ public class GiftAndResultTests : GameTest
 		Boot();
 		SaveData.instance.data.diamondPoint = 10;
 		GiftWinodw w = GiftBox();
-		RunUntil(() => Shown(w).Length == 2, 3000);
+		RunUntil(() => Shown(w).Length == 2);
 		w.openButton.SendMessage("OnClick");
 		Run(0.2f);
 
@@ -108,7 +81,7 @@ public class GiftAndResultTests : GameTest
 		int before = Server.Requests.Count;
 		jewels.getButton.SendMessage("OnClick");
 		Run(0.1f);
-		RunUntil(() => Mine("user/requestPresentItem", before).Length == 1, 3000);
+		RunUntil(() => Mine("user/requestPresentItem", before).Length == 1);
 		Assert.Equal(15, SaveData.instance.data.diamondPoint);
 		Assert.True(jewels.getFlag);
 		Assert.True(jewels.getButton == null);
@@ -116,7 +89,7 @@ public class GiftAndResultTests : GameTest
 		Assert.Equal(jewels.id.ToString(), Mine("user/requestPresentItem", before).Single().Form["present_id"]);
 
 		w.SendMessage("GetHistory");
-		RunUntil(() => Shown(w).Length == 1, 3000);
+		RunUntil(() => Shown(w).Length == 1);
 		GiftIndex record = Shown(w)[0];
 		Assert.Equal("Welcome gift: 5 jewels", record.textLabel.text);
 		Assert.NotEqual("", record.getTimeLabel.text);
@@ -126,7 +99,7 @@ public class GiftAndResultTests : GameTest
 		Assert.Equal(Color.gray, w.giftTabSprite.color);
 
 		w.SendMessage("GetList");
-		RunUntil(() => Shown(w).Length == 1 && Shown(w)[0] != record, 3000);
+		RunUntil(() => Shown(w).Length == 1 && Shown(w)[0] != record);
 		Assert.Equal("Welcome gift: 500 coins", Shown(w)[0].textLabel.text);
 		Assert.Empty(Host.Errors);
 	}
@@ -182,7 +155,7 @@ public class GiftAndResultTests : GameTest
 	{
 		Boot();
 		GiftWinodw w = GiftBox();
-		RunUntil(() => Shown(w).Length == 2, 3000);
+		RunUntil(() => Shown(w).Length == 2);
 		Assert.Equal(1, PlayerPrefs.GetInt("plesentIconActive"));
 		Assert.Equal(Color.white, w.giftTabSprite.color);
 
@@ -198,7 +171,7 @@ public class GiftAndResultTests : GameTest
 		Shown(w).Single(g => !g.getFlag).getButton.SendMessage("OnClick");
 		Run(0.2f);
 		Assert.False(w.newLabel.gameObject.activeSelf);
-		RunUntil(() => Mine("user/requestPresentItem", before).Length == 2, 3000);
+		RunUntil(() => Mine("user/requestPresentItem", before).Length == 2);
 	}
 
 	// Job 18: the score counts up, the result window fades its logo in and opens with the score, and
@@ -209,20 +182,20 @@ public class GiftAndResultTests : GameTest
 		GameObject screen = Inactive("Result");
 		Score score = Add<Score>("Score", screen);
 		score.numberLabel = Add<UILabel>("Number", score.gameObject);
-		GameObject resultRoot = Child("ResultWindow", screen);
+		GameObject resultRoot = Make("ResultWindow", screen);
 		ResultWindow result = resultRoot.AddComponent<ResultWindow>();
 		result.score = score;
 		result.scoreLabel = Add<UILabel>("ScoreLabel", resultRoot);
 		result.resultLogo = Add<UISprite>("Logo", resultRoot);
 		result.window = Add<Window>("Window", resultRoot);
-		result.Filter = Child("Filter", screen);
+		result.Filter = Make("Filter", screen);
 
 		Receiver receiver = Add<Receiver>("Receiver", screen);
 		StarManager stars = Add<StarManager>("Stars", resultRoot);
 		stars.starBase = Star("StarBase", stars.gameObject, receiver.gameObject);
 		stars.newStarBase = Star("NewStarBase", stars.gameObject, receiver.gameObject);
 		stars.newStarBase.gameObject.SetActive(false);
-		stars.starFrame = Child("StarFrame", stars.gameObject);
+		stars.starFrame = Make("StarFrame", stars.gameObject);
 		stars.starFrameBase = Add<UISprite>("FrameBase", stars.gameObject);
 		screen.SetActive(true);
 		Assert.False(resultRoot.activeSelf);
@@ -292,7 +265,7 @@ public class GiftAndResultTests : GameTest
 		StarManager stars = Add<StarManager>("Stars", screen);
 		stars.starBase = Star("StarBase", screen, null);
 		stars.newStarBase = Star("NewStarBase", screen, null);
-		stars.starFrame = Child("StarFrame", screen);
+		stars.starFrame = Make("StarFrame", screen);
 		stars.starFrameBase = Add<UISprite>("FrameBase", screen);
 		screen.SetActive(true);
 		stars.InitStar(total, prev);
@@ -319,7 +292,7 @@ public class GiftAndResultTests : GameTest
 		c.numberStart = 3;
 		Receiver receiver = Add<Receiver>("Receiver", go);
 		c.sendObjects = new List<CountDown.SendObject> { new CountDown.SendObject { sendObject = receiver.gameObject, methodName = "CountEnd" } };
-		c.frontObject = Child("Front", null);
+		c.frontObject = Make("Front", null);
 		c.backSprite.fillAmount = 1f;
 		go.SetActive(true);
 		Assert.Equal("num_3", c.numberSprite.spriteName);

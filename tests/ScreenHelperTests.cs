@@ -1,23 +1,9 @@
-using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class ScreenHelperTests : GameTest
 {
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-	}
-
-	static GameObject Inactive(string name)
-	{
-		GameObject go = new GameObject(name);
-		go.SetActive(false);
-		return go;
-	}
-
 	static Touch Finger(float x, float y, TouchPhase phase)
 	{
 		return new Touch { position = new Vector2(x, y), phase = phase };
@@ -115,6 +101,8 @@ public class ScreenHelperTests : GameTest
 		Frames(1);
 		Assert.Equal(0.65f, cam.orthographicSize, 4);
 		Host.SetTouches();
+		Frames(1);
+		Assert.Equal(0.72f, cam.orthographicSize, 4);
 		Frames(60);
 		Assert.Equal(1f, cam.orthographicSize);
 		Assert.InRange(cam.transform.localPosition.x, -240f, 240f);

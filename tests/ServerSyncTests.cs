@@ -17,18 +17,6 @@ public class ServerSyncTests : GameTest
 		public bool status;
 	}
 
-	List<ServerRequest> Sent(string device, int from = 0)
-	{
-		return Server.Requests.Skip(from).Where(r => r.Form.GetValueOrDefault("device_id") == device).ToList();
-	}
-
-	// Boots and waits (in real time too) until the first start-up exchange with the server is over.
-	void BootRegistered()
-	{
-		Boot();
-		RunUntil(() => !boot.mainManager.LoadUserStatusFirst && SaveData.instance.data.deviceId == Global.deviceId, 3000);
-	}
-
 	// Runs a server call of the game to its end.
 	JsonOperation Call(Func<Action<JsonOperation>, JsonOperation> start)
 	{
@@ -42,7 +30,7 @@ public class ServerSyncTests : GameTest
 	void Push(string achieve)
 	{
 		boot.mainManager.SaveUserStatus();
-		RunUntil(() => Sent(Global.deviceId).Any(r => r.Path == "user/updateUserStatus" && r.Form.GetValueOrDefault("user_achieve") == achieve));
+		RunUntil(() => Mine("user/updateUserStatus").Any(r => r.Form.GetValueOrDefault("user_achieve") == achieve));
 	}
 
 	// The phone's stars (normal, event, difficult), in memory and in the stage rows, as a play leaves them.
@@ -65,7 +53,7 @@ public class ServerSyncTests : GameTest
 	public void UserStatus_SyncAndDeviceChange()
 	{
 		GrowthPush.Events.Clear();
-		BootRegistered();
+		Boot();
 		string oldPhone = Global.deviceId;
 		var paths = Sent(oldPhone).Select(r => r.Path).ToList();
 		Assert.True(paths.IndexOf("user/loadUserStatusJewel12d") >= 0);
@@ -81,9 +69,9 @@ public class ServerSyncTests : GameTest
 		RunUntil(() => Sent(oldPhone).Any(r => r.Form.GetValueOrDefault("user_achieve") == "321"));
 		ChangeCodes codes = Call(f => Service.DeviceLoadChangeCode(null, null, f, oldPhone)).GetJson<ChangeCodes>();
 
-		Host.Reset();
+		Restart();
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(dataDir, "new-phone"));
-		BootRegistered();
+		Boot();
 		string newPhone = Global.deviceId;
 		Assert.NotEqual(oldPhone, newPhone);
 		Assert.Empty(SaveData.instance.data.stageStars);
@@ -110,7 +98,7 @@ public class ServerSyncTests : GameTest
 	[Fact]
 	public void UserStatus_MergeKeepsHigherLocalAndOverwriteReplaces()
 	{
-		BootRegistered();
+		Boot();
 		SaveData save = SaveData.instance;
 		MainManager main = boot.mainManager;
 		SetStars(new[] { 2, 1, 3 }, new[] { 1, 1 }, new[] { 2 });
@@ -138,7 +126,7 @@ public class ServerSyncTests : GameTest
 		main.LoadDataForcing();
 		Assert.Equal(new[] { "Title" }, Host.LevelLoads.Skip(loads));
 		RunUntil(() => Sent(Global.deviceId, before).Any(r => r.Form.GetValueOrDefault("delete_flg") == "0"));
-		RunUntil(() => Sent(Global.deviceId, before).Count(r => r.Path == "user/updateUserStatus") == 2 && save.data.deviceId == Global.deviceId);
+		RunUntil(() => Mine("user/updateUserStatus", before).Length == 2 && save.data.deviceId == Global.deviceId);
 		Assert.Equal(new[] { 1, 1 }, save.data.stageStars);
 		Assert.Equal(new[] { 1, 1 }, save.oRMAccess.GetStage(0));
 		Assert.Empty(save.stageStarsData.eventStage1);
@@ -153,7 +141,7 @@ public class ServerSyncTests : GameTest
 	[Fact]
 	public void Json_UnreachableServer_FailsThenFinally()
 	{
-		BootRegistered();
+		Boot();
 		string url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
 		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
 		l.Start();
@@ -172,8 +160,7 @@ public class ServerSyncTests : GameTest
 
 			boot.mainManager.LoadUserStatusFirst = true;
 			boot.mainManager.InitUserStatus();
-			DateTime until = DateTime.Now.AddSeconds(1);
-			RunUntil(() => DateTime.Now > until, 100000);
+			Settle(1000);
 			Assert.True(boot.mainManager.LoadUserStatusFirst);
 		}
 		finally {

@@ -1,85 +1,11 @@
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
-using System.Reflection;
-using System.Text.Json.Nodes;
 using Cross.Android;
 using UnityEngine;
 using Xunit;
 
 public class ShopTests : GameTest
 {
-	JsonNode savedOthers;
-
-	public override void Dispose()
-	{
-		if (savedOthers != null) ServerData()["othersList"] = savedOthers;
-		base.Dispose();
-	}
-
-	static JsonObject ServerData()
-	{
-		return (JsonObject)typeof(GameServer).GetField("data", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Server);
-	}
-
-	// Runs frames for the given real time, so that replies on their way arrive and are handled.
-	void Settle(int ms = 500)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (watch.ElapsedMilliseconds < ms) Run(1f / 30f);
-	}
-
-	// Runs frames until the condition holds, for at most ten seconds of real time.
-	void WaitFor(System.Func<bool> condition)
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (!condition() && watch.ElapsedMilliseconds < 10000) Run(1f / 30f);
-		Assert.True(condition(), "not reached in 10 s");
-	}
-
-	// Boots and waits until the start-up replies (user status, shop settings) have been handled.
-	void BootAnswered()
-	{
-		Boot();
-		WaitFor(() => !boot.mainManager.LoadUserStatusFirst && PlayerPrefs.HasKey(DiamondShop.HeartPriceKey));
-		Settle();
-	}
-
-	IEnumerable<ServerRequest> MyRequests(string path)
-	{
-		return Server.Requests.Where(r => r.Path == path && r.Form.GetValueOrDefault("device_id") == Global.deviceId);
-	}
-
-	static GameObject Child(string name, GameObject parent)
-	{
-		GameObject g = new GameObject(name);
-		g.transform.SetParent(parent.transform, false);
-		return g;
-	}
-
-	static T Add<T>(string name, GameObject parent) where T : Component
-	{
-		return Child(name, parent).AddComponent<T>();
-	}
-
-	static MessageWindow Dialog(string name)
-	{
-		GameObject g = new GameObject(name);
-		MessageWindow w = g.AddComponent<MessageWindow>();
-		w.window = Child("Window", g);
-		w.label = Add<UILabel>("Label", w.window);
-		w.Close();
-		return w;
-	}
-
-	// A closed dialog whose own object stays active, so a button's message can reach it.
-	static MessageWindow Reachable(string name)
-	{
-		MessageWindow w = Dialog(name);
-		w.gameObject.SetActive(true);
-		return w;
-	}
-
 	static DiamondShopItem ItemBase(GameObject parent)
 	{
 		DiamondShopItem item = Add<DiamondShopItem>("ItemBase", parent);
@@ -101,16 +27,14 @@ public class ShopTests : GameTest
 	// The coin shop screen as a scene holds it: each row's button sends BuyCoin to its row.
 	CoinShop BuildCoinShop(out GameObject grid)
 	{
-		GameObject root = new GameObject("CoinShop");
-		root.SetActive(false);
+		GameObject root = Inactive("CoinShop");
 		CoinShop shop = root.AddComponent<CoinShop>();
-		grid = Child("Grid", root);
+		grid = Make("Grid", root);
 		shop.CoinShopItemBase = ItemBase(grid);
-		TouchMessage button = Add<TouchMessage>("Button", shop.CoinShopItemBase.gameObject);
-		button.sendObjects.Add(new CountDown.SendObject { sendObject = shop.CoinShopItemBase.gameObject, methodName = "BuyCoin" });
-		shop.tapJoyObject = Child("Tapjoy", root);
-		shop.buySuccessWindow = Dialog("BuySuccess");
-		shop.diamondShopWindow = Dialog("JewelShop");
+		Button(Make("Button", shop.CoinShopItemBase.gameObject), shop.CoinShopItemBase.gameObject, "BuyCoin");
+		shop.tapJoyObject = Make("Tapjoy", root);
+		shop.buySuccessWindow = Window("BuySuccess");
+		shop.diamondShopWindow = Window("JewelShop");
 		root.SetActive(true);
 		Run(0.1f);
 		return shop;
@@ -120,8 +44,8 @@ public class ShopTests : GameTest
 	// billing for a direct buy), the plus button opens the jewel shop.
 	BuyDiamondButton BuildBuyWindow(MessageWindow jewelShop, out BuyDiamondWindow window)
 	{
-		MessageWindow dialog = Dialog("BuyDiamondWindow");
-		GameObject yes = Child("YesButton", dialog.window);
+		MessageWindow dialog = Window("BuyDiamondWindow");
+		GameObject yes = Make("YesButton", dialog.window);
 		window = yes.AddComponent<BuyDiamondWindow>();
 		window.window = dialog;
 		window.title = Add<UILabel>("Title", dialog.window);
@@ -129,9 +53,8 @@ public class ShopTests : GameTest
 		window.text2 = Add<UILabel>("Text2", dialog.window);
 		window.diamondText = Add<UILabel>("Price", dialog.window);
 		window.itemSprite = Add<UISprite>("Icon", dialog.window);
-		window.plusButton = Child("PlusButton", dialog.window);
-		window.plusButton.AddComponent<TouchMessage>().sendObjects.Add(
-			new CountDown.SendObject { sendObject = jewelShop.gameObject, methodName = "Open" });
+		window.plusButton = Make("PlusButton", dialog.window);
+		Button(window.plusButton, jewelShop.gameObject, "Open");
 		BillingControllerCustom billing = yes.AddComponent<BillingControllerCustom>();
 		billing.BillingProductId = BillingProductId.lifepoint;
 		GameObject lifeButton = new GameObject("LifeButton");
@@ -146,10 +69,10 @@ public class ShopTests : GameTest
 	[Fact]
 	public void BuyButtonSpendsJewelsOnLives()
 	{
-		BootAnswered();
+		Boot();
 		SaveData.instance.data.diamondPoint = 25;
 		int lives = SaveData.instance.data.chancePoint;
-		BuyDiamondButton button = BuildBuyWindow(Dialog("JewelShop"), out BuyDiamondWindow window);
+		BuyDiamondButton button = BuildBuyWindow(Window("JewelShop"), out BuyDiamondWindow window);
 
 		button.SendMessage("OnClick");
 		Run(0.1f);
@@ -172,9 +95,11 @@ public class ShopTests : GameTest
 	[Fact]
 	public void PurchaseWithEnoughAndWithTooFewJewels()
 	{
-		BootAnswered();
+		Boot();
 		Device.AppStore.Purchases.Clear();
-		MessageWindow jewelShop = Reachable("JewelShop");
+		// Closed, but its object active so that the plus button's message reaches it.
+		MessageWindow jewelShop = Window("JewelShop");
+		jewelShop.gameObject.SetActive(true);
 		Assert.False(jewelShop.openFlag);
 		BuyDiamondButton button = BuildBuyWindow(jewelShop, out BuyDiamondWindow window);
 		int lives = SaveData.instance.data.chancePoint;
@@ -201,7 +126,7 @@ public class ShopTests : GameTest
 		Assert.Equal("lifepoint", receipt.ProductId);
 		Assert.False(receipt.Paid);
 		Assert.Equal(lives + 5, SaveData.instance.data.chancePoint);
-		Assert.Empty(MyRequests("user/insertUserPayment"));
+		Assert.Empty(Mine("user/insertUserPayment"));
 
 		SaveData.instance.data.diamondPoint = 49;
 		CoinShop coinShop = BuildCoinShop(out GameObject grid);
@@ -218,18 +143,17 @@ public class ShopTests : GameTest
 	[Fact]
 	public void JewelShopPurchaseReachesStoreAndStaysUnpaid()
 	{
-		BootAnswered();
+		Boot();
 		Device.AppStore.Purchases.Clear();
 		int payments = GrowthPush.Events.Count(e => e == "Payment");
-		GameObject root = new GameObject("DiamondShop");
-		root.SetActive(false);
+		GameObject root = Inactive("DiamondShop");
 		DiamondShop shop = root.AddComponent<DiamondShop>();
-		GameObject grid = Child("Grid", root);
+		GameObject grid = Make("Grid", root);
 		shop.diamondShopItemBase = ItemBase(grid);
 		shop.diamondShopItemBase.billingControllerCustom = shop.diamondShopItemBase.gameObject.AddComponent<BillingControllerCustom>();
 		shop.diamondShopItemBase.buyButtonController = Add<BuyButtonController>("BuyButton", shop.diamondShopItemBase.gameObject);
-		shop.rewardObject = Child("Reward", grid);
-		shop.tapJoyObject = Child("Tapjoy", grid);
+		shop.rewardObject = Make("Reward", grid);
+		shop.tapJoyObject = Make("Tapjoy", grid);
 		root.SetActive(true);
 		Run(0.2f);
 
@@ -251,7 +175,7 @@ public class ShopTests : GameTest
 		Assert.False(receipt.Paid);
 		Assert.Equal(0, SaveData.instance.data.diamondPoint);
 		Assert.Equal(0, SaveData.instance.data.isPurchase);
-		Assert.Empty(MyRequests("user/insertUserPayment"));
+		Assert.Empty(Mine("user/insertUserPayment"));
 		Assert.Equal(payments, GrowthPush.Events.Count(e => e == "Payment"));
 		Assert.Empty(Host.Errors);
 	}
@@ -260,7 +184,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void CoinShopTradesJewelsForCoins()
 	{
-		BootAnswered();
+		Boot();
 		SaveData.instance.data.diamondPoint = 60;
 		CoinShop shop = BuildCoinShop(out GameObject grid);
 
@@ -276,8 +200,8 @@ public class ShopTests : GameTest
 		Assert.True(shop.buySuccessWindow.openFlag);
 		Assert.Equal("ジュエルと交換しました！", shop.buySuccessWindow.text);
 		Assert.False(shop.diamondShopWindow.openFlag);
-		WaitFor(() => MyRequests("history/insertUserItems").Any());
-		IReadOnlyDictionary<string, string> form = MyRequests("history/insertUserItems").Last().Form;
+		RunUntil(() => Mine("history/insertUserItems").Any());
+		IReadOnlyDictionary<string, string> form = Mine("history/insertUserItems").Last().Form;
 		Assert.Equal("1", form["item_category"]);
 		Assert.Equal("5500", form["user_state01"]);
 		Assert.Equal("60", form["coin_before"]);
@@ -290,7 +214,7 @@ public class ShopTests : GameTest
 	[Fact]
 	public void ProductInfoIdsSetShopPricesAndFlags()
 	{
-		BootAnswered();
+		Boot();
 		Assert.Equal(600, DiamondShop.HeartRecoverNum);
 		Assert.False(DiamondShop.HeartRecoverSale);
 		Assert.Equal(10, DiamondShop.HeartPrice);
@@ -298,14 +222,13 @@ public class ShopTests : GameTest
 		Run(0.1f);
 		Assert.Equal(600f, SaveData.instance.data.addChanceTimer);
 
-		savedOthers = ServerData()["othersList"].DeepClone();
-		ServerData()["othersList"] = JsonNode.Parse("[" +
+		Serve("othersList", "[" +
 			"{ \"id\": 116, \"volume\": 20, \"priceJp\": 1, \"deleteFlg\": 0 }," +
 			"{ \"id\": 117, \"volume\": 15, \"priceJp\": 1, \"deleteFlg\": 2 }," +
 			"{ \"id\": 118, \"volume\": 300, \"priceJp\": 0, \"deleteFlg\": 2 }," +
 			"{ \"id\": 120, \"volume\": 250, \"priceJp\": 0, \"deleteFlg\": 2 }]");
 		DiamondShop.LoadProductInfo();
-		WaitFor(() => DiamondShop.HeartRecoverNum == 300);
+		RunUntil(() => DiamondShop.HeartRecoverNum == 300);
 		Assert.Equal(20, DiamondShop.StageUnlockDiamondNum);
 		Assert.False(DiamondShop.StageUnlockDiamond);
 		Assert.False(DiamondShop.StageUnlockSale);
@@ -323,9 +246,8 @@ public class ShopTests : GameTest
 		Assert.Equal(300f, SaveData.instance.data.addChanceTimer);
 
 		// The server's own settings again, so the shared shop state is as other tests expect it.
-		ServerData()["othersList"] = savedOthers;
-		savedOthers = null;
+		Restore();
 		DiamondShop.LoadProductInfo();
-		WaitFor(() => DiamondShop.GachaPrice == 100);
+		RunUntil(() => DiamondShop.GachaPrice == 100);
 	}
 }

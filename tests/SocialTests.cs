@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,33 +14,13 @@ public class SocialTests : GameTest
 		base.Dispose();
 	}
 
-	static void Set(object target, string field, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType) {
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return; }
-		}
-		throw new ArgumentException(field);
-	}
-
-	static MessageWindow Window(string name)
-	{
-		GameObject dialog = new GameObject(name);
-		MessageWindow w = dialog.AddComponent<MessageWindow>();
-		w.window = new GameObject("Window");
-		w.window.transform.SetParent(dialog.transform, false);
-		w.window.SetActive(false);
-		return w;
-	}
-
 	TweetButtonCustom TweetButton(int limit, Global.TweetType type, string text)
 	{
-		GameObject go = new GameObject("TweetButton");
-		go.SetActive(false);
+		GameObject go = Inactive("TweetButton");
 		TweetButtonCustom b = go.AddComponent<TweetButtonCustom>();
 		b.buttonLabel = new GameObject("Label").AddComponent<UILabel>();
 		b.errorWindow = Window("Error");
-		b.errorLabel = b.errorWindow.window.AddComponent<UILabel>();
+		b.errorLabel = b.errorWindow.label;
 		Set(b, "limit", limit);
 		Set(b, "type", (int)type);
 		Set(b, "text", text);
@@ -51,28 +28,9 @@ public class SocialTests : GameTest
 		return b;
 	}
 
-	// Waits for a server reply, with room for a loaded machine.
-	void Await(Func<bool> condition)
-	{
-		RunUntil(condition, 6000);
-	}
-
-	// Runs frames for half a second of real time, so replies that change nothing have arrived.
-	void Settle()
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while (watch.ElapsedMilliseconds < 500) Run(0.1f);
-	}
-
-	List<ServerRequest> Posts(int from, string path)
-	{
-		return Server.Requests.Skip(from).Where(r => r.Path == path && r.Form.GetValueOrDefault("device_id") == Global.deviceId).ToList();
-	}
-
 	FacebookEventController Invites(string max)
 	{
-		GameObject go = new GameObject("Facebook");
-		go.SetActive(false);
+		GameObject go = Inactive("Facebook");
 		FacebookEventController fb = go.AddComponent<FacebookEventController>();
 		fb.FBButtonObj = new GameObject("FacebookButton");
 		fb.FriendSelectorMax = max;
@@ -91,15 +49,15 @@ public class SocialTests : GameTest
 		int start = Server.Requests.Count;
 
 		tweet.gameObject.SendMessage("OnClick");
-		Await(() => SaveData.instance.data.chancePoint == lives + 1);
+		RunUntil(() => SaveData.instance.data.chancePoint == lives + 1);
 		Assert.Equal("つぶやく", tweet.buttonLabel.text);
 		Assert.Contains("Twitter: I bowled!", Device.Apps.Shared);
-		Assert.Equal(((int)Global.TweetType.HOME).ToString(), Posts(start, "history/insertUserTweet").Single().Form["type"]);
+		Assert.Equal(((int)Global.TweetType.HOME).ToString(), Mine("history/insertUserTweet", start).Single().Form["type"]);
 
 		DiamondShop.ResultSocialLineFlag = true;
 		MessageWindow thanks = Window("Thanks");
-		GameObject go = new GameObject("LineButton");
-		go.SetActive(false);
+		thanks.gameObject.SetActive(true);
+		GameObject go = Inactive("LineButton");
 		NormalTweetButton line = go.AddComponent<NormalTweetButton>();
 		line.textLabel = new GameObject("Text").AddComponent<UILabel>();
 		line.input = new GameObject("Input").AddComponent<UIInput>();
@@ -173,9 +131,9 @@ public class SocialTests : GameTest
 		int jewels = SaveData.instance.data.diamondPoint;
 		int start = Server.Requests.Count;
 		fb.openFriendSelectWindow();
-		Await(() => Posts(start, "user/insertUserFBInvitation").Count == 5);
+		RunUntil(() => Mine("user/insertUserFBInvitation", start).Length == 5);
 		Assert.Equal(new[] { "100000000000011", "100000000000012", "100000000000013", "100000000000014", "100000000000015" },
-			Posts(start, "user/insertUserFBInvitation").Select(r => r.Form["friend_identity"]).OrderBy(s => s));
+			Mine("user/insertUserFBInvitation", start).Select(r => r.Form["friend_identity"]).OrderBy(s => s));
 		Assert.Equal(jewels + 5, SaveData.instance.data.diamondPoint);
 		Assert.Empty(Host.Errors);
 	}
@@ -192,19 +150,19 @@ public class SocialTests : GameTest
 
 		tweet.gameObject.SendMessage("TweetResult", "0");
 		Settle();
-		Assert.Empty(Posts(start, "history/insertUserTweet"));
+		Assert.Empty(Mine("history/insertUserTweet", start));
 
 		other.gameObject.SendMessage("TweetResult", "-1");
-		Await(() => Posts(start, "history/insertUserTweet").Count == 1);
+		RunUntil(() => Mine("history/insertUserTweet", start).Length == 1);
 		Settle();
 		Assert.Equal(lives, SaveData.instance.data.chancePoint);
 
 		for (int i = 1; i <= 2; i++) {
 			tweet.gameObject.SendMessage("TweetResult", "-1");
-			Await(() => SaveData.instance.data.chancePoint == lives + i);
+			RunUntil(() => SaveData.instance.data.chancePoint == lives + i);
 		}
 		tweet.gameObject.SendMessage("TweetResult", "-1");
-		Await(() => Posts(start, "history/insertUserTweet").Count == 4);
+		RunUntil(() => Mine("history/insertUserTweet", start).Length == 4);
 		Settle();
 		Assert.Equal(lives + 2, SaveData.instance.data.chancePoint);
 
@@ -227,21 +185,21 @@ public class SocialTests : GameTest
 		int start = Server.Requests.Count;
 		FacebookEventController fb = Invites("2");
 		fb.openFriendSelectWindow();
-		Await(() => Posts(start, "user/insertUserFBInvitation").Count == 2);
+		RunUntil(() => Mine("user/insertUserFBInvitation", start).Length == 2);
 		Assert.Equal(jewels + 2, SaveData.instance.data.diamondPoint);
 
 		fb.FriendSelectorMax = "3";
 		fb.openFriendSelectWindow();
-		Await(() => Posts(start, "user/insertUserFBInvitation").Count == 3);
+		RunUntil(() => Mine("user/insertUserFBInvitation", start).Length == 3);
 		Settle();
-		Assert.Equal("100000000000013", Posts(start, "user/insertUserFBInvitation").Last().Form["friend_identity"]);
+		Assert.Equal("100000000000013", Mine("user/insertUserFBInvitation", start).Last().Form["friend_identity"]);
 		Assert.Equal(jewels + 3, SaveData.instance.data.diamondPoint);
 
 		fb.FriendSelectorMax = "";
 		fb.openFriendSelectWindow();
-		Await(() => Posts(start, "user/getFBInvitedFriendIdList").Count == 3);
+		RunUntil(() => Mine("user/getFBInvitedFriendIdList", start).Length == 3);
 		Settle();
-		Assert.Equal(3, Posts(start, "user/insertUserFBInvitation").Count);
+		Assert.Equal(3, Mine("user/insertUserFBInvitation", start).Length);
 		Assert.Equal(jewels + 3, SaveData.instance.data.diamondPoint);
 	}
 }

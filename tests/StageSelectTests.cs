@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
-using static SceneParts;
 
 // The stage select screen (worlds, ready window, play, play lock, item unlocks, mascot, map
 // background) and the daily login bonus.
@@ -28,23 +26,6 @@ public class StageSelectTests : GameTest
 		StageData.OldMapFlag = StageData.OldMapEventFlag = StageData.EndlessEventFlag = false;
 		DiamondShop.DifficultStageFree = false;
 		LoginBonus.isBonus = RouletteManager.RouletteBonusFlag = false;
-	}
-
-	static void SetField(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
-	static T GetField<T>(object target, string field)
-	{
-		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-	}
-
-	static TouchMessage Button(GameObject button, GameObject target, string method, string param = null)
-	{
-		TouchMessage t = button.AddComponent<TouchMessage>();
-		t.sendObjects.Add(new CountDown.SendObject { sendObject = target, methodName = method, stringParam = param });
-		return t;
 	}
 
 	static StageIcon Icon(int stage, Vector3 position)
@@ -74,8 +55,7 @@ public class StageSelectTests : GameTest
 	// The stage select scene with the parts its start, update, ready window, play and play lock use.
 	StageSelectManager BuildStageSelect()
 	{
-		GameObject root = Make("StageSelectManager", null);
-		root.SetActive(false);
+		GameObject root = Inactive("StageSelectManager");
 		StageSelectManager s = root.AddComponent<StageSelectManager>();
 		s.klondileLock = Make("KlondikeLock", root);
 		s.prevWorldButton = Make("PrevWorld", root);
@@ -88,7 +68,7 @@ public class StageSelectTests : GameTest
 		s.unlockDiamondObject = Make("UnlockDiamond", root);
 		s.unlockStarObject = Make("UnlockStar", root);
 		s.unlockStrokeObject = Make("UnlockStroke", root);
-		SetField(s, "header", Add<Header>("Header", root));
+		Set(s, "header", Add<Header>("Header", root));
 		s.noLifeWindow = Add<NoLifeWindow>("NoLife", root);
 		s.noLifeWindow.noLifeWindow = Window("NoLifeWindow", root);
 		s.diamondShopWindow = Window("DiamondShop", root);
@@ -101,9 +81,9 @@ public class StageSelectTests : GameTest
 		GameObject ready = s.readyWindow.window;
 		s.readyWindow.endMyFillter = Make("EndFilter", root);
 		s.readyWindow.endMyFillter.SetActive(false);
-		SetField(s, "readyWindowList", new List<GameObject> { s.readyWindow.gameObject });
-		SetField(s, "readyStars", new List<UISprite> { Add<UISprite>("Star1", ready), Add<UISprite>("Star2", ready), Add<UISprite>("Star3", ready) });
-		SetField(s, "stageNumLabel", Add<UILabel>("StageNum", ready));
+		Set(s, "readyWindowList", new List<GameObject> { s.readyWindow.gameObject });
+		Set(s, "readyStars", new List<UISprite> { Add<UISprite>("Star1", ready), Add<UISprite>("Star2", ready), Add<UISprite>("Star3", ready) });
+		Set(s, "stageNumLabel", Add<UILabel>("StageNum", ready));
 		s.itemHelpLabel = Add<UILabel>("ItemHelp", ready);
 		s.treasureWindow = Make("Treasure", ready);
 		s.windSkill = Item("Wind", ready);
@@ -125,7 +105,7 @@ public class StageSelectTests : GameTest
 		foreach (string label in new[] { "unlockTitleLabel", "unlockTimeTitleLabel", "unlockTimeLabel", "unlockDiamondTitleLabel",
 			"unlockDiamondLabel", "unlockStarTitleLabel", "unlockStarLabel", "unlockTicketTitleLabel", "unlockTicketLabel",
 			"unlockFacebookTitleLabel", "unlockFacebookLabel" })
-			typeof(StageSelectManager).GetField(label).SetValue(s, Add<UILabel>(label, lockWindow));
+			Set(s, label, Add<UILabel>(label, lockWindow));
 		s.playLockTextWindow = Window("PlayLockText", root);
 
 		s.unlockManager = Add<UnlockManager>("UnlockManager", root);
@@ -167,8 +147,8 @@ public class StageSelectTests : GameTest
 		s.targetStageIcon = icon;
 		Run(0.1f);
 		Assert.True(s.readyWindow.openFlag);
-		Assert.Equal("STAGE:3", GetField<UILabel>(s, "stageNumLabel").text);
-		Assert.Equal(new[] { "result_star_1", "result_star_1", "result_star_2" }, GetField<List<UISprite>>(s, "readyStars").Select(x => x.spriteName));
+		Assert.Equal("STAGE:3", Get<UILabel>(s, "stageNumLabel").text);
+		Assert.Equal(new[] { "result_star_1", "result_star_1", "result_star_2" }, Get<List<UISprite>>(s, "readyStars").Select(x => x.spriteName));
 		Assert.False(s.playLock.activeSelf);
 		Assert.True(s.playButtonCollider.enabled);
 
@@ -283,7 +263,7 @@ public class StageSelectTests : GameTest
 		s.stageIcon = Icon(stage, Vector3.zero);
 		s.SendMessage("SetNextStageReadyWindow");
 		Assert.True(s.readyWindow.openFlag);
-		Assert.Equal("STAGE:" + stage, GetField<UILabel>(s, "stageNumLabel").text);
+		Assert.Equal("STAGE:" + stage, Get<UILabel>(s, "stageNumLabel").text);
 		Assert.Equal(defaultItem, StageSelectManager.ItemDefaultUseNo);
 		UnlockManager u = s.unlockManager;
 		Assert.Equal(sprite != null, u.unlockWindow.openFlag);
@@ -303,7 +283,7 @@ public class StageSelectTests : GameTest
 		SaveData.instance.data.diamondPoint = price;
 		StageSelectManager s = BuildStageSelect();
 		s.OpenReadyWindow(Icon(1, Vector3.zero));
-		Header header = GetField<Header>(s, "header");
+		Header header = Get<Header>(s, "header");
 		TouchMessage wind = Button(Make("WindButton", s.readyWindow.window), s.gameObject, "UseItem", "Wind");
 		TouchMessage next = Button(Make("NextButton", s.readyWindow.window), s.gameObject, "UseItem", "Next");
 
@@ -323,8 +303,7 @@ public class StageSelectTests : GameTest
 
 	LoginBonus BuildLoginBonus()
 	{
-		GameObject root = Make("LoginBonus", null);
-		root.SetActive(false);
+		GameObject root = Inactive("LoginBonus");
 		LoginBonus b = root.AddComponent<LoginBonus>();
 		b.loginBonusPanel = Make("Panel", root);
 		b.loginBonusLogo = Add<UISprite>("Logo", b.loginBonusPanel);
@@ -360,7 +339,7 @@ public class StageSelectTests : GameTest
 			int requests = Server.Requests.Count;
 			int lives = SaveData.instance.data.chancePoint;
 			LoginBonus b = BuildLoginBonus();
-			RunUntil(() => b.messageWindow.openFlag, 120);
+			RunUntil(() => b.messageWindow.openFlag);
 			ServerRequest check = Server.Requests.Skip(requests).Single(r => r.Path == "user/checkUtil");
 			Assert.Equal(Global.deviceId, check.Form["device_id"]);
 			Assert.Equal("jp", check.Form["country_code"]);
@@ -389,7 +368,7 @@ public class StageSelectTests : GameTest
 			UnityEngine.Object.Destroy(b.gameObject);
 			int jewels = SaveData.instance.data.diamondPoint;
 			b = BuildLoginBonus();
-			RunUntil(() => b.messageWindow.openFlag, 120);
+			RunUntil(() => b.messageWindow.openFlag);
 			Assert.Equal("通算ログイン2日目", b.totalLabel.text);
 			Assert.Equal("連続ログイン2日目", b.continueLabel.text);
 			Assert.Equal(jewels + 1, SaveData.instance.data.diamondPoint);
