@@ -126,7 +126,7 @@ public class ShopTests : GameTest
 		Assert.Equal("lifepoint", receipt.ProductId);
 		Assert.False(receipt.Paid);
 		Assert.Equal(lives + 5, SaveData.instance.data.chancePoint);
-		Assert.Empty(Mine("user/insertUserPayment"));
+		Assert.Empty(Mine("history/insertUserPayment"));
 
 		SaveData.instance.data.diamondPoint = 49;
 		CoinShop coinShop = BuildCoinShop(out GameObject grid);
@@ -175,8 +175,17 @@ public class ShopTests : GameTest
 		Assert.False(receipt.Paid);
 		Assert.Equal(0, SaveData.instance.data.diamondPoint);
 		Assert.Equal(0, SaveData.instance.data.isPurchase);
-		Assert.Empty(Mine("user/insertUserPayment"));
+		Assert.Empty(Mine("history/insertUserPayment"));
 		Assert.Equal(payments, GrowthPush.Events.Count(e => e == "Payment"));
+
+		// Only a paid answer, which only the test can give, runs the success path.
+		Device.AppStore.PayNextPurchase();
+		second.buyButtonController.SendMessage("OnClick");
+		RunUntil(() => SaveData.instance.data.isPurchase == 1);
+		Assert.True(Device.AppStore.Purchases[1].Paid);
+		Assert.Equal("diamond2", Assert.Single(Mine("history/insertUserPayment")).Form["product_id"]);
+		Assert.Equal(52, SaveData.instance.data.diamondPoint);
+		Assert.Equal(payments + 1, GrowthPush.Events.Count(e => e == "Payment"));
 		Assert.Empty(Host.Errors);
 	}
 

@@ -12,8 +12,6 @@ namespace Device
 		public class Entry
 		{
 			public int Id;
-			public string Ticker;
-			public string Title;
 			public string Text;
 			public long DelayMs;
 		}
@@ -22,10 +20,10 @@ namespace Device
 		public static readonly List<Entry> Cancelled = new List<Entry>();
 
 		// One with the same id is replaced, as the phone does.
-		public static void Schedule(int id, string ticker, string title, string text, long delayMs)
+		public static void Schedule(int id, string text, long delayMs)
 		{
 			Cancel(id);
-			Scheduled.Add(new Entry { Id = id, Ticker = ticker, Title = title, Text = text, DelayMs = delayMs });
+			Scheduled.Add(new Entry { Id = id, Text = text, DelayMs = delayMs });
 			Debug.Log("Notification " + id + " in " + delayMs + " ms: " + text);
 		}
 

@@ -37,7 +37,7 @@ namespace UnityEngine
 
 		public static void LoadLevelAdditive(string levelName) { Host.LevelLoads.Add(levelName); }
 		public static void OpenURL(string url) { Host.OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
-		public static void Quit() { Host.QuitRequested = true; }
+		public static void Quit() { }
 
 		internal static void UpdateLoads()
 		{
@@ -58,7 +58,6 @@ namespace UnityEngine
 
 		public bool allowSceneActivation { get { return allow; } set { allow = value; } }
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0.9f; } }
 	}
 
 	public static class Time
@@ -66,7 +65,6 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		/// <summary>Sum of the frames' unscaled delta times (the host's clock, not the wall clock).</summary>
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeScale { get; set; } = 1f;
@@ -76,7 +74,6 @@ namespace UnityEngine
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledDeltaTime = dt;
 			unscaledTime += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
@@ -84,7 +81,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
+			time = deltaTime = unscaledTime = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 		}
@@ -100,11 +97,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public static class Input
@@ -113,17 +107,13 @@ namespace UnityEngine
 
 		public static int touchCount { get { return current.Length; } }
 		public static Touch GetTouch(int index) { return current[index]; }
-		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void Log(object message, Object context) { Console.WriteLine(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception)
 		{
 			Host.Errors.Add(exception);
@@ -167,7 +157,5 @@ namespace UnityEngine
 			for (int i = 0; i < found.Count; i++) a.SetValue(found[i], i);
 			return (Object[])a;
 		}
-
-		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return (T[])FindObjectsOfTypeAll(typeof(T)); }
 	}
 }

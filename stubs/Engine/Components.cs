@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		[SerializeField] float m_OrthographicSize = 5f;
 		[SerializeField] Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
-		public bool orthographic = true;
 
 		/// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
 		public static Camera main
@@ -72,11 +71,9 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		[SerializeField] bool m_Enabled = true;
 		[SerializeField] Material m_Material;
 		bool ownMaterial;
 
-		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
 		/// <summary>This renderer's own material: the shared one is copied on first use.</summary>
 		public Material material
@@ -102,11 +99,7 @@ namespace UnityEngine
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 	}
 
-	public class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-	}
+	public class BoxCollider : Collider { }
 
 	public class ParticleSystem : Component
 	{
@@ -121,13 +114,9 @@ namespace UnityEngine
 		/// <summary>Seconds since Play (wraps with duration when looping).</summary>
 		public float time { get { return elapsed; } }
 		public bool isPlaying { get { return playing; } }
-		public bool isStopped { get { return !playing; } }
 
 		public void Play() { if (!playing) elapsed = 0f; playing = true; }
-		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 		public void Clear() { }
-		public void Simulate(float t) { elapsed = t; }
 
 		internal override void Enabled() { if (playOnAwake) Play(); }
 		internal override void Tick(float deltaTime)
@@ -144,10 +133,7 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal float stateTime, stateLength;
-		internal string state;
 		public float normalizedTime { get { return stateLength > 0f ? stateTime / stateLength : 0f; } }
-		public float length { get { return stateLength; } }
-		public bool IsName(string name) { return state == name; }
 	}
 
 	public class Animator : Behaviour
@@ -156,22 +142,21 @@ namespace UnityEngine
 		/// <summary>Length in seconds of every state (no clips here): normalizedTime reaches 1 after it.</summary>
 		public float stateLength = 1f;
 		public float speed = 1f;
-		string state = "";
 		float stateTime;
 
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
 			get { return m_Controller; }
-			set { m_Controller = value; stateTime = 0f; state = ""; }
+			set { m_Controller = value; stateTime = 0f; }
 		}
 
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-		public void Play(string stateName, int layer, float normalizedTime) { state = stateName; stateTime = normalizedTime * stateLength; }
+		public void Play(string stateName, int layer, float normalizedTime) { stateTime = normalizedTime * stateLength; }
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
-			return new AnimatorStateInfo { stateTime = stateTime, stateLength = stateLength, state = state };
+			return new AnimatorStateInfo { stateTime = stateTime, stateLength = stateLength };
 		}
 
 		internal override void Enabled() { stateTime = 0f; }
@@ -193,7 +178,6 @@ namespace UnityEngine
 		[SerializeField] float m_Volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 		bool playing;
 		float delay, elapsed;
@@ -201,12 +185,10 @@ namespace UnityEngine
 		public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 		/// <summary>True from Play until Stop, or until a non-looping clip's length has run.</summary>
 		public bool isPlaying { get { return playing; } }
-		public float time { get { return elapsed; } }
 
 		public void Play() { playing = true; delay = 0f; elapsed = 0f; }
 		public void PlayDelayed(float delay) { Play(); this.delay = delay; }
 		public void Stop() { playing = false; elapsed = 0f; }
-		public void Pause() { playing = false; }
 
 		internal override void Enabled() { if (playOnAwake && (object)clip != null) Play(); }
 		internal override void Tick(float deltaTime)

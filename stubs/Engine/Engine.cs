@@ -15,8 +15,6 @@ namespace UnityEngine
 		public static readonly List<string> OpenedUrls = new List<string>();
 		/// <summary>Exceptions thrown by game code inside messages or coroutines (also logged).</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
-		/// <summary>Set by Application.Quit.</summary>
-		public static bool QuitRequested;
 
 		/// <summary>Runs one whole frame.</summary>
 		public static void Frame(float deltaTime = 1f / 60f) { Engine.Frame(deltaTime); }
@@ -53,25 +51,16 @@ namespace UnityEngine
 			LevelLoads.Clear();
 			OpenedUrls.Clear();
 			Errors.Clear();
-			QuitRequested = false;
 		}
 	}
 
 	public class YieldInstruction { }
 
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
-		internal float waitUntil;
 		internal int steppedFrame = -1;
 		internal bool done;
 	}
@@ -152,7 +141,7 @@ namespace UnityEngine
 				c.live = false;
 				Send(c, "OnDisable", null, false);
 			}
-			if (!c.go.activeInHierarchy && c is MonoBehaviour m) StopCoroutines(m, null, null);
+			if (!c.go.activeInHierarchy && c is MonoBehaviour m) StopCoroutines(m);
 		}
 
 		internal static void RefreshTree(GameObject g)
@@ -222,17 +211,17 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, routine = routine };
+			Coroutine co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Step(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine which)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines.ToArray())
-				if (co.owner == (object)owner && (routine == null || co.routine == routine) && (which == null || co == which))
+				if (co.owner == (object)owner)
 				{
 					co.done = true;
 					coroutines.Remove(co);
@@ -254,7 +243,6 @@ namespace UnityEngine
 		{
 			object w = co.wait;
 			if (w == null) return true;
-			if (w is WaitForSeconds) return Time.time >= co.waitUntil;
 			if (w is Coroutine c) return c.done;
 			if (w is AsyncOperation a) return a.isDone;
 			if (w is WWW www) return www.isDone;
@@ -276,7 +264,6 @@ namespace UnityEngine
 				object y = top.Current;
 				if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
 				co.wait = y;
-				if (y is WaitForSeconds s) co.waitUntil = Time.time + s.seconds;
 				return;
 			}
 			co.done = true;
@@ -322,7 +309,7 @@ namespace UnityEngine
 			if (c.live) { c.live = false; Send(c, "OnDisable", null, false); }
 			if (c.awoken) Send(c, "OnDestroy", null, false);
 			c.destroyed = true;
-			if (c is MonoBehaviour m) StopCoroutines(m, null, null);
+			if (c is MonoBehaviour m) StopCoroutines(m);
 		}
 
 		// ---- instantiate ----

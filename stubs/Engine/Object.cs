@@ -35,12 +35,8 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return Engine.Clone(original); }
 		public static void Destroy(Object obj) { Engine.Destroy(obj); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object target)
-		{
-			GameObject go = target is Component c ? c.gameObject : target as GameObject;
-			if (go != null) go.transform.root.gameObject.dontDestroy = true;
-		}
+		// Levels are never unloaded here, so every object already outlives its level.
+		public static void DontDestroyOnLoad(Object target) { }
 	}
 
 	public class Component : Object
@@ -54,17 +50,11 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 
 		// Engine components advance their own state here once a frame while live.
 		internal virtual void Tick(float deltaTime) { }
@@ -80,30 +70,22 @@ namespace UnityEngine
 			get { return m_Enabled; }
 			set { if (m_Enabled == value) return; m_Enabled = value; if (go != null) Engine.Refresh(this); }
 		}
-		public bool isActiveAndEnabled { get { return m_Enabled && go != null && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine, null); }
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, null, routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
 	}
 
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool asset, dontDestroy;
+		internal bool asset;
 		bool active = true;
 		Transform tr;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool asset, bool register = true)
 		{
 			this.name = name;
@@ -140,12 +122,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
 			return null;
 		}
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			foreach (Component c in components) if (c is T t) list.Add(t);
-			return list.ToArray();
-		}
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
 			T[] all = GetComponentsInChildren<T>(includeInactive);
@@ -172,8 +148,7 @@ namespace UnityEngine
 			if (lifeCycle)
 			{
 				foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-					foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-						if (t != null && GetComponent(t) == null) Add(t, true);
+					if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) Add(req.m_Type0, true);
 			}
 			GameObject previous = Component.pending;
 			Component.pending = this;
@@ -189,7 +164,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true, options); }
 
 		public static GameObject Find(string name)
@@ -209,7 +183,6 @@ namespace UnityEngine
 		Quaternion localRot = Quaternion.identity;
 
 		public Transform parent { get { return parentTr; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, parentTr)) return;
@@ -236,9 +209,6 @@ namespace UnityEngine
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-		public Transform root { get { Transform t = this; while (t.parentTr != null) t = t.parentTr; return t; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public Transform Find(string n)
 		{
 			foreach (Transform c in children) if (c.name == n) return c;
@@ -261,7 +231,6 @@ namespace UnityEngine
 			get { return parentTr == null ? localRot : parentTr.rotation * localRot; }
 			set { localRot = parentTr == null ? value : Quaternion.Inverse(parentTr.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentTr == null ? localScl : Vector3.Scale(parentTr.lossyScale, localScl); } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
@@ -284,8 +253,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 }

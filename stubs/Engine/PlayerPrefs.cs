@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's PlayerPrefs, kept in a JSON file under Application.persistentDataPath (not the real engine).
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -43,9 +42,7 @@ namespace UnityEngine
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Data.ints.TryGetValue(key, out int v) ? v : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return Data.floats.TryGetValue(key, out float v) ? v : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
 
 		public static void SetInt(string key, int value) { Remove(key); Data.ints[key] = value; Save(); }
@@ -54,7 +51,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
 		public static void DeleteKey(string key) { Remove(key); Save(); }
-		public static void DeleteAll() { store = new Store(); loadedFrom = FilePath; Save(); }
 
 		/// <summary>Writes the file (every Set also does); written whole to a temporary file, then moved into place.</summary>
 		public static void Save()

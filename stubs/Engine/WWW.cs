@@ -12,8 +12,6 @@ namespace UnityEngine
 		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public byte[] data { get { return new FormUrlEncodedContent(fields).ReadAsByteArrayAsync().Result; } }
 	}
 
 	/// <summary>GET (no form) or form-url-encoded POST, run on a task; yield it in a coroutine or poll isDone.</summary>
@@ -24,7 +22,6 @@ namespace UnityEngine
 		string failure;
 		byte[] data;
 
-		public WWW(string url) : this(url, (WWWForm)null) { }
 		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
@@ -33,7 +30,6 @@ namespace UnityEngine
 
 		public string url { get; private set; }
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : 0f; } }
 		/// <summary>Null on success; the exception message, or "code reason" for a non-2xx answer.</summary>
 		public string error { get { return done ? failure : null; } }
 		public byte[] bytes { get { return done && data != null ? data : new byte[0]; } }

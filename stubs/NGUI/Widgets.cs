@@ -1,12 +1,7 @@
 // Stand-in for the NGUI UI kit's widgets and panels (not the real kit).
 using UnityEngine;
 
-public abstract class UIRect : MonoBehaviour
-{
-	public abstract float alpha { get; set; }
-}
-
-public class UIWidget : UIRect
+public class UIWidget : MonoBehaviour
 {
 	[SerializeField] protected Color mColor = Color.white;
 	[SerializeField] protected int mWidth = 100;
@@ -18,7 +13,7 @@ public class UIWidget : UIRect
 		set { mColor = value; }
 	}
 
-	public override float alpha
+	public float alpha
 	{
 		get { return mColor.a; }
 		set { mColor.a = value; }
@@ -91,12 +86,12 @@ public class UILabel : UIWidget
 	}
 }
 
-public class UIPanel : UIRect
+public class UIPanel : MonoBehaviour
 {
 	[SerializeField] float mAlpha = 1f;
 	[SerializeField] Vector2 mClipOffset;
 
-	public override float alpha
+	public float alpha
 	{
 		get { return mAlpha; }
 		set { mAlpha = value < 0f ? 0f : (value > 1f ? 1f : value); }

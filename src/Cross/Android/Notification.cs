@@ -11,7 +11,6 @@ namespace Cross.Android
 			public string ticker;
 			public string title;
 			public string text;
-			public int icon;
 
 			public Parameter(int id, string ticker, string title, string text, int icon)
 			{
@@ -19,13 +18,12 @@ namespace Cross.Android
 				this.ticker = ticker;
 				this.title = title;
 				this.text = text;
-				this.icon = icon;
 			}
 		}
 
 		public static void SetNotificationSchedule(int id, string ticker, string title, string text, long delayMs)
 		{
-			Device.Notifications.Schedule(id, ticker, title, text, delayMs);
+			Device.Notifications.Schedule(id, text, delayMs);
 		}
 
 		public static void CancelNotificationAll()
