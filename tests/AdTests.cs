@@ -3,11 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// Reward videos (UnityAdsButton, AdColonyButton), the offer wall (TapjoyPlacement,
-/// TapjoyShowOfferButton), banners (BannerObject, BannerAdCheck), MainManager's special ad and the
-/// install referrer's interstitial.
-/// </summary>
+// Reward videos, the offer wall, banners, MainManager's special ad and the referrer interstitial.
 public class AdTests : GameTest
 {
 	readonly int bannerCount = BannerObject.bannerviewCount;
@@ -25,8 +21,7 @@ public class AdTests : GameTest
 		base.Dispose();
 	}
 
-	// The reward video panel: the button (by the name AppLovin calls back), its info window with
-	// the heart gauge, the loading and got-item windows.
+	// The reward video panel: button, info window with the heart gauge, loading and got-item windows.
 	UnityAdsButton AdsButton(bool withAdColony)
 	{
 		GameObject go = Inactive("Unity Ads Button");
@@ -51,8 +46,7 @@ public class AdTests : GameTest
 		return b;
 	}
 
-	// Job 19: each Unity Ads video adds a heart to the gauge; at the maximum the life is granted,
-	// the gauge empties and the day's showing is used.
+	// Job 19: each Unity Ads video adds a heart; at the maximum the life is granted and the day's showing used.
 	[Fact]
 	public void UnityAdsVideoFillsGaugeAndGrantsLife()
 	{
@@ -89,32 +83,7 @@ public class AdTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 19: an AdColony reward video (the share picks it) adds its amount and grants the life at
-	// the maximum.
-	[Fact]
-	public void AdColonyVideoGrantsLifeAtMaximum()
-	{
-		Boot();
-		DiamondShop.AdColonyParcent = 100;
-		SaveData.Data d = SaveData.instance.data;
-		d.chancePoint = 1;
-		d.unityAdsHeartNum = DiamondShop.UnityAdsHeartMaxNum - 1;
-		UnityAdsButton b = AdsButton(true);
-		Run(0.2f);
-
-		int before = Server.Requests.Count;
-		b.SendMessage("OnClick");
-		RunUntil(() => Mine("history/insertUserAction", before).Length == 1);
-		Assert.Equal(2, d.chancePoint);
-		Assert.Equal(0, d.unityAdsHeartNum);
-		Assert.False(Get<MessageWindow>(b, "loadWindow").gameObject.activeSelf);
-		ServerRequest r = Mine("history/insertUserAction", before).Single();
-		Assert.Equal("107", r.Form["action_category"]);
-		Assert.Equal(DiamondShop.UnityAdsHeartMaxNum.ToString(), r.Form["action_state02"]);
-	}
-
-	// One roll of 0-99 split in order AdColony, AppLovin, Unity Ads; a missing AdColony button
-	// passes its share on; shares below 100 in total leave the rest with no ad.
+	// One roll of 0-99 picks AdColony, AppLovin or Unity Ads by share, whose video at the maximum grants the life.
 	[Theory]
 	[InlineData(100, 0, 0, true, "107")]
 	[InlineData(0, 100, 0, true, "106")]
@@ -127,7 +96,9 @@ public class AdTests : GameTest
 		DiamondShop.AdColonyParcent = adColony;
 		DiamondShop.AdLovinParcent = appLovin;
 		DiamondShop.UnityAdsParcent = unity;
-		SaveData.instance.data.unityAdsHeartNum = 0;
+		SaveData.Data d = SaveData.instance.data;
+		d.chancePoint = 1;
+		d.unityAdsHeartNum = DiamondShop.UnityAdsHeartMaxNum - 1;
 		UnityAdsButton b = AdsButton(hasAdColony);
 		Run(0.2f);
 
@@ -135,15 +106,16 @@ public class AdTests : GameTest
 		b.SendMessage("OnClick");
 		Run(0.2f);
 		if (expect != "") RunUntil(() => Mine("history/insertUserAction", before).Length == 1);
-		string got = string.Join(" ", Mine("history/insertUserAction", before).Select(r => r.Form["action_category"]));
+		ServerRequest[] sent = Mine("history/insertUserAction", before);
+		string got = string.Join(" ", sent.Select(r => r.Form["action_category"]));
 		if (Get<MessageWindow>(b, "loadWindow").gameObject.activeSelf) got += " loading";
 		Assert.Equal(expect, got);
-		Assert.Equal(expect == "" ? 0 : 1, SaveData.instance.data.unityAdsHeartNum);
+		Assert.All(sent, r => Assert.Equal(DiamondShop.UnityAdsHeartMaxNum.ToString(), r.Form["action_state02"]));
+		Assert.Equal(expect == "" ? 1 : 2, d.chancePoint);
+		Assert.Equal(expect == "" ? DiamondShop.UnityAdsHeartMaxNum - 1 : 0, d.unityAdsHeartNum);
 	}
 
-	// UnityAdsButton shows the video button by the server's timing type: each day up to the daily
-	// number, at the first lobby, any time; never with full lives or in the Cage scene. A hidden
-	// button moves the start button back to the centre.
+	// The video button shows by the server's timing type and daily limit, never with full lives or in Cage.
 	[Theory]
 	[InlineData("Daily", 0, 2, "", true)]
 	[InlineData("Daily", 3, 2, "", false)]
@@ -167,8 +139,7 @@ public class AdTests : GameTest
 		Assert.Equal(shown || level != "" ? 120f : 0f, Get<GameObject>(b, "buttonObjectCenter").transform.localPosition.x);
 	}
 
-	// Job 19: the offer wall opens (Tapjoy for a player who chose English), and on closing its earned
-	// points become jewels with a message.
+	// Job 19: the offer wall (Tapjoy, for English) turns earned points into jewels with a message on closing.
 	[Fact]
 	public void OfferWallTurnsEarnedPointsIntoJewels()
 	{
@@ -208,8 +179,7 @@ public class AdTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// A Japanese player gets the CA Reward wall by the place's percentage, keyed by the user id;
-	// without a user id nothing opens.
+	// A Japanese player gets the CA Reward wall keyed by the user id; without a user id nothing opens.
 	[Fact]
 	public void JapaneseOfferWallIsCARewardForKnownUser()
 	{
@@ -231,9 +201,7 @@ public class AdTests : GameTest
 		SaveData.instance.data.user_id = id;
 	}
 
-	// Job 19: the banner registers its ad controller and MainManager's banner check shows it as the
-	// shop's setting says: hidden when the server turns banners off, or for a paying user when the
-	// server hides them from such users.
+	// Job 19: the banner registers its controller and shows as the shop setting and purchase state say.
 	[Fact]
 	public void BannerFollowsShopSetting()
 	{
@@ -280,26 +248,27 @@ public class AdTests : GameTest
 		Assert.Equal(new[] { "Video" }, AdNetwork.Shown.Skip(shown));
 	}
 
-	// Job 19: an install referrer of a type the server lists makes the start-up lookup play the
-	// referrer interstitial; the stored type is then cleared.
-	[Fact]
-	public void ReferrerAtStartPlaysInterstitial()
+	// Job 19: a listed referrer type at start plays the interstitial and clears the type; from the third on the flag stays off.
+	[Theory]
+	[InlineData(1, 0, true)]
+	[InlineData(2, 2, false)]
+	public void ReferrerAtStartPlaysInterstitial(int type, int opened, bool flag)
 	{
-		Device.Referrer.Receive(1);
+		PlayerPrefs.SetInt(MainManager.RewardOpenNumKey, opened);
+		Device.Referrer.Receive(type);
 		int shown = AdNetwork.Shown.Count, before = Server.Requests.Count;
 		Boot();
 		RunUntil(() => boot.mainManager.referrerInterstitial.gameObject.activeSelf);
 		Assert.Single(Mine("referrer/loadAdReferrerType", before));
 		Assert.Equal(new[] { "Interstitial" }, AdNetwork.Shown.Skip(shown));
-		Assert.True(boot.mainManager.adReferrerFlag);
+		Assert.Equal(flag, boot.mainManager.adReferrerFlag);
 		Assert.True(boot.mainManager.backbuttonAdFlag);
-		Assert.Equal(1, PlayerPrefs.GetInt(MainManager.RewardOpenNumKey));
+		Assert.Equal(opened + 1, PlayerPrefs.GetInt(MainManager.RewardOpenNumKey));
 		Assert.Equal(-1, Device.Referrer.Type);
 		Assert.Empty(Host.Errors);
 	}
 
-	// A referrer arriving after start is looked up once; a type the server does not list plays
-	// nothing; from the third listed match on the interstitial still plays but the flag stays off.
+	// A referrer arriving after start is looked up once; a type the server does not list plays nothing.
 	[Fact]
 	public void ReferrerLookupRules()
 	{
@@ -309,22 +278,11 @@ public class AdTests : GameTest
 		Device.Referrer.Receive(7);
 		RunUntil(() => Device.Referrer.Type == -1);
 		Assert.Single(Mine("referrer/loadAdReferrerType", before));
-		Assert.Equal(-1, Device.Referrer.Type);
 		Assert.Equal(shown, AdNetwork.Shown.Count);
 		Assert.False(boot.mainManager.referrerInterstitial.gameObject.activeSelf);
 		Device.Referrer.Receive(1);
 		Run(0.5f);
 		Assert.Single(Mine("referrer/loadAdReferrerType", before));
 		Assert.Equal(shown, AdNetwork.Shown.Count);
-
-		// A later run of the app, after two referrer interstitials.
-		Restart();
-		PlayerPrefs.SetInt(MainManager.RewardOpenNumKey, 2);
-		Device.Referrer.Receive(2);
-		Boot();
-		RunUntil(() => boot.mainManager.referrerInterstitial.gameObject.activeSelf);
-		Assert.Equal(new[] { "Interstitial" }, AdNetwork.Shown.Skip(shown));
-		Assert.False(boot.mainManager.adReferrerFlag);
-		Assert.Equal(3, PlayerPrefs.GetInt(MainManager.RewardOpenNumKey));
 	}
 }

@@ -91,7 +91,6 @@ public class BootAndProgressTests : GameTest
 
 		// The next start of the app on the same data folder.
 		Restart();
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		Boot();
 		SaveData.Data data = SaveData.instance.data;
 		Assert.Equal(device, Global.deviceId);
@@ -133,8 +132,7 @@ public class BootAndProgressTests : GameTest
 		Assert.Empty(Device.Notifications.Scheduled);
 	}
 
-	// Rule: time away refills one life per interval with the overshoot carried, stops at the cap (5 + addChance)
-	// and then restarts the timer full; a clock set back credits nothing.
+	// Rule: time away refills a life per interval with the overshoot carried, up to 5 + addChance; a clock set back credits nothing.
 	[Theory]
 	[InlineData(2, 0, 120f, 1500, 5, 420f)]
 	[InlineData(3, 0, 120f, 1500, 5, 600f)]
@@ -156,8 +154,7 @@ public class BootAndProgressTests : GameTest
 		Assert.Equal(expectedTimer, data.addChanceTimer);
 	}
 
-	// Rule: Save writes the mute, sound and notification flags inverted (0 = on), JoinUserItems sends them the same
-	// way, and Load reads every saved value back.
+	// Rule: Save and JoinUserItems write the mute, sound and notification flags inverted; Load reads all back.
 	[Fact]
 	public void SaveData_RoundTripWithInvertedFlags()
 	{
@@ -184,7 +181,6 @@ public class BootAndProgressTests : GameTest
 
 		// The next start, read before any frame runs.
 		Restart();
-		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 		global::Boot.Build();
 		SaveData.Data data = SaveData.instance.data;
 		Assert.True(data.muteFlag);

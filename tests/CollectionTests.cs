@@ -2,10 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// The collection shelf and its coin gacha, the scratch card, and the ball and lane choice that
-/// the collection count unlocks.
-/// </summary>
+// The collection shelf and its coin gacha, the scratch card, and the ball and lane choice.
 public class CollectionTests : GameTest
 {
 	static void Own(params int[] items)
@@ -92,8 +89,7 @@ public class CollectionTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// A draw that raises the owned count to a ball's or lane's count names it in the notice, and
-	// the ball and lane screens then show it unlocked; a draw that adds nothing new notices nothing.
+	// A draw reaching a ball's or lane's count notices it and unlocks it on its screen; others notice nothing.
 	[Theory]
 	[InlineData(1, "ball_icon_2")]
 	[InlineData(2, "ball_icon_3")]
@@ -122,11 +118,11 @@ public class CollectionTests : GameTest
 
 		int n = int.Parse(icon.Substring(icon.LastIndexOf('_') + 1)) - 1;
 		if (icon.StartsWith("ball")) {
-			BallButton[] balls = BuildBalls(out _);
+			BallButton[] balls = BuildChoice<BallChangeManager, BallButton>(out _);
 			Assert.False(balls[n].lockIcon.activeSelf);
 			Assert.True(balls[n + 1].lockIcon.activeSelf);
 		} else {
-			LaneButton[] lanes = BuildLanes(out _);
+			LaneButton[] lanes = BuildChoice<LaneChangeManager, LaneButton>(out _);
 			Assert.False(lanes[n].lockIcon.activeSelf);
 			Assert.True(lanes[n + 1].lockIcon.activeSelf);
 		}
@@ -184,8 +180,7 @@ public class CollectionTests : GameTest
 		Assert.Equal(card.itemNo, got.item_id);
 		Assert.Equal(1, got.state01);
 
-		// Shown again, the cards are covered anew with the same prizes; a second scratch is no
-		// longer new.
+		// Shown again, the cards are covered anew with the same prizes; a second scratch is not new.
 		s.getWindow.Close();
 		root.SetActive(false);
 		root.SetActive(true);
@@ -198,38 +193,23 @@ public class CollectionTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	BallButton[] BuildBalls(out MessageWindow error)
+	// The ball or lane screen: its manager clones the template button once a choice.
+	B[] BuildChoice<M, B>(out MessageWindow error) where M : Component where B : Component
 	{
-		GameObject root = Inactive("BallChange");
-		BallChangeManager m = root.AddComponent<BallChangeManager>();
+		GameObject root = Inactive(typeof(M).Name);
+		M m = root.AddComponent<M>();
 		GameObject grid = Make("Grid", root);
 		error = Window("ErrorWindow", root);
-		m.baseButton = Add<BallButton>("Ball", grid);
-		m.baseButton.sprite = Add<UISprite>("Sprite", m.baseButton.gameObject);
-		m.baseButton.check = Make("Check", m.baseButton.gameObject);
-		m.baseButton.lockIcon = Make("Lock", m.baseButton.gameObject);
-		m.baseButton.errorWindow = error;
-		m.baseButton.messageLabel = error.label;
+		B b = Add<B>("Button", grid);
+		Set(b, "sprite", Add<UISprite>("Sprite", b.gameObject));
+		Set(b, "check", Make("Check", b.gameObject));
+		Set(b, "lockIcon", Make("Lock", b.gameObject));
+		Set(b, "errorWindow", error);
+		Set(b, "messageLabel", error.label);
+		Set(m, "baseButton", b);
 		root.SetActive(true);
 		Run(0.1f);
-		return grid.GetComponentsInChildren<BallButton>(true).Where(b => b != m.baseButton).OrderBy(b => b.ballNum).ToArray();
-	}
-
-	LaneButton[] BuildLanes(out MessageWindow error)
-	{
-		GameObject root = Inactive("LaneChange");
-		LaneChangeManager m = root.AddComponent<LaneChangeManager>();
-		GameObject grid = Make("Grid", root);
-		error = Window("ErrorWindow", root);
-		m.baseButton = Add<LaneButton>("Lane", grid);
-		m.baseButton.sprite = Add<UISprite>("Sprite", m.baseButton.gameObject);
-		m.baseButton.check = Make("Check", m.baseButton.gameObject);
-		m.baseButton.lockIcon = Make("Lock", m.baseButton.gameObject);
-		m.baseButton.errorWindow = error;
-		m.baseButton.messageLabel = error.label;
-		root.SetActive(true);
-		Run(0.1f);
-		return grid.GetComponentsInChildren<LaneButton>(true).Where(b => b != m.baseButton).OrderBy(b => b.laneNum).ToArray();
+		return grid.GetComponentsInChildren<B>(true).Where(x => x != b).ToArray();
 	}
 
 	[Fact]
@@ -237,7 +217,7 @@ public class CollectionTests : GameTest
 	{
 		Boot();
 		Own(1, 2, 3, 4);
-		BallButton[] balls = BuildBalls(out MessageWindow ballError);
+		BallButton[] balls = BuildChoice<BallChangeManager, BallButton>(out MessageWindow ballError);
 		Assert.Equal(BallButton.BallMax, balls.Length);
 		Assert.Equal("ball_icon_4", balls[3].sprite.spriteName);
 		Assert.False(balls[3].lockIcon.activeSelf);
@@ -256,7 +236,7 @@ public class CollectionTests : GameTest
 		Assert.True(ballError.openFlag);
 		Assert.Equal("コレクションを\n5個集めてね！", ballError.text);
 
-		LaneButton[] lanes = BuildLanes(out MessageWindow laneError);
+		LaneButton[] lanes = BuildChoice<LaneChangeManager, LaneButton>(out MessageWindow laneError);
 		Assert.Equal(LaneButton.LaneMax, lanes.Length);
 		Assert.Equal("lane_icon_2", lanes[1].sprite.spriteName);
 		Assert.False(lanes[1].lockIcon.activeSelf);

@@ -4,8 +4,7 @@ using Xunit;
 
 public class DialogAndSettingsTests : GameTest
 {
-	// Asks for the dialog of a display type; when none should show, waits until the request is
-	// in and its reply has had time to be handled.
+	// Asks for the dialog of a display type; when none should show, waits for the request and its reply.
 	void OpenDialog(int dispType, bool shows)
 	{
 		int from = Server.Requests.Count;
@@ -19,8 +18,7 @@ public class DialogAndSettingsTests : GameTest
 		Assert.False(boot.informationDialog.openFlag);
 	}
 
-	// Job 6: at start the version check finds nothing to show and hands on to the server's
-	// information dialog, which shows its texts; its positive button pays the reward.
+	// Job 6: at start the server's information dialog shows its texts; its positive button pays the reward.
 	[Fact]
 	public void InformationDialogShowsServerMessageAndPositiveButtonPaysReward()
 	{
@@ -45,8 +43,7 @@ public class DialogAndSettingsTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Incentive rules: shown only on every n-th login; a one-time dialog goes once accepted (not
-	// after a single decline); an id whose digit in incentiveParam is set is not offered again.
+	// Incentive rules: every n-th login only; a one-time dialog goes once accepted; a set digit is not offered again.
 	[Fact]
 	public void IncentiveDialogFollowsIntervalOneTimeAndDigitRules()
 	{
@@ -149,8 +146,7 @@ public class DialogAndSettingsTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Language rule: the default follows the country unless a choice is stored; text and button
-	// sprites switch separately, hidden ones too, and other sprites are left alone.
+	// Language rule: default by country unless stored; text and button sprites switch separately, others stay.
 	[Fact]
 	public void LanguageSwitchFollowsCountryStoredChoiceAndSpriteTables()
 	{

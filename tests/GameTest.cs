@@ -14,11 +14,7 @@ using Xunit;
 // The engine stand-in is one process-wide world, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>
-/// Base of every test: a fresh world (no objects, new data folder, so new prefs and database),
-/// the server stand-in on a free loopback port that every request of the game reaches, and the
-/// boot objects of the first scene when a test asks for them.
-/// </summary>
+/// <summary>Base of every test: a fresh world, data folder and the shared server stand-in.</summary>
 public abstract class GameTest : IDisposable
 {
 	// Real time a wait may take before the test fails.
@@ -48,8 +44,7 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
 	}
 
-	/// <summary>Ends the app's run: destroys every object, and drops the referrer event's
-	/// handlers of the MainManagers so destroyed (the event is static and outlives them).</summary>
+	/// <summary>Ends the app's run and drops the static referrer handlers of destroyed MainManagers.</summary>
 	protected static void Restart()
 	{
 		Host.Reset();
@@ -62,9 +57,7 @@ public abstract class GameTest : IDisposable
 		f.SetValue(null, keep);
 	}
 
-	/// <summary>Builds the first scene's objects, runs until the title has loaded and the start-up
-	/// replies are handled (user status loaded and registered, the shop's product info applied),
-	/// then a little longer for the replies that follow.</summary>
+	/// <summary>Builds the first scene and runs until the title has loaded and the start-up replies are handled.</summary>
 	protected BootScene Boot()
 	{
 		boot = global::Boot.Build();

@@ -3,10 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// Gift box (GiftWinodw, GiftIndex) and result screen (ResultWindow, Score, StarManager/StarBase,
-/// CountDown, Effect).
-/// </summary>
+// Gift box and result screen (score, stars, count-down, combo effect).
 public class GiftAndResultTests : GameTest
 {
 	// Receives the messages the game sends to a scene object and keeps their names.
@@ -17,8 +14,7 @@ public class GiftAndResultTests : GameTest
 		void CountEnd(string value) { got.Add("CountEnd"); }
 	}
 
-	// One gift entry as the window's template holds it: labels, icon, and a Get button whose tap
-	// reaches the entry.
+	// One gift entry as the window's template holds it, with a Get button whose tap reaches the entry.
 	static GiftIndex GiftEntry(GameObject parent)
 	{
 		GameObject go = Make("GiftIndex", parent);
@@ -148,8 +144,7 @@ public class GiftAndResultTests : GameTest
 		Assert.True(g.getFlag);
 	}
 
-	// The NEW badge and the tabs: a repeated tab tap does not refetch; the badge goes once all are
-	// claimed; presents seen set the gift icon preference.
+	// The NEW badge goes once all are claimed; a repeated tab tap does not refetch; seen presents set the icon pref.
 	[Fact]
 	public void NewBadgeFollowsUnclaimedGifts()
 	{
@@ -174,8 +169,7 @@ public class GiftAndResultTests : GameTest
 		RunUntil(() => Mine("user/requestPresentItem", before).Length == 2);
 	}
 
-	// Job 18: the score counts up, the result window fades its logo in and opens with the score, and
-	// the earned stars appear one a second, the new ones marked.
+	// Job 18: the score counts up, the result window opens with it, and the earned stars appear, new ones marked.
 	[Fact]
 	public void ResultScreenShowsScoreAndStars()
 	{
@@ -280,8 +274,7 @@ public class GiftAndResultTests : GameTest
 		Assert.Equal(marked.Contains('1'), stars.newStarFlag);
 	}
 
-	// CountDown: one step a second from numberStart, the listeners told once at zero; a front
-	// object shown holds it, CountDownStop freezes it.
+	// CountDown: a step a second, listeners told once at zero; a shown front object holds it, CountDownStop freezes it.
 	[Fact]
 	public void CountDownStepsAndNotifiesAtZero()
 	{
@@ -317,8 +310,7 @@ public class GiftAndResultTests : GameTest
 		Assert.Equal("num_3", c.numberSprite.spriteName);
 	}
 
-	// Effect: the combo's tier picks the sprite (at or past the last tier, the one before it);
-	// below the first tier nothing shows; the colour tween starts once the pop-in scale ends.
+	// Effect: the combo's tier picks the sprite; below the first nothing shows; the colour tween follows the pop-in.
 	[Theory]
 	[InlineData(2, "")]
 	[InlineData(3, "combo_3")]

@@ -52,8 +52,7 @@ public class ScreenHelperTests : GameTest
 		Assert.Equal(0f, label.alpha);
 	}
 
-	// Job 21: the map camera ignores touches under an open window, pans against the finger within the
-	// background, and pinch-zooms between 0.65 and the background's limit, easing back to 1 when released.
+	// Job 21: the map camera ignores touches under a window, pans within the background and pinch-zooms in limits.
 	[Fact]
 	public void CameraPansAndZoomsInsideTheBackground()
 	{
@@ -108,8 +107,7 @@ public class ScreenHelperTests : GameTest
 		Assert.InRange(cam.transform.localPosition.x, -240f, 240f);
 	}
 
-	// Job 21: on the stage map a press bursts particles at the finger, a held finger trails copies,
-	// and the effect hides once all have finished; elsewhere touches do nothing.
+	// Job 21: on the stage map a press bursts particles at the finger, a held finger trails copies; elsewhere nothing.
 	[Fact]
 	public void TouchParticlesFollowTheFingerOnTheMap()
 	{
@@ -246,8 +244,7 @@ public class ScreenHelperTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 21: the game scene switches the music to the game track; muted, a switch plays nothing;
-	// labels follow the language setting, buttons their own one.
+	// Job 21: the game scene switches to the game music, muted plays nothing; labels follow the language setting.
 	[Fact]
 	public void MusicSwitchAndLabelLanguage()
 	{

@@ -47,8 +47,7 @@ public class ServerSyncTests : GameTest
 		}
 	}
 
-	// Job 5: first start loads then registers (device id kept in its own file); the status goes up on pause;
-	// after a device change the new phone is flagged deleted, takes over the old account's progress and clears the flag.
+	// Job 5: first start loads then registers; the status goes up on pause; a device change takes over the old account.
 	[Fact]
 	public void UserStatus_SyncAndDeviceChange()
 	{
@@ -93,8 +92,7 @@ public class ServerSyncTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Rule: the first load keeps the higher local star count per stage and appends stages only the server has
-	// (normal, event and difficult, rows too), takes the server's item counts; a forced load overwrites everything.
+	// Rule: the first load keeps the higher local stars and adds the server's extra stages; a forced load overwrites.
 	[Fact]
 	public void UserStatus_MergeKeepsHigherLocalAndOverwriteReplaces()
 	{
@@ -136,8 +134,7 @@ public class ServerSyncTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Rule: a call to an unreachable server ends in its failure callback and then finally; the game's first load
-	// failing is tried again on the next start.
+	// Rule: an unreachable server ends in failure then finally; a failed first load is tried again on the next start.
 	[Fact]
 	public void Json_UnreachableServer_FailsThenFinally()
 	{

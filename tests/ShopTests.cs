@@ -40,8 +40,7 @@ public class ShopTests : GameTest
 		return shop;
 	}
 
-	// The jewel-spending window: its yes button carries the window's script (and the store
-	// billing for a direct buy), the plus button opens the jewel shop.
+	// The jewel-spending window: its yes button carries the script and billing, the plus button opens the jewel shop.
 	BuyDiamondButton BuildBuyWindow(MessageWindow jewelShop, out BuyDiamondWindow window)
 	{
 		MessageWindow dialog = Window("BuyDiamondWindow");
@@ -89,9 +88,7 @@ public class ShopTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Rule: a price equal to the balance is paid; too few jewels spend nothing and send the player
-	// to the jewel shop, or (direct buy) to the store, whose unpaid answer adds nothing; the coin
-	// shop opens the jewel shop instead.
+	// Rule: a price equal to the balance is paid; too few jewels send to the jewel shop, or (direct) to the unpaid store.
 	[Fact]
 	public void PurchaseWithEnoughAndWithTooFewJewels()
 	{
@@ -138,8 +135,7 @@ public class ShopTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 10: the jewel shop lists the server's products; a purchase reaches the store, comes
-	// back unpaid and adds no jewels.
+	// Job 10: the jewel shop lists the server's products; a purchase reaches the store unpaid and adds nothing.
 	[Fact]
 	public void JewelShopPurchaseReachesStoreAndStaysUnpaid()
 	{
@@ -218,8 +214,7 @@ public class ShopTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Product-info rule: the server's others-list ids set the shop's prices and flags; what it
-	// leaves out keeps its default (life refill 600 s); id 118 on sale touches no other sale flag.
+	// Product-info rule: the others-list ids set prices and flags; what it leaves out keeps its default.
 	[Fact]
 	public void ProductInfoIdsSetShopPricesAndFlags()
 	{

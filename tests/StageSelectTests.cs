@@ -4,8 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The stage select screen (worlds, ready window, play, play lock, item unlocks, mascot, map
-// background) and the daily login bonus.
+// The stage select screen and the daily login bonus.
 public class StageSelectTests : GameTest
 {
 	public StageSelectTests() { ResetStatics(); }
@@ -181,8 +180,7 @@ public class StageSelectTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// The lock at stage 35 (then 60, 75, 90, ...) opens with 1.5 stars a stage over the stages
-	// since the previous lock; stars outside that window do not count.
+	// The lock at stage 35 (then 60, 75, 90) opens with 1.5 stars a stage over the stages since the previous lock.
 	[Theory]
 	[InlineData(35, 1, false, 1, 34, "34/51", 35)]
 	[InlineData(35, 2, true, 1, 34, "68/51", 60)]
@@ -273,8 +271,7 @@ public class StageSelectTests : GameTest
 		}
 	}
 
-	// A ticked item holds its price out of the jewels left (jewels minus header.diamondDummy) until
-	// play; an item the jewels left cannot pay for sends the player to the jewel shop instead.
+	// A ticked item holds its price out of the jewels left until play; one they cannot pay opens the jewel shop.
 	[Fact]
 	public void TickingAStageItemHoldsItsPriceOutOfTheJewels()
 	{
