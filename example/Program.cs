@@ -91,7 +91,7 @@ public static class Program
 	static void Lives()
 	{
 		SaveData.Data d = SaveData.instance.data;
-		int max = 5 + d.addChance;
+		int max = SaveData.chanceMax + d.addChance;
 		if (d.chancePoint >= max) Say("lives: " + d.chancePoint + " of " + max + " (full)");
 		else Say("lives: " + d.chancePoint + " of " + max + ", next in " + Mathf.CeilToInt(d.addChanceTimer) + " s");
 	}

@@ -25,6 +25,9 @@ public class Mst_Stage_Coin
 	public int coin;
 }
 
+/// <summary>
+/// No master table holds it: SaveData and UnlockManager only name the type.
+/// </summary>
 public class Mst_Cat
 {
 	public int id;

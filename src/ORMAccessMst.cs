@@ -19,7 +19,6 @@ public class ORMAccessMst : MonoBehaviour
 		public List<Mst_Level> level;
 		public List<Mst_Skill> skill;
 		public List<Mst_Stage_Coin> stage_coin;
-		public List<Mst_Cat> cat;
 		public List<StageMapManager.StageMap> stage_map;
 	}
 
@@ -30,19 +29,17 @@ public class ORMAccessMst : MonoBehaviour
 		var master = JsonMapper.ToObject<Master>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "master.json")));
 		dbManager = new DBManager("master.db");
 		dbManager.BeginTransaction();
-		foreach (var table in new string[] { "mst_level", "mst_skill", "mst_stage_coin", "mst_cat", "mst_stage_map" })
+		foreach (var table in new string[] { "mst_level", "mst_skill", "mst_stage_coin", "mst_stage_map" })
 		{
 			dbManager.Execute("DROP TABLE IF EXISTS " + table);
 		}
 		dbManager.Execute("CREATE TABLE mst_level (id INTEGER PRIMARY KEY, star INTEGER NOT NULL)");
 		dbManager.Execute("CREATE TABLE mst_skill (id INTEGER PRIMARY KEY, name TEXT NOT NULL)");
 		dbManager.Execute("CREATE TABLE mst_stage_coin (id INTEGER PRIMARY KEY, star INTEGER NOT NULL, coin INTEGER NOT NULL)");
-		dbManager.Execute("CREATE TABLE mst_cat (id INTEGER PRIMARY KEY, image_id INTEGER NOT NULL)");
 		dbManager.Execute("CREATE TABLE mst_stage_map (mode INTEGER PRIMARY KEY, stageTotal INTEGER NOT NULL, stageMax INTEGER NOT NULL, mapMax INTEGER NOT NULL)");
 		foreach (var row in master.level) dbManager.Execute("INSERT INTO mst_level (id, star) VALUES ($0, $1)", row.id, row.star);
 		foreach (var row in master.skill) dbManager.Execute("INSERT INTO mst_skill (id, name) VALUES ($0, $1)", row.id, row.name);
 		foreach (var row in master.stage_coin) dbManager.Execute("INSERT INTO mst_stage_coin (id, star, coin) VALUES ($0, $1, $2)", row.id, row.star, row.coin);
-		foreach (var row in master.cat) dbManager.Execute("INSERT INTO mst_cat (id, image_id) VALUES ($0, $1)", row.id, row.image_id);
 		foreach (var row in master.stage_map) dbManager.Execute("INSERT INTO mst_stage_map (mode, stageTotal, stageMax, mapMax) VALUES ($0, $1, $2, $3)", row.mode, row.stageTotal, row.stageMax, row.mapMax);
 		dbManager.Commit();
 	}

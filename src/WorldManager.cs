@@ -82,7 +82,6 @@ public static class WorldManager
 		var save = SaveData.instance;
 		if (save == null) return new List<int>();
 		if (mode == Mode.Normal) return save.data.stageStars;
-		if (save.stageStarsData == null) save.stageStarsData = new SaveData.StageStarsData();
 		var stars = save.stageStarsData;
 		switch (mode)
 		{

@@ -17,7 +17,6 @@ namespace Device
 		}
 
 		public static readonly List<Entry> Scheduled = new List<Entry>();
-		public static readonly List<Entry> Cancelled = new List<Entry>();
 
 		// One with the same id is replaced, as the phone does.
 		public static void Schedule(int id, string text, long delayMs)
@@ -29,15 +28,11 @@ namespace Device
 
 		public static void Cancel(int id)
 		{
-			foreach (Entry e in Scheduled.FindAll(e => e.Id == id)) {
-				Scheduled.Remove(e);
-				Cancelled.Add(e);
-			}
+			Scheduled.RemoveAll(e => e.Id == id);
 		}
 
 		public static void CancelAll()
 		{
-			Cancelled.AddRange(Scheduled);
 			Scheduled.Clear();
 		}
 	}

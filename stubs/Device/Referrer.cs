@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Device
 {
 	/// <summary>
-	/// The referrer type (-1: none) and the user id live in PlayerPrefs.
+	/// The referrer type (-1: none) and the user id live in PlayerPrefs (each Set writes the file).
 	/// </summary>
 	public static class Referrer
 	{
@@ -16,7 +16,7 @@ namespace Device
 
 		public static int Type {
 			get { return PlayerPrefs.GetInt(TypeKey, -1); }
-			set { PlayerPrefs.SetInt(TypeKey, value); PlayerPrefs.Save(); }
+			set { PlayerPrefs.SetInt(TypeKey, value); }
 		}
 
 		// Made once on the first read and kept.
@@ -26,7 +26,6 @@ namespace Device
 				if (id == "") {
 					id = Guid.NewGuid().ToString("N");
 					PlayerPrefs.SetString(UserIdKey, id);
-					PlayerPrefs.Save();
 				}
 				return id;
 			}

@@ -64,9 +64,8 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; }
-		public static float unscaledTime { get; private set; }
 		/// <summary>Sum of the frames' unscaled delta times (the host's clock, not the wall clock).</summary>
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
+		public static float realtimeSinceStartup { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; private set; }
@@ -74,14 +73,14 @@ namespace UnityEngine
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			unscaledTime += dt;
+			realtimeSinceStartup += dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 		}
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledTime = 0f;
+			time = deltaTime = realtimeSinceStartup = 0f;
 			timeScale = 1f;
 			frameCount = 0;
 		}

@@ -71,7 +71,7 @@ namespace UnityEngine
 		internal static readonly List<Object> destroyQueue = new List<Object>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static float fixedTime;
-		static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
+		static readonly Dictionary<(Type, string), Receiver> receivers = new Dictionary<(Type, string), Receiver>();
 
 		// ---- frame ----
 
@@ -129,7 +129,7 @@ namespace UnityEngine
 				c.awoken = true;
 				Send(c, "Awake", null, false);
 			}
-			bool shouldLive = c.awoken && !c.destroyed && c.go.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
+			bool shouldLive = c.awoken && c.go.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
 			if (shouldLive && !c.live)
 			{
 				c.live = true;
@@ -152,35 +152,38 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		static MethodInfo[] Find(Type type, string name)
+		// The methods a message reaches on a type (the most derived one declaring the name): the first
+		// without a parameter and the first with one; null when there is none.
+		sealed class Receiver
 		{
-			if (methods.TryGetValue((type, name), out MethodInfo[] found)) return found;
-			found = new MethodInfo[0];
-			for (Type t = type; t != null && t != typeof(Component); t = t.BaseType)
-			{
-				List<MethodInfo> list = new List<MethodInfo>();
+			internal MethodInfo none, one;
+			internal Type param;
+		}
+
+		static Receiver Find(Type type, string name)
+		{
+			if (receivers.TryGetValue((type, name), out Receiver found)) return found;
+			for (Type t = type; found == null && t != null && t != typeof(Component); t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition) list.Add(m);
-				if (list.Count > 0) { found = list.ToArray(); break; }
-			}
-			methods[(type, name)] = found;
+				{
+					if (m.Name != name || m.IsGenericMethodDefinition) continue;
+					ParameterInfo[] ps = m.GetParameters();
+					if (ps.Length > 1) continue;
+					found ??= new Receiver();
+					if (ps.Length == 0) found.none ??= m;
+					else if (found.one == null) { found.one = m; found.param = ps[0].ParameterType; }
+				}
+			receivers[(type, name)] = found;
 			return found;
 		}
 
-		// Calls the named method on c; true when c has it.
+		// Calls the named method on c, the one that takes the value when there is one; true when c has it.
 		internal static bool Send(Component c, string name, object value, bool hasValue)
 		{
-			MethodInfo[] candidates = Find(c.GetType(), name);
-			if (candidates.Length == 0) return false;
-			MethodInfo m = candidates[0];
-			foreach (MethodInfo x in candidates)
-				if (x.GetParameters().Length == (hasValue ? 1 : 0)) { m = x; break; }
-			object[] args = null;
-			if (m.GetParameters().Length == 1)
-			{
-				Type p = m.GetParameters()[0].ParameterType;
-				args = new object[] { value == null && p.IsValueType ? Activator.CreateInstance(p) : value };
-			}
+			Receiver r = Find(c.GetType(), name);
+			if (r == null) return false;
+			MethodInfo m = hasValue ? r.one ?? r.none : r.none ?? r.one;
+			object[] args = m == r.one ? new object[] { value == null && r.param.IsValueType ? Activator.CreateInstance(r.param) : value } : null;
 			try
 			{
 				object result = m.Invoke(c, args);
@@ -258,7 +261,7 @@ namespace UnityEngine
 				IEnumerator top = co.stack.Peek();
 				bool more;
 				try { more = top.MoveNext(); }
-				catch (Exception e) { Debug.LogException(e); more = false; co.stack.Clear(); break; }
+				catch (Exception e) { Debug.LogException(e); co.stack.Clear(); break; }
 				if (co.done) return;
 				if (!more) { co.stack.Pop(); continue; }
 				object y = top.Current;
@@ -288,7 +291,6 @@ namespace UnityEngine
 			}
 			else if (obj is Component c)
 			{
-				if (c is Transform) return;
 				DestroyComponent(c);
 				c.go.components.Remove(c);
 			}
@@ -331,14 +333,13 @@ namespace UnityEngine
 			root.transform.localPosition = source.transform.position;
 			root.transform.localRotation = source.transform.rotation;
 			foreach ((Component from, Component to) in pairs) Serialization.Copy(from, to, map);
-			Register(root);
 			RefreshTree(root);
 			return (T)map[original];
 		}
 
 		static GameObject CopyTree(GameObject g, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
 		{
-			GameObject n = new GameObject(g.name, false, false);
+			GameObject n = new GameObject(g.name);
 			n.tag = g.tag;
 			n.layer = g.layer;
 			n.SetActiveRaw(g.activeSelf);
@@ -357,12 +358,6 @@ namespace UnityEngine
 			}
 			foreach (Transform child in g.transform.children) CopyTree(child.gameObject, n.transform, map, pairs);
 			return n;
-		}
-
-		static void Register(GameObject g)
-		{
-			objects.Add(g);
-			foreach (Transform child in g.transform.children) Register(child.gameObject);
 		}
 	}
 }

@@ -41,6 +41,7 @@ namespace UnityEngine
 
 	public class Component : Object
 	{
+		// The object a component being made belongs to: its constructor takes it from here, so field initializers can reach it.
 		[ThreadStatic] internal static GameObject pending;
 		internal GameObject go;
 		internal bool awoken, started, live;
@@ -86,12 +87,12 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		internal GameObject(string name, bool asset, bool register = true)
+		internal GameObject(string name, bool asset)
 		{
 			this.name = name;
 			this.asset = asset;
 			tr = (Transform)Add(typeof(Transform), false);
-			if (!asset && register) Engine.objects.Add(this);
+			if (!asset) Engine.objects.Add(this);
 		}
 
 		public Transform transform { get { return tr; } }
@@ -155,7 +156,6 @@ namespace UnityEngine
 			Component c;
 			try { c = (Component)Activator.CreateInstance(type, true); }
 			finally { Component.pending = previous; }
-			c.go = this;
 			Serialization.Init(c);
 			components.Add(c);
 			if (lifeCycle) Engine.Refresh(c);
@@ -189,9 +189,7 @@ namespace UnityEngine
 			Vector3 pos = position, scl = lossyScale;
 			Quaternion rot = rotation;
 			bool wasActive = go.activeInHierarchy;
-			if (parentTr != null) parentTr.children.Remove(this);
-			parentTr = p;
-			if (p != null) p.children.Add(this);
+			SetParentRaw(p);
 			if (worldPositionStays)
 			{
 				position = pos;

@@ -1,16 +1,14 @@
 // Stand-in for the NGUI UI kit's tweeners UITweener, TweenScale and TweenColor (not the real kit).
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
-// Runs from 0 to 1 over duration while enabled, then turns itself off and calls onFinished.
+// Runs from 0 to 1 over duration while enabled, then turns itself off.
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
 
 	public Method method = Method.Linear;
 	public float duration = 1f;
-	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float mFactor;
 	float mDirection = 1f;
@@ -18,14 +16,10 @@ public abstract class UITweener : MonoBehaviour
 	protected void Update()
 	{
 		mFactor += (duration > 0f ? mDirection / duration : 1000f * mDirection) * Time.deltaTime;
-		if (duration <= 0f || mFactor > 1f || mFactor < 0f) {
-			mFactor = mFactor < 0f ? 0f : (mFactor > 1f ? 1f : mFactor);
-			Sample(mFactor);
-			enabled = false;
-			EventDelegate.Execute(onFinished);
-		} else {
-			Sample(mFactor);
-		}
+		bool finished = duration <= 0f || mFactor > 1f || mFactor < 0f;
+		mFactor = Mathf.Clamp01(mFactor);
+		Sample(mFactor);
+		if (finished) enabled = false;
 	}
 
 	void Sample(float factor)

@@ -1,7 +1,6 @@
 // Stand-in for the iTween tweening library (not the real library).
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 // Each call adds an iTween component to the target, which tweens its transform over "time"
@@ -10,9 +9,6 @@ using UnityEngine;
 public class iTween : MonoBehaviour
 {
 	public enum EaseType { linear, easeOutExpo, easeInOutCubic, easeInBounce, easeOutBounce, easeInOutBack }
-
-	// Running tweens, so a new tween of one kind replaces the one running on the same object.
-	static readonly List<iTween> running = new List<iTween>();
 
 	string type;
 	Hashtable args;
@@ -46,12 +42,7 @@ public class iTween : MonoBehaviour
 	// Jumps to the given scale and tweens back to the current one.
 	public static void ScaleFrom(GameObject target, Hashtable args)
 	{
-		args = new Hashtable(args);
-		Vector3 current = target.transform.localScale;
-		target.transform.localScale = Target(args, "scale", current);
-		args.Remove("x"); args.Remove("y"); args.Remove("z");
-		args["scale"] = current;
-		Launch(target, args, "scale");
+		LaunchFrom(target, args, "scale");
 	}
 
 	public static void MoveTo(GameObject target, Hashtable args)
@@ -62,14 +53,7 @@ public class iTween : MonoBehaviour
 	// Jumps to the given position and tweens back to the current one.
 	public static void MoveFrom(GameObject target, Hashtable args)
 	{
-		args = new Hashtable(args);
-		bool local = args.Contains("islocal") && (bool)args["islocal"];
-		Vector3 current = local ? target.transform.localPosition : target.transform.position;
-		Vector3 start = Target(args, "position", current);
-		if (local) target.transform.localPosition = start; else target.transform.position = start;
-		args.Remove("x"); args.Remove("y"); args.Remove("z");
-		args["position"] = current;
-		Launch(target, args, "position");
+		LaunchFrom(target, args, "position");
 	}
 
 	// Euler angles in degrees; each axis takes the shorter way round, as iTween does.
@@ -78,15 +62,14 @@ public class iTween : MonoBehaviour
 		Launch(target, args, "rotation");
 	}
 
-	static void Launch(GameObject target, Hashtable args, string type)
+	// A new tween of one kind replaces the one running on the same object.
+	static iTween Launch(GameObject target, Hashtable args, string type)
 	{
-		running.RemoveAll(t => t == null);
-		foreach (iTween other in running) {
-			if (other.type == type && other.gameObject == target) {
+		foreach (Component c in target.components) {
+			if (c is iTween other && other.type == type && !other.stopped) {
 				other.Stop();
 			}
 		}
-		running.RemoveAll(t => t.stopped);
 
 		iTween tween = target.AddComponent<iTween>();
 		tween.type = type;
@@ -94,7 +77,16 @@ public class iTween : MonoBehaviour
 		if (args.Contains("islocal")) tween.isLocal = (bool)args["islocal"];
 		if (args.Contains("time")) tween.time = Convert.ToSingle(args["time"]);
 		if (args.Contains("easetype")) tween.easeType = (EaseType)args["easetype"];
-		running.Add(tween);
+		return tween;
+	}
+
+	static void LaunchFrom(GameObject target, Hashtable args, string type)
+	{
+		iTween tween = Launch(target, args, type);
+		Vector3 current = tween.Get();
+		tween.Set(Target(tween.args, type, current));
+		tween.args.Remove("x"); tween.args.Remove("y"); tween.args.Remove("z");
+		tween.args[type] = current;
 	}
 
 	// The value under key (a Vector3), else current with any of "x", "y", "z" put in.
@@ -141,7 +133,6 @@ public class iTween : MonoBehaviour
 	void Complete()
 	{
 		Stop();
-		running.Remove(this);
 		if (!args.Contains("oncomplete")) return;
 		GameObject receiver = args.Contains("oncompletetarget") ? (GameObject)args["oncompletetarget"] : gameObject;
 		if (receiver == null) return;

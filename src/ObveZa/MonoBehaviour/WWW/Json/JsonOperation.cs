@@ -48,9 +48,7 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 		private IEnumerator Send(UnityEngine.WWWForm form)
 		{
 			www = new UnityEngine.WWW(url, form);
-			while (!www.isDone) {
-				yield return null;
-			}
+			yield return www;
 
 			End(string.IsNullOrEmpty(www.error) && IsJson(www.text));
 		}
