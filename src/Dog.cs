@@ -264,7 +264,8 @@ public class Dog : MonoBehaviour
 
         if (currentStageIcon != null)
         {
-            Vector3 moveDist = (currentStageIcon.transform.position + new Vector3(0.15f, 0.15f, 0.0f)) - transform.position;
+            Vector3 target = currentStageIcon.transform.position + new Vector3(0.15f, 0.15f, 0.0f);
+            Vector3 moveDist = target - transform.position;
 
             // Each frame covers 10% of the gap, capped at 0.1 units, easing toward a point offset
             // from the icon.
@@ -278,12 +279,12 @@ public class Dog : MonoBehaviour
             transform.position += movePosition;
             movePosition *= 0.8f;
 
-            // The walk threshold is measured to the icon itself, not the offset target.
-            if (actionType == ActionType.StageSelectNeutral && Vector3.Distance(transform.position, currentStageIcon.transform.position) > 0.01f)
+            // The walk threshold is measured to the offset target it walks to.
+            if (actionType == ActionType.StageSelectNeutral && Vector3.Distance(transform.position, target) > 0.01f)
             {
                 SetActionType(ActionType.Walk);
             }
-            if (actionType == ActionType.Walk && Vector3.Distance(transform.position, currentStageIcon.transform.position) <= 0.01f)
+            if (actionType == ActionType.Walk && Vector3.Distance(transform.position, target) <= 0.01f)
             {
                 SetActionType(ActionType.StageSelectNeutral);
             }

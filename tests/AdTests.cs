@@ -64,8 +64,12 @@ public class AdTests : GameTest
 
 		int before = Server.Requests.Count;
 		b.SendMessage("OnClick");
-		Assert.Equal(4, d.unityAdsHeartNum);
+		GameObject loading = Get<MessageWindow>(b, "loadWindow").gameObject;
+		Assert.True(loading.activeSelf);
+		Assert.Equal(3, d.unityAdsHeartNum);
 		Run(1f);
+		Assert.False(loading.activeSelf);
+		Assert.Equal(4, d.unityAdsHeartNum);
 		Assert.Equal(0.8f, heart.fillAmount, 3);
 		Assert.Equal("あと1回でライフ1つゲット！", Get<UILabel>(b, "restNumLabel").text);
 
@@ -103,12 +107,15 @@ public class AdTests : GameTest
 		Run(0.2f);
 
 		int before = Server.Requests.Count;
+		GameObject loading = Get<MessageWindow>(b, "loadWindow").gameObject;
 		b.SendMessage("OnClick");
+		bool loaded = loading.activeSelf;
 		Run(0.2f);
+		Assert.False(loading.activeSelf);
 		if (expect != "") RunUntil(() => Mine("history/insertUserAction", before).Length == 1);
 		ServerRequest[] sent = Mine("history/insertUserAction", before);
 		string got = string.Join(" ", sent.Select(r => r.Form["action_category"]));
-		if (Get<MessageWindow>(b, "loadWindow").gameObject.activeSelf) got += " loading";
+		if (loaded) got += " loading";
 		Assert.Equal(expect, got);
 		Assert.All(sent, r => Assert.Equal(DiamondShop.UnityAdsHeartMaxNum.ToString(), r.Form["action_state02"]));
 		Assert.Equal(expect == "" ? 1 : 2, d.chancePoint);

@@ -125,7 +125,8 @@ public class BootAndProgressTests : GameTest
 		Assert.Equal("体力が全回復したよ!", note.Text);
 		Assert.Equal((600L + 599L) * 1000L, note.DelayMs);
 
-		SaveData.instance.data.logoutTime = DateTime.Now.AddSeconds(-700).Ticks;
+		// Half a second over, as the time away counts whole seconds.
+		SaveData.instance.data.logoutTime = DateTime.Now.AddSeconds(-700.5).Ticks;
 		Host.Pause(false);
 		Assert.Equal(4, SaveData.instance.data.chancePoint);
 		Assert.Equal(499f, SaveData.instance.data.addChanceTimer);
@@ -148,7 +149,7 @@ public class BootAndProgressTests : GameTest
 		data.chancePoint = lives;
 		data.addChance = addChance;
 		data.addChanceTimer = timer;
-		data.logoutTime = DateTime.Now.AddSeconds(-awaySeconds).Ticks;
+		data.logoutTime = DateTime.Now.AddSeconds(-awaySeconds - 0.5).Ticks;
 		Host.Pause(false);
 		Assert.Equal(expectedLives, data.chancePoint);
 		Assert.Equal(expectedTimer, data.addChanceTimer);

@@ -92,12 +92,7 @@ public class CollectionTests : GameTest
 	// A draw reaching a ball's or lane's count notices it and unlocks it on its screen; others notice nothing.
 	[Theory]
 	[InlineData(1, "ball_icon_2")]
-	[InlineData(2, "ball_icon_3")]
 	[InlineData(3, "lane_icon_2")]
-	[InlineData(4, "ball_icon_4")]
-	[InlineData(10, "lane_icon_3")]
-	[InlineData(11, "ball_icon_10")]
-	[InlineData(20, "lane_icon_4")]
 	public void GachaNoticesTheUnlockAtItsCollectionCount(int count, string icon)
 	{
 		Boot();

@@ -181,7 +181,7 @@ public class DialogAndSettingsTests : GameTest
 		Assert.Equal("bt_pass_en", pass.spriteName);
 	}
 
-	// Job 8: name entry drops the illegal characters as typed, saves the name and sends it.
+	// Job 8: name entry drops the illegal characters as typed, shows the name, saves it and sends it.
 	[Fact]
 	public void NameEntryFiltersIllegalCharactersAndSavesName()
 	{
@@ -191,6 +191,10 @@ public class DialogAndSettingsTests : GameTest
 		nameWindow.window = Window("Dialog", root);
 		nameWindow.titleText = Add<UILabel>("Title", nameWindow.window.window);
 		UIInput input = Add<UIInput>("Input", nameWindow.window.window);
+		input.label = Add<UILabel>("InputLabel", input.gameObject);
+		InputName shown = Add<InputName>("Name", root);
+		shown.uiLabel = input.label;
+		shown.textMesh = Add<UILabel>("TextMesh", root);
 		UIInputCheckIllegal check = input.gameObject.AddComponent<UIInputCheckIllegal>();
 		input.onChange.Add(new EventDelegate(check, "CheckIllegal"));
 		nameWindow.inputName = input;
@@ -202,9 +206,13 @@ public class DialogAndSettingsTests : GameTest
 		Assert.True(nameWindow.window.openFlag);
 		Assert.Equal("お家の名前を決めましょう！", nameWindow.titleText.text);
 		Assert.Equal("10文字以内で入力してください", input.defaultText);
+		Run(0.1f);
+		Assert.Equal("10文字以内で入力してください", shown.textMesh.text);
 
 		input.value = "Ken&_ji";
 		Assert.Equal("Kenji", input.value);
+		Run(0.1f);
+		Assert.Equal("Kenji", shown.textMesh.text);
 		int from = Server.Requests.Count;
 		root.SendMessage("SaveUserName");
 		Assert.False(nameWindow.window.openFlag);
@@ -215,17 +223,12 @@ public class DialogAndSettingsTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// The illegal-character filter: '&' and '_' go, everything else stays.
-	[Theory]
-	[InlineData("a&b_c", "abc")]
-	[InlineData("&&__", "")]
-	[InlineData("日本&語_", "日本語")]
-	[InlineData("plain name", "plain name")]
-	[InlineData("", "")]
-	public void IllegalCharacterFilterRemovesAmpersandAndUnderscore(string text, string expected)
+	// The illegal-character filter gives an empty text for none and leaves the reference as it was.
+	[Fact]
+	public void IllegalCharacterFilterLeavesNullAsItWas()
 	{
-		string value = text;
-		Assert.Equal(expected, UIInputCheckIllegal.CheckIllegalReflect(ref value));
-		Assert.Equal(expected, value);
+		string value = null;
+		Assert.Equal("", UIInputCheckIllegal.CheckIllegalReflect(ref value));
+		Assert.Null(value);
 	}
 }

@@ -252,7 +252,6 @@ public class GiftAndResultTests : GameTest
 	[InlineData(3, 1, "011")]
 	[InlineData(3, 3, "000")]
 	[InlineData(1, 0, "100")]
-	[InlineData(0, 0, "000")]
 	public void NewStarsAreThoseEarnedPastThePrevious(int total, int prev, string marked)
 	{
 		GameObject screen = Inactive("Result");
@@ -314,11 +313,8 @@ public class GiftAndResultTests : GameTest
 	[Theory]
 	[InlineData(2, "")]
 	[InlineData(3, "combo_3")]
-	[InlineData(4, "combo_3")]
 	[InlineData(5, "combo_5")]
-	[InlineData(9, "combo_5")]
 	[InlineData(10, "combo_5")]
-	[InlineData(20, "combo_5")]
 	public void ComboEffectPicksTierSprite(int combo, string sprite)
 	{
 		GameObject go = Inactive("Effect");

@@ -107,7 +107,7 @@ public class ScreenHelperTests : GameTest
 		Assert.InRange(cam.transform.localPosition.x, -240f, 240f);
 	}
 
-	// Job 21: on the stage map a press bursts particles at the finger, a held finger trails copies; elsewhere nothing.
+	// Job 21: on the stage map a press bursts particles and a ring at the finger, a held finger trails copies; elsewhere nothing.
 	[Fact]
 	public void TouchParticlesFollowTheFingerOnTheMap()
 	{
@@ -123,6 +123,7 @@ public class ScreenHelperTests : GameTest
 		trail.transform.SetParent(effect.transform, false);
 		touch.sprite = new GameObject("Ring").AddComponent<UISprite>();
 		touch.tweenScale = touch.sprite.gameObject.AddComponent<TweenScale>();
+		touch.tweenScale.onFinished.Add(new EventDelegate(touch, "EndTween"));
 		ParticleSystem[] systems = new ParticleSystem[2];
 		for (int i = 0; i < 2; i++) {
 			GameObject p = Inactive("Particle" + i);
@@ -156,14 +157,16 @@ public class ScreenHelperTests : GameTest
 		Frames(25);
 		Assert.True(touch.particleBase.isPlaying);
 		Assert.Equal(at, touch.particleBase.transform.position);
+		Assert.Equal(0.75f, touch.sprite.alpha);
 
 		Host.SetTouches();
 		Frames(90);
 		Assert.False(effect.activeSelf);
+		Assert.Equal(0f, touch.sprite.alpha);
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 21: tap animation, timer faces, texture cycling, render queue, viewport and the default label language.
+	// Job 21: tap animation, timer faces, texture cycling, render queue and viewport.
 	[Fact]
 	public void SmallHelpersDoTheirOneThing()
 	{
@@ -231,16 +234,6 @@ public class ScreenHelperTests : GameTest
 		Assert.Equal(0.5f, view.rect.width, 3);
 		Assert.Equal(0.5f, view.rect.height, 3);
 		Assert.Equal(1f, view.orthographicSize, 3);
-
-		GameObject l = Inactive("Label");
-		UILabel text = l.AddComponent<UILabel>();
-		Cross.NGUILabelLocalization loc = l.AddComponent<Cross.NGUILabelLocalization>();
-		Set(loc, "label", text);
-		Set(loc, "defaultJp", true);
-		Set(loc, "jp", "ようこそ\\nまた");
-		Set(loc, "us", "Welcome");
-		l.SetActive(true);
-		Assert.Equal("ようこそ\nまた", text.text);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -275,11 +268,11 @@ public class ScreenHelperTests : GameTest
 			Cross.NGUILabelLocalization loc = l.AddComponent<Cross.NGUILabelLocalization>();
 			Set(loc, "label", labels[i]);
 			Set(loc, "button", i == 1);
-			Set(loc, "jp", "はい");
+			Set(loc, "jp", "は\\nい");
 			Set(loc, "us", "Yes");
 			l.SetActive(true);
 		}
 		Assert.Equal("Yes", labels[0].text);
-		Assert.Equal("はい", labels[1].text);
+		Assert.Equal("は\nい", labels[1].text);
 	}
 }

@@ -61,6 +61,7 @@ public class SocialTests : GameTest
 		NormalTweetButton line = go.AddComponent<NormalTweetButton>();
 		line.textLabel = new GameObject("Text").AddComponent<UILabel>();
 		line.input = new GameObject("Input").AddComponent<UIInput>();
+		line.input.label = line.textLabel;
 		line.text = "Play with me";
 		line.target = thanks.gameObject;
 		line.methodName = "Open";
@@ -68,7 +69,7 @@ public class SocialTests : GameTest
 		Run(0.1f);
 		Assert.Equal("Play with me", line.input.value);
 
-		line.textLabel.text = "Play with me now";
+		line.input.value = "Play with me now";
 		go.SendMessage("OnClick");
 		Assert.Equal("LINE: Play with me now", Device.Apps.Shared.Last());
 		Assert.True(thanks.openFlag);

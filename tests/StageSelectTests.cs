@@ -151,11 +151,12 @@ public class StageSelectTests : GameTest
 		Assert.False(s.playLock.activeSelf);
 		Assert.True(s.playButtonCollider.enabled);
 
-		// The mascot walks over to the chosen stage.
+		// The mascot walks over to the chosen stage and stands there.
 		Run(0.3f);
 		Assert.Contains(dog.sprite.spriteName, new[] { "dog_7", "dog_3" });
 		Run(2f);
 		Assert.True(Vector3.Distance(dog.transform.position, icon.transform.position) < 0.3f);
+		Assert.Equal("frame_6_9", dog.sprite.spriteName);
 
 		int loads = Host.LevelLoads.Count;
 		s.playButton.SendMessage("OnClick");

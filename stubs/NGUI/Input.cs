@@ -42,6 +42,8 @@ public class UIInput : MonoBehaviour
 	public static UIInput current;
 
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	// The label that shows the value (the default text while the value is empty).
+	public UILabel label;
 
 	[SerializeField] string mValue = "";
 	[SerializeField] string mDefaultText = "";
@@ -55,6 +57,7 @@ public class UIInput : MonoBehaviour
 			if (value == null) value = "";
 			if (mValue == value) return;
 			mValue = value;
+			UpdateLabel();
 			UIInput previous = current;
 			current = this;
 			EventDelegate.Execute(onChange);
@@ -71,6 +74,11 @@ public class UIInput : MonoBehaviour
 	public string defaultText
 	{
 		get { return mDefaultText; }
-		set { mDefaultText = value; }
+		set { mDefaultText = value; UpdateLabel(); }
+	}
+
+	void UpdateLabel()
+	{
+		if (label != null) label.text = string.IsNullOrEmpty(mValue) ? mDefaultText : mValue;
 	}
 }

@@ -1,14 +1,16 @@
 // Stand-in for the NGUI UI kit's tweeners UITweener, TweenScale and TweenColor (not the real kit).
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
-// Runs from 0 to 1 over duration while enabled, then turns itself off.
+// Runs from 0 to 1 over duration while enabled, then turns itself off and calls onFinished.
 public abstract class UITweener : MonoBehaviour
 {
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut }
 
 	public Method method = Method.Linear;
 	public float duration = 1f;
+	public List<EventDelegate> onFinished = new List<EventDelegate>();
 
 	float mFactor;
 	float mDirection = 1f;
@@ -19,7 +21,10 @@ public abstract class UITweener : MonoBehaviour
 		bool finished = duration <= 0f || mFactor > 1f || mFactor < 0f;
 		mFactor = Mathf.Clamp01(mFactor);
 		Sample(mFactor);
-		if (finished) enabled = false;
+		if (finished) {
+			enabled = false;
+			EventDelegate.Execute(onFinished);
+		}
 	}
 
 	void Sample(float factor)

@@ -11,7 +11,7 @@ namespace UnityEngine.Advertisements
 	}
 
 	/// <summary>
-	/// An ad is always ready; Show plays it at once and reports it finished.
+	/// An ad is always ready; Show plays it and reports it finished on the next frame.
 	/// </summary>
 	public static class Advertisement
 	{
@@ -30,7 +30,20 @@ namespace UnityEngine.Advertisements
 		public static void Show(string placementId = null, ShowOptions showOptions = null)
 		{
 			Debug.Log("Unity Ads shows " + (placementId ?? "the default placement"));
-			if (showOptions != null && showOptions.resultCallback != null) showOptions.resultCallback(ShowResult.Finished);
+			if (showOptions != null && showOptions.resultCallback != null)
+				new GameObject("Unity Ads video").AddComponent<Video>().resultCallback = showOptions.resultCallback;
+		}
+
+		// The video on screen: it ends on the frame after it starts.
+		sealed class Video : MonoBehaviour
+		{
+			internal Action<ShowResult> resultCallback;
+
+			void Update()
+			{
+				Destroy(gameObject);
+				resultCallback(ShowResult.Finished);
+			}
 		}
 	}
 }
