@@ -352,9 +352,10 @@ public class StageSelectTests : GameTest
 			Assert.Equal(lives + 1, SaveData.instance.data.chancePoint);
 			Assert.Contains(SaveData.instance.oRMAccess.GetDataInt(), r => r.Id == (int)SaveData.tbl_data_int_index.totalLoginDay && r.Data == 1);
 
-			// The same day again: no bonus.
+			// The same day again: no bonus, once the server's answer is in.
 			UnityEngine.Object.Destroy(b.gameObject);
 			b = BuildLoginBonus();
+			RunUntil(() => Get<object>(b, "loginBonusFlag") != null);
 			Run(2f);
 			Assert.False(b.loginBonusPanel.activeSelf);
 			Assert.False(b.messageWindow.openFlag);
