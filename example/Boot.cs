@@ -32,10 +32,6 @@ public static class Boot
 
 	public static BootScene Build()
 	{
-		// A fresh start of the app: SaveData sets up the globals and loads the progress once per
-		// process (its static flag), which a new process would have again.
-		typeof(SaveData).GetField("initFlag", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
-
 		BootScene s = new BootScene();
 
 		// The scene manager's object is the root the boot objects live under; it marks itself

@@ -122,7 +122,7 @@ public class BuyDiamondWindow : MonoBehaviour
 		
 		// Line breaks are removed from the body text after localisation; Open sets the text again
 		// without this step.
-		text.text = text.text.Replace("\n", string.Empty);
+		if(text!=null) text.text = text.text.Replace("\n", string.Empty);
 
 		SetyesButtonPosDefault();
 	}

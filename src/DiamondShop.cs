@@ -52,14 +52,14 @@ public class DiamondShop : MonoBehaviour
     //ゲームオーバーでダイヤを10個消費して残機1回復するのダイヤ値のキー
     public const string ContinueDiamondNumKey = "ContinueDiamondNumKey";
     //ゲームオーバーでダイヤを10個消費して残機1回復するのセールフラグのキー
-    public const string ContinueSaleKey = "StageUnlockSaleKey";
+    public const string ContinueSaleKey = "ContinueSaleKey";
 
     /// <summary>
     /// 休憩ボタンでダイヤを600個消費して残機1回復するのデフォルト値
     /// </summary>
     public const int HeartRecoverDefaultNum = 600;
     //休憩ボタンでダイヤを600個消費して残機1回復するのダイヤ値のキー
-    public const string HeartRecoverNumKey = "ContinueDiamondNumKey";
+    public const string HeartRecoverNumKey = "HeartRecoverNumKey";
     //休憩ボタンでダイヤを600個消費して残機1回復するのセールフラグのキー
     public const string HeartRecoverSaleKey = "HeartRecoverSaleKey";
 
@@ -481,8 +481,8 @@ public class DiamondShop : MonoBehaviour
     /// </summary>
     public static bool ContinueSale
     {
-        get { return PlayerPrefs.GetInt(StageUnlockSaleKey, 0) == 1; }
-        set { PlayerPrefs.SetInt(StageUnlockSaleKey, value ? 1 : 0); }
+        get { return PlayerPrefs.GetInt(ContinueSaleKey, 0) == 1; }
+        set { PlayerPrefs.SetInt(ContinueSaleKey, value ? 1 : 0); }
     }
 
     /// <summary>

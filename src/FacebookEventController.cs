@@ -136,6 +136,11 @@ public sealed class FacebookEventController : MonoBehaviour
         }
 
         sendingList = JsonMapper.ToObject<FBInvitationList>(result.Text);
+        // A cancelled dialog answers without recipients: nobody was invited.
+        if (sendingList.to == null)
+        {
+            return;
+        }
         LocaleUtil.printNativeIOS("Sending List Id[0]: \n" + sendingList.to[0]);
         checkOperation = JsonManager.Create("https://api.example/SmartBowling_2Web/rest/user/getFBInvitedFriendIdList",
                         LoadFBListSuccess, LoadFBListFailure, null, new string[]{
@@ -159,6 +164,8 @@ public sealed class FacebookEventController : MonoBehaviour
             return;
         }
 
+        // The cap of 3 counts the friends this batch adds too.
+        int invitedCount = invitedList.id_list.Length;
         foreach (string str in sendingList.to)
         {
             bool existsFlag = false;
@@ -171,16 +178,15 @@ public sealed class FacebookEventController : MonoBehaviour
                 }
             }
 
-            if (!existsFlag)
+            if (!existsFlag && invitedCount < 3)
             {
+                invitedCount++;
                 sendOperation = JsonManager.Create("https://api.example/SmartBowling_2Web/rest/user/insertUserFBInvitation",
                         SendFBInvitationSuccess, SendFBInvitationFailure, null, new string[]{
                         "device_id", Global.deviceId,
                         "friend_identity", str
                     });
                 sendOperation.Start();
-
-                SaveData.instance.data.diamondPoint++;
             }
         }
 
@@ -203,6 +209,8 @@ public sealed class FacebookEventController : MonoBehaviour
     private void SendFBInvitationSuccess(JsonOperation jo)
     {
         Debug.Log("SendFBInvitationSuccess");
+        // The jewel for an invited friend comes once the server has recorded the invitation.
+        SaveData.instance.data.diamondPoint++;
     }
 
     /// <summary>

@@ -42,20 +42,19 @@ public class GiftIndex : MonoBehaviour {
 
 	//ボタンが押されたとき実行
 	void OnClick(){
-		// The gift is granted first, then the entry is greyed out in the same click.
+		// The claim is sent first, then the entry is greyed out in the same click.
 		GetGift();
 		Hide();
 	}
 
 	//アイテムを獲得し、PHPにとりに行ったよと報告
 	void GetGift(){
-		// The item is granted on the device before the server is told, and the request result is
-		// not awaited.
-		BuyDiamondWindow.GetItem( (BuyDiamondWindow.Category)presentType, elementId, elementVolume, 0, true );
-
 		// Reports the claimed present id with this device's id so the server can mark it as
-		// received.
-		jsonOperation	= JsonManager.Create( "https://api.game-server.example/SmartBowling_2Web/rest/user/requestPresentItem", "device_id", Global.deviceId, "present_id", id.ToString() );
+		// received; the item is granted once the server has answered, so a lost claim leaves the
+		// present listed to claim again.
+		jsonOperation	= JsonManager.Create( "https://api.game-server.example/SmartBowling_2Web/rest/user/requestPresentItem", jo =>
+			BuyDiamondWindow.GetItem( (BuyDiamondWindow.Category)presentType, elementId, elementVolume, 0, true ),
+			"device_id", Global.deviceId, "present_id", id.ToString() );
 		jsonOperation.Start();
 	}
 

@@ -128,9 +128,13 @@ public class GiftWinodw : MonoBehaviour {
 	}
 
 	private void GetListSuccess( JsonOperation jo ){
-		// Reads from the field, which holds the operation last started; a reply arriving after a
-		// tab switch is read from the newer request.
-		Data	data	= jsonOperation.GetJson< Data >();
+		// A reply to a request made before a tab switch is dropped; the field holds the operation
+		// last started.
+		if( jo != jsonOperation ){
+			return;
+		}
+
+		Data	data	= jo.GetJson< Data >();
 
 		CreateIndex( data, indexList );
 
@@ -188,7 +192,11 @@ public class GiftWinodw : MonoBehaviour {
 	}
 
 	private void GetHistorySuccess( JsonOperation jo ){
-		Data	data	= jsonOperation.GetJson< Data >();
+		if( jo != jsonOperation ){
+			return;
+		}
+
+		Data	data	= jo.GetJson< Data >();
 
 		CreateIndex( data, indexHistoryList );
 

@@ -222,7 +222,10 @@ public class LoginBonus : MonoBehaviour {
 		particleFlag			= false;
 
 		//連続ログインの更新処理
-		if( continueFlag == 1 ){
+		if( catBonusFlag ){
+			// The cat-day panel follows a bonus already counted this session: it shows the counts.
+		}
+		else if( continueFlag == 1 ){
 			// Each call changes saved counts, so it must run only once per granted bonus.
 			SaveData.instance.data.continueLoginTotal ++;
 		}
@@ -233,7 +236,9 @@ public class LoginBonus : MonoBehaviour {
 		continueDay	= SaveData.instance.data.continueLoginTotal;
 
 		//通算ログインの更新処理
-		SaveData.instance.data.totalLoginDay ++;
+		if( !catBonusFlag ){
+			SaveData.instance.data.totalLoginDay ++;
+		}
 		totalDay			= SaveData.instance.data.totalLoginDay;
 
 		//ログイン状況をテキストに挿入
@@ -379,6 +384,18 @@ public class LoginBonus : MonoBehaviour {
 				itemNum						= 3;
 				SaveData.instance.data.diamondPoint	+= itemNum;
 				itemText						= GetDiamondText( itemNum );
+			}
+			break;
+		case Items.Coin1: {
+				itemNum						= 100;
+				SaveData.instance.data.coinNum	+= itemNum;
+				itemText						= GetCoinText( itemNum );
+			}
+			break;
+		case Items.Coin2: {
+				itemNum						= 300;
+				SaveData.instance.data.coinNum	+= itemNum;
+				itemText						= GetCoinText( itemNum );
 			}
 			break;
 		}

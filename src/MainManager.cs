@@ -703,6 +703,9 @@ public class MainManager : MonoBehaviour {
 		
 		if (sabun > 0f){
 			SaveData.instance.data.addChanceTimer -= sabun;
+			// The credited seconds are used up, so a second call (the engine's resume at start,
+			// then Start) credits only the time since.
+			SaveData.instance.data.logoutTime += (long)sabun * 10000000L;
 		}
 		
 		// This credits offline time one life at a time, carrying the overshoot forward. For
@@ -1496,6 +1499,7 @@ public class MainManager : MonoBehaviour {
 			informationDialogNegativeObject.transform.localPosition = vec;
 		}
 		else {
+			informationDialogPositiveObject.SetActive(true);
 			informationDialogPositiveLabel.text = attribute.textOk;
 		}
 		if (string.IsNullOrEmpty(attribute.textNg) || attribute.textCode == 1) {
@@ -1505,6 +1509,7 @@ public class MainManager : MonoBehaviour {
 			informationDialogPositiveObject.transform.localPosition = vec;
 		}
 		else {
+			informationDialogNegativeObject.SetActive(true);
 			informationDialogNegativeLabel.text = attribute.textNg;
 		}
 		#endregion

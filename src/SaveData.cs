@@ -206,8 +206,8 @@ public class SaveData : MonoBehaviour
     public const int NoSumMax = 5;
 
     /// <summary>
-    /// initFlag is static, so the global and data setup runs once per process, even if this object
-    /// is created again on a scene reload.
+    /// initFlag is set when this becomes the singleton, so the global and data setup runs for the
+    /// first object and again for one created after a scene reload destroyed the last.
     /// </summary>
     void Awake()
     {
@@ -250,6 +250,7 @@ public class SaveData : MonoBehaviour
         if (instance == null)
         {
             instance = this;
+            initFlag = true;
         }
         else
         {

@@ -41,8 +41,8 @@ public class ScratchObject : MonoBehaviour
                 silver.alpha -= 0.1f;
                 if (silver.alpha <= 0)
                 {
-                    // Frame index is reset so the next click replays from the start; GetItem runs
-                    // once per completed fade.
+                    // Frame index is reset so the next scratch, once the grid is shown again,
+                    // replays from the start; GetItem runs once per completed fade.
                     spritenum = 2;
                     animation = false;
                     manager.GetItem(itemNo);
@@ -57,6 +57,11 @@ public class ScratchObject : MonoBehaviour
 
     void OnClick()
     {
+        // A card whose cover has faded out is scratched already; showing the grid again covers it.
+        if (silver.alpha <= 0)
+        {
+            return;
+        }
         animation = true;
     }
 }

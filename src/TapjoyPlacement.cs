@@ -28,8 +28,6 @@ public class TapjoyPlacement : MonoBehaviour {
 	/// OnEnable callback sets up TapjoyPlacement delegates.
 	/// </summary>
 	void OnEnable () {
-		// The connect handlers are added here but not removed in OnDisable, so each re-enable adds
-		// another subscription.
 		Tapjoy.OnConnectSuccess += HandleOnConnectSuccess;
 		Tapjoy.OnConnectFailure += HandleOnConnectFailure;
 		Tapjoy.OnGetCurrencyBalanceResponse += HandleGetCurrencyBalanceResponse;
@@ -47,6 +45,8 @@ public class TapjoyPlacement : MonoBehaviour {
 	/// OnDisable callback removes TapjoyPlacement delegates.
 	/// </summary>
 	void OnDisable () {
+		Tapjoy.OnConnectSuccess -= HandleOnConnectSuccess;
+		Tapjoy.OnConnectFailure -= HandleOnConnectFailure;
 		Tapjoy.OnGetCurrencyBalanceResponse -= HandleGetCurrencyBalanceResponse;
 		Tapjoy.OnGetCurrencyBalanceResponseFailure -= HandleGetCurrencyBalanceResponseFailure;
 		Tapjoy.OnSpendCurrencyResponse -= HandleSpendCurrencyResponse;

@@ -10,6 +10,7 @@ public class TweetButtonCustom : Cross.Android.TweetButton {
 	public UILabel errorLabel;
 	[SerializeField]
 	private string textEn = "Enjoy Cat Life!!\nhttp://share.example/UK/S/sawta\n\n#doglife_game";
+	private string textJp;
 	
 	/// <summary>
 	/// 更新
@@ -39,10 +40,12 @@ public class TweetButtonCustom : Cross.Android.TweetButton {
 			return;
 		}
 		
-		if (!MainManager.instance.GetLanguageIsJapanese()) {
-			// Non-Japanese users get the English text; otherwise the inherited text is used.
-			text = textEn;
+		// Non-Japanese users get the English text; otherwise the inherited text, kept on the first
+		// click, is used.
+		if (textJp == null) {
+			textJp = text;
 		}
+		text = !MainManager.instance.GetLanguageIsJapanese() ? textEn : textJp;
 		
 		base.OnClick ();
 	}

@@ -161,7 +161,7 @@ public class UnityAdsButton : MonoBehaviour {
 			if (restNumLabel != null) {
 				int restNum = DiamondShop.UnityAdsHeartMaxNum - SaveData.instance.data.unityAdsHeartNum;
 				if (restNum > 0) {
-					restNumLabel.text = !MainManager.Japanese() ? restNum + "more videos." : "あと" + restNum + "回でライフ1つゲット！";
+					restNumLabel.text = !MainManager.Japanese() ? restNum + " more videos." : "あと" + restNum + "回でライフ1つゲット！";
 				} else {
 					restNumLabel.text = !MainManager.Japanese() ? "Complete!" : "満タン！";
 				}

@@ -89,6 +89,21 @@ public class BootAndProgressTests : GameTest
 		RunUntil(() => Mine("user/updateUserStatus", before).Any());
 		before = Server.Requests.Count;
 
+		// A scene reload that destroys the save object: its new copy loads the saved progress.
+		GameObject parent = save.transform.parent.gameObject;
+		UnityEngine.Object.Destroy(save.gameObject);
+		Run(0.1f);
+		GameObject again = Inactive("SaveData");
+		again.transform.SetParent(parent.transform, false);
+		SaveData copy = again.AddComponent<SaveData>();
+		copy.oRMAccess = again.AddComponent<ORMAccess>();
+		copy.oRMAccessMst = again.AddComponent<ORMAccessMst>();
+		copy.oRMAccessDeviceId = again.AddComponent<ORMAccessDeviceId>();
+		again.SetActive(true);
+		Assert.Same(copy, SaveData.instance);
+		Assert.Equal(42, copy.data.diamondPoint);
+		Assert.Same(copy, Global.mono);
+
 		// The next start of the app on the same data folder.
 		Restart();
 		Boot();
@@ -131,6 +146,17 @@ public class BootAndProgressTests : GameTest
 		Assert.Equal(4, SaveData.instance.data.chancePoint);
 		Assert.Equal(499f, SaveData.instance.data.addChanceTimer);
 		Assert.Empty(Device.Notifications.Scheduled);
+
+		// The next start: the resume the engine sends before Start, then Start, credit the time away once.
+		Host.Pause(true);
+		Restart();
+		global::Boot.Build();
+		SaveData.instance.data.logoutTime = DateTime.Now.AddSeconds(-100).Ticks;
+		Host.Pause(false);
+		Assert.Equal(399f, SaveData.instance.data.addChanceTimer);
+		Run(0.1f);
+		Assert.InRange(SaveData.instance.data.addChanceTimer, 398.8f, 399f);
+		Assert.Equal(4, SaveData.instance.data.chancePoint);
 	}
 
 	// Rule: time away refills a life per interval with the overshoot carried, up to 5 + addChance; a clock set back credits nothing.

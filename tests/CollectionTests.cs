@@ -175,6 +175,13 @@ public class CollectionTests : GameTest
 		Assert.Equal(card.itemNo, got.item_id);
 		Assert.Equal(1, got.state01);
 
+		// A scratched card gives nothing more until the grid is shown again.
+		s.getWindow.Close();
+		card.SendMessage("OnClick");
+		Run(2f);
+		Assert.False(s.getWindow.openFlag);
+		Assert.Equal(1, Assert.Single(SaveData.instance.oRMAccess.GetCollection()).state01);
+
 		// Shown again, the cards are covered anew with the same prizes; a second scratch is not new.
 		s.getWindow.Close();
 		root.SetActive(false);

@@ -48,10 +48,10 @@ public class DialogAndSettingsTests : GameTest
 	public void IncentiveDialogFollowsIntervalOneTimeAndDigitRules()
 	{
 		const string item = "{{ \"id\": {0}, \"activeFlg\": 1, \"dispType\": {1}, \"intervalType\": -1, \"intervalVolume\": {2}, " +
-			"\"textCode\": 0, \"isOneTimeOnly\": {3}, \"incentiveType\": 21, \"incentiveVolume\": {4}, \"title\": \"T{0}\", " +
+			"\"textCode\": {5}, \"isOneTimeOnly\": {3}, \"incentiveType\": 21, \"incentiveVolume\": {4}, \"title\": \"T{0}\", " +
 			"\"message\": \"M{0}\", \"textOk\": \"Ok\", \"textNg\": \"No\", \"url\": \"https://www.example/{0}\" }}";
-		Serve("incentive_list", "[" + string.Format(item, 4, 0, 2, 0, 1) + "," + string.Format(item, 2, 1, 0, -1, 5) + "," +
-			string.Format(item, 3, 2, 0, -1, 7) + "]");
+		Serve("incentive_list", "[" + string.Format(item, 4, 0, 2, 0, 1, 1) + "," + string.Format(item, 2, 1, 0, -1, 5, 0) + "," +
+			string.Format(item, 3, 2, 0, -1, 7, 0) + "]");
 
 		Boot();
 		Assert.Equal(1, SaveData.instance.data.loginTotal);
@@ -72,9 +72,12 @@ public class DialogAndSettingsTests : GameTest
 		Assert.Equal(2, SaveData.instance.data.loginTotal);
 		OpenDialog(0, true);
 		Assert.Equal("T4", boot.mainManager.informationDialogTitle.text);
+		Assert.False(boot.mainManager.informationDialogNegativeObject.activeSelf);
 		boot.positiveButton.SendMessage("OnClick");
+		// A later dialog with both texts has both buttons again.
 		OpenDialog(1, true);
 		Assert.Equal("T2", boot.mainManager.informationDialogTitle.text);
+		Assert.True(boot.mainManager.informationDialogNegativeObject.activeSelf);
 		boot.positiveButton.SendMessage("OnClick");
 		OpenDialog(2, false);
 		Assert.Equal(1110, SaveData.instance.data.incentiveParam);

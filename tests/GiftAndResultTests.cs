@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using ObveZa.MonoBehaviour.WWW.Json;
 using UnityEngine;
 using Xunit;
 
@@ -77,8 +80,8 @@ public class GiftAndResultTests : GameTest
 		int before = Server.Requests.Count;
 		jewels.getButton.SendMessage("OnClick");
 		Run(0.1f);
-		RunUntil(() => Mine("user/requestPresentItem", before).Length == 1);
-		Assert.Equal(15, SaveData.instance.data.diamondPoint);
+		RunUntil(() => SaveData.instance.data.diamondPoint == 15);
+		Assert.Single(Mine("user/requestPresentItem", before));
 		Assert.True(jewels.getFlag);
 		Assert.True(jewels.getButton == null);
 		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), jewels.icon.color);
@@ -97,6 +100,16 @@ public class GiftAndResultTests : GameTest
 		w.SendMessage("GetList");
 		RunUntil(() => Shown(w).Length == 1 && Shown(w)[0] != record);
 		Assert.Equal("Welcome gift: 500 coins", Shown(w)[0].textLabel.text);
+
+		// Replies that come after a tab switch are dropped: only the last tab's list shows.
+		JsonOperation[] asked = new JsonOperation[3];
+		for (int i = 0; i < 3; i++) {
+			w.SendMessage(i == 1 ? "GetList" : "GetHistory");
+			asked[i] = Get<JsonOperation>(w, "jsonOperation");
+		}
+		Assert.True(SpinWait.SpinUntil(() => asked.All(a => a.www.isDone), 15000));
+		Run(0.1f);
+		Assert.Equal("Welcome gift: 5 jewels", Assert.Single(Shown(w)).textLabel.text);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -127,6 +140,16 @@ public class GiftAndResultTests : GameTest
 		Claim(0, 0, 1);
 		Assert.Equal(6, d.diamondPoint);
 		Assert.Equal(600, d.coinNum);
+
+		// A claim the server never gets grants nothing; the present stays listed to claim again.
+		string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:1");
+		try {
+			Claim(21, 0, 5);
+		} finally {
+			Environment.SetEnvironmentVariable("GAME_SERVER_URL", server);
+		}
+		Assert.Equal(6, d.diamondPoint);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -140,8 +163,10 @@ public class GiftAndResultTests : GameTest
 		holder.SetActive(true);
 		Run(0.1f);
 		g.getButton.SendMessage("OnClick");
-		Run(0.1f);
 		Assert.True(g.getFlag);
+		JsonOperation claim = Get<JsonOperation>(g, "jsonOperation");
+		RunUntil(() => claim.www.isDone);
+		Run(0.1f);
 	}
 
 	// The NEW badge goes once all are claimed; a repeated tab tap does not refetch; seen presents set the icon pref.

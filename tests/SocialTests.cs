@@ -76,7 +76,7 @@ public class SocialTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 20: login hides the button and posts the score; a friend's icon loads and ticks; inviting rewards a jewel per friend.
+	// Job 20: login hides the button and posts the score; a friend's icon loads and ticks; inviting rewards a jewel per friend, 3 at most.
 	[Fact]
 	public void FacebookLoginIconsInvitesAndScore()
 	{
@@ -132,10 +132,9 @@ public class SocialTests : GameTest
 		int jewels = SaveData.instance.data.diamondPoint;
 		int start = Server.Requests.Count;
 		fb.openFriendSelectWindow();
-		RunUntil(() => Mine("user/insertUserFBInvitation", start).Length == 5);
-		Assert.Equal(new[] { "100000000000011", "100000000000012", "100000000000013", "100000000000014", "100000000000015" },
+		RunUntil(() => SaveData.instance.data.diamondPoint == jewels + 3);
+		Assert.Equal(new[] { "100000000000011", "100000000000012", "100000000000013" },
 			Mine("user/insertUserFBInvitation", start).Select(r => r.Form["friend_identity"]).OrderBy(s => s));
-		Assert.Equal(jewels + 5, SaveData.instance.data.diamondPoint);
 		Assert.Empty(Host.Errors);
 	}
 
@@ -185,16 +184,18 @@ public class SocialTests : GameTest
 		int jewels = SaveData.instance.data.diamondPoint;
 		int start = Server.Requests.Count;
 		FacebookEventController fb = Invites("2");
+		// A cancelled dialog answers without recipients: nothing is asked or given.
+		fb.gameObject.SendMessage("Callback", new FBResult("{\"cancelled\":true}"));
 		fb.openFriendSelectWindow();
-		RunUntil(() => Mine("user/insertUserFBInvitation", start).Length == 2);
-		Assert.Equal(jewels + 2, SaveData.instance.data.diamondPoint);
+		RunUntil(() => SaveData.instance.data.diamondPoint == jewels + 2);
+		Assert.Equal(2, Mine("user/insertUserFBInvitation", start).Length);
+		Assert.Single(Mine("user/getFBInvitedFriendIdList", start));
 
 		fb.FriendSelectorMax = "3";
 		fb.openFriendSelectWindow();
-		RunUntil(() => Mine("user/insertUserFBInvitation", start).Length == 3);
-		Settle();
+		RunUntil(() => SaveData.instance.data.diamondPoint == jewels + 3);
+		Assert.Equal(3, Mine("user/insertUserFBInvitation", start).Length);
 		Assert.Equal("100000000000013", Mine("user/insertUserFBInvitation", start).Last().Form["friend_identity"]);
-		Assert.Equal(jewels + 3, SaveData.instance.data.diamondPoint);
 
 		fb.FriendSelectorMax = "";
 		fb.openFriendSelectWindow();
@@ -202,5 +203,6 @@ public class SocialTests : GameTest
 		Settle();
 		Assert.Equal(3, Mine("user/insertUserFBInvitation", start).Length);
 		Assert.Equal(jewels + 3, SaveData.instance.data.diamondPoint);
+		Assert.Empty(Host.Errors);
 	}
 }

@@ -299,10 +299,11 @@ public class StageSelectTests : GameTest
 		Assert.False(s.windSkill.update);
 	}
 
-	LoginBonus BuildLoginBonus()
+	LoginBonus BuildLoginBonus(bool cat = false)
 	{
 		GameObject root = Inactive("LoginBonus");
 		LoginBonus b = root.AddComponent<LoginBonus>();
+		b.catBonusFlag = cat;
 		b.loginBonusPanel = Make("Panel", root);
 		b.loginBonusLogo = Add<UISprite>("Logo", b.loginBonusPanel);
 		b.messageWindow = Window("Message", b.loginBonusPanel);
@@ -321,7 +322,7 @@ public class StageSelectTests : GameTest
 		b.bonusBase.frame.spriteName = "login_bonus_frame_1";
 		b.offsetPos = new Vector3(100f, 100f, 0f);
 		b.bonusTotalY = 1;
-		b.items = new List<LoginBonus.Items> { LoginBonus.Items.Heart, LoginBonus.Items.Diamond1, LoginBonus.Items.Heart,
+		b.items = new List<LoginBonus.Items> { LoginBonus.Items.Heart, LoginBonus.Items.Diamond1, LoginBonus.Items.Coin1,
 			LoginBonus.Items.Diamond1, LoginBonus.Items.Heart, LoginBonus.Items.Heart, LoginBonus.Items.Diamond2 };
 		b.spriteScls = Enumerable.Repeat(new Vector2(80f, 80f), 7).ToList();
 		root.SetActive(true);
@@ -374,6 +375,21 @@ public class StageSelectTests : GameTest
 			Assert.Equal("ジュエルを1個ゲットしました！", b.itemLabel.text);
 			Assert.True(GameObject.Find("bonus_1_0").GetComponent<LoginBonusBase>().check.gameObject.activeSelf);
 			Assert.False(GameObject.Find("bonus_0_0").GetComponent<LoginBonusBase>().check.gameObject.activeSelf);
+
+			// The day after: the coin day gives its coins.
+			Server.Clock = () => clock().AddDays(2);
+			UnityEngine.Object.Destroy(b.gameObject);
+			int coins = SaveData.instance.data.coinNum;
+			b = BuildLoginBonus();
+			RunUntil(() => b.messageWindow.openFlag);
+			Assert.Equal(coins + 100, SaveData.instance.data.coinNum);
+			Assert.Equal("コインを100個ゲットしました！", b.itemLabel.text);
+
+			// The cat-day panel after it shows the same day's counts without counting the day again.
+			b = BuildLoginBonus(true);
+			RunUntil(() => b.messageWindow.openFlag);
+			Assert.Equal("通算ログイン3日目", b.totalLabel.text);
+			Assert.Equal(3, SaveData.instance.data.continueLoginTotal);
 			Assert.Empty(Host.Errors);
 		} finally {
 			Server.Clock = clock;

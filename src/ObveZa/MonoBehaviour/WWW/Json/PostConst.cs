@@ -343,41 +343,41 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 		/// </summary>
 		public const string
 		
-		Main = "http://app4.game-server.example:8080/bingoweb/rest",
+		Main = "https://app4.game-server.example:8080/bingoweb/rest",
 
-		UpdateUserStatus = "http://app4.game-server.example:8080/bingoweb/rest/user/updateUserStatus",
-		InsertUserScore = "http://app4.game-server.example:8080/bingoweb/rest/battle/insertUserScore",
-		LoadRankingList = "http://app4.game-server.example:8080/bingoweb/rest/battle/loadRankingList",
-		InsertUserLogin = "http://app4.game-server.example:8080/bingoweb/rest/history/insertUserLogin",
+		UpdateUserStatus = "https://app4.game-server.example:8080/bingoweb/rest/user/updateUserStatus",
+		InsertUserScore = "https://app4.game-server.example:8080/bingoweb/rest/battle/insertUserScore",
+		LoadRankingList = "https://app4.game-server.example:8080/bingoweb/rest/battle/loadRankingList",
+		InsertUserLogin = "https://app4.game-server.example:8080/bingoweb/rest/history/insertUserLogin",
 		
-		InsertUserAction = "http://app4.game-server.example:8080/bingoweb/rest/history/insertUserAction",
-		LoadAdStatus = "http://app4.game-server.example:8080/bingoweb/rest/user/loadAdStatus",
+		InsertUserAction = "https://app4.game-server.example:8080/bingoweb/rest/history/insertUserAction",
+		LoadAdStatus = "https://app4.game-server.example:8080/bingoweb/rest/user/loadAdStatus",
 		
-		LoadAdStatusById = "http://app4.game-server.example:8080/bingoweb/rest/user/loadAdStatusById",
+		LoadAdStatusById = "https://app4.game-server.example:8080/bingoweb/rest/user/loadAdStatusById",
 
-		LoadIncentiveFlgResource = "http://app4.game-server.example:8080/bingoweb/rest/user/loadIncentiveFlgResource",
+		LoadIncentiveFlgResource = "https://app4.game-server.example:8080/bingoweb/rest/user/loadIncentiveFlgResource",
 		
-		UtilFlags = "http://app4.game-server.example:8080/bingoweb/rest/user/checkUtil",
-		InsertUserPurchase = "http://app4.game-server.example:8080/bingoweb/rest/history/insertUserPurchase",
-		InsertUserItems = "http://app4.game-server.example:8080/bingoweb/rest/history/insertUserItems",
+		UtilFlags = "https://app4.game-server.example:8080/bingoweb/rest/user/checkUtil",
+		InsertUserPurchase = "https://app4.game-server.example:8080/bingoweb/rest/history/insertUserPurchase",
+		InsertUserItems = "https://app4.game-server.example:8080/bingoweb/rest/history/insertUserItems",
 		
-		LoadStarRankingList = "http://app4.game-server.example:8080/bingoweb/rest/battle/loadStarRankingList",
+		LoadStarRankingList = "https://app4.game-server.example:8080/bingoweb/rest/battle/loadStarRankingList",
 		
-		RequestPresentList = "http://app4.game-server.example:8080/bingoweb/rest/user/requestPresentList",
-		RequestPresentHistory = "http://app4.game-server.example:8080/bingoweb/rest/user/requestPresentHistory",
-		RequestPresentItem = "http://app4.game-server.example:8080/bingoweb/rest/user/requestPresentItem",
+		RequestPresentList = "https://app4.game-server.example:8080/bingoweb/rest/user/requestPresentList",
+		RequestPresentHistory = "https://app4.game-server.example:8080/bingoweb/rest/user/requestPresentHistory",
+		RequestPresentItem = "https://app4.game-server.example:8080/bingoweb/rest/user/requestPresentItem",
 		
-		LoadDateTime = "http://app4.game-server.example:8080/bingoweb/rest/battle/loadDateTime",
+		LoadDateTime = "https://app4.game-server.example:8080/bingoweb/rest/battle/loadDateTime",
 		
-		LoadCurrentEvent = "http://app4.game-server.example:8080/bingoweb/rest/battle/LoadCurrentEvent",
+		LoadCurrentEvent = "https://app4.game-server.example:8080/bingoweb/rest/battle/LoadCurrentEvent",
 		
-		LoadEventRewards = "http://app4.game-server.example:8080/bingoweb/rest/battle/LoadEventRewards",
+		LoadEventRewards = "https://app4.game-server.example:8080/bingoweb/rest/battle/LoadEventRewards",
 		
-		LoadEventUserRank = "http://app4.game-server.example:8080/bingoweb/rest/battle/LoadEventUserRank",
+		LoadEventUserRank = "https://app4.game-server.example:8080/bingoweb/rest/battle/LoadEventUserRank",
 		
-		InsertEventUserScore = "http://app4.game-server.example:8080/bingoweb/rest/battle/insertEventUserScore",
+		InsertEventUserScore = "https://app4.game-server.example:8080/bingoweb/rest/battle/insertEventUserScore",
 
-		DeleteUserEvent = "http://app4.game-server.example:8080/bingoweb/rest/battle/deleteUserEvent"
+		DeleteUserEvent = "https://app4.game-server.example:8080/bingoweb/rest/battle/deleteUserEvent"
 
 		;
 	}
