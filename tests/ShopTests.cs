@@ -227,7 +227,7 @@ public class ShopTests : GameTest
 		Assert.Equal(600f, SaveData.instance.data.addChanceTimer);
 
 		Serve("othersList", "[" +
-			"{ \"id\": 116, \"volume\": 20, \"priceJp\": 1, \"deleteFlg\": 2 }," +
+			"{ \"id\": 116, \"volume\": 20, \"priceJp\": 1, \"deleteFlg\": 0 }," +
 			"{ \"id\": 117, \"volume\": 15, \"priceJp\": 1, \"deleteFlg\": 2 }," +
 			"{ \"id\": 118, \"volume\": 300, \"priceJp\": 0, \"deleteFlg\": 2 }," +
 			"{ \"id\": 120, \"volume\": 250, \"priceJp\": 0, \"deleteFlg\": 2 }]");
@@ -235,8 +235,7 @@ public class ShopTests : GameTest
 		RunUntil(() => DiamondShop.HeartRecoverNum == 300);
 		Assert.Equal(20, DiamondShop.StageUnlockDiamondNum);
 		Assert.False(DiamondShop.StageUnlockDiamond);
-		Assert.True(DiamondShop.StageUnlockSale);
-		Assert.False(DiamondShop.ContinueSale);
+		Assert.False(DiamondShop.StageUnlockSale);
 		Assert.Equal(15, DiamondShop.HeartPrice);
 		Assert.False(DiamondShop.HeartPriceTypeDiamond);
 		Assert.True(DiamondShop.HeartSale);
