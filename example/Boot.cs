@@ -45,11 +45,7 @@ public static class Boot
 		s.sceneManager.fadeTime = FadeTime;
 
 		// Local database and progress.
-		GameObject save = Make("SaveData", root);
-		s.saveData = save.AddComponent<SaveData>();
-		s.saveData.oRMAccess = save.AddComponent<ORMAccess>();
-		s.saveData.oRMAccessMst = save.AddComponent<ORMAccessMst>();
-		s.saveData.oRMAccessDeviceId = save.AddComponent<ORMAccessDeviceId>();
+		s.saveData = SaveObject(root);
 
 		// Sound, dialogs and filters.
 		GameObject main = Make("MainManager", root);
@@ -124,6 +120,21 @@ public static class Boot
 	}
 
 	// A child that is active itself; it wakes when the inactive root above it is activated.
+	/// <summary>
+	/// The local database and progress object under the parent, its database parts set before its
+	/// Awake; a scene reload builds it again the same way.
+	/// </summary>
+	public static SaveData SaveObject(GameObject parent)
+	{
+		GameObject save = Inactive("SaveData", parent);
+		SaveData s = save.AddComponent<SaveData>();
+		s.oRMAccess = save.AddComponent<ORMAccess>();
+		s.oRMAccessMst = save.AddComponent<ORMAccessMst>();
+		s.oRMAccessDeviceId = save.AddComponent<ORMAccessDeviceId>();
+		save.SetActive(true);
+		return s;
+	}
+
 	static GameObject Make(string name, GameObject parent)
 	{
 		GameObject g = new GameObject(name);

@@ -93,13 +93,7 @@ public class BootAndProgressTests : GameTest
 		GameObject parent = save.transform.parent.gameObject;
 		UnityEngine.Object.Destroy(save.gameObject);
 		Run(0.1f);
-		GameObject again = Inactive("SaveData");
-		again.transform.SetParent(parent.transform, false);
-		SaveData copy = again.AddComponent<SaveData>();
-		copy.oRMAccess = again.AddComponent<ORMAccess>();
-		copy.oRMAccessMst = again.AddComponent<ORMAccessMst>();
-		copy.oRMAccessDeviceId = again.AddComponent<ORMAccessDeviceId>();
-		again.SetActive(true);
+		SaveData copy = global::Boot.SaveObject(parent);
 		Assert.Same(copy, SaveData.instance);
 		Assert.Equal(42, copy.data.diamondPoint);
 		Assert.Same(copy, Global.mono);
