@@ -27,5 +27,10 @@ public class CollectionObject : MonoBehaviour {
             question.gameObject.SetActive(true);
             numFrame.gameObject.SetActive(false);
         }
+        else
+        {
+            question.gameObject.SetActive(false);
+            numFrame.gameObject.SetActive(true);
+        }
 	}
 }

@@ -43,6 +43,8 @@ public class CountDown : MonoBehaviour {
             gameObject.SetActive(true);
         }
         numberCurrent = numberStart;
+        countDownFlag = true;
+        backSprite.fillAmount = 1;
         numberSprite.spriteName = "num_" + numberCurrent;
 	}
 

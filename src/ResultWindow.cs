@@ -66,9 +66,10 @@ public class ResultWindow : MonoBehaviour
 				}
 			}
 		}
-		else
+		else if(resultLogoFade == true)
 		{
-			// Without a logo the window opens every frame while this object is active.
+			// Without a logo the window opens on the first frame after Open.
+			resultLogoFade = false;
 			ResultFadeFinish();
 		}
 	}

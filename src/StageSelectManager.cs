@@ -356,6 +356,10 @@ public class StageSelectManager : MonoBehaviour
             {
                 Application.LoadLevelAdditive("StageMapDifficult" + (WorldManager.GetWorldNumber() % StageMapManager.CurrentStageMap.mapMax + 1));
             }
+            else
+            {
+                Application.LoadLevelAdditive("StageMap1");
+            }
         }
         else
         {

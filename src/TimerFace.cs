@@ -11,8 +11,8 @@ public class TimerFace : MonoBehaviour {
 
     private void OnClick() {
         count++;
-        if ((count % 3) == 0) {
-            // A tap count beyond three times faceList.Count throws an index error.
+        // Taps beyond three times faceList.Count show nothing more.
+        if ((count % 3) == 0 && (count / 3) <= faceList.Count) {
             faceList[(count/3) - 1].SetActive(true);
         }
     }

@@ -238,12 +238,13 @@ public class Setting : MonoBehaviour {
 
 	void ToggleMuteSE(string flag)
 	{
-		SaveData.instance.data.muteSEFlag = (flag == "true");
-		MuteSEButtonSpriteUpdate();
-		if(SaveData.instance.data.muteSEFlag == false)
+		// StopSound leaves sounds alone while muted, so they are stopped before the flag is set.
+		if(flag == "true")
 		{
 			MainManager.instance.StopSoundAll();
 		}
+		SaveData.instance.data.muteSEFlag = (flag == "true");
+		MuteSEButtonSpriteUpdate();
 	}
 
 	void MuteSEButtonSpriteUpdate()
@@ -799,7 +800,7 @@ public class BuyDiamondButton : MonoBehaviour
 			SaveData.instance.AddPlayLockStage(SaveData.PlayUnlockType.Diamond);
 			
 			//ステージロック解除は拡張データはロック解除した量で挑戦したステージ量で表示する。
-			BuyDiamondWindow.SendUserItemsData((int)BuyDiamondButton.itemList[useItemNum].category, 0, 0, num, SaveData.instance.data.playLockStage, SaveData.instance.data.playLockStage+num, BuyDiamondButton.itemList[useItemNum].itemPrice, SaveData.instance.data.diamondPoint+BuyDiamondButton.itemList[useItemNum].itemPrice, SaveData.instance.data.diamondPoint);
+			BuyDiamondWindow.SendUserItemsData((int)BuyDiamondButton.itemList[useItemNum].category, 0, 0, num, SaveData.instance.data.playLockStage-num, SaveData.instance.data.playLockStage, BuyDiamondButton.itemList[useItemNum].itemPrice, SaveData.instance.data.diamondPoint+BuyDiamondButton.itemList[useItemNum].itemPrice, SaveData.instance.data.diamondPoint);
 			
 			// StageUnlock and unknown categories return -1, since there is no count to report.
 			return -1;

@@ -60,6 +60,7 @@ public class StageSelectTests : GameTest
 		s.prevWorldButton = Make("PrevWorld", root);
 		s.nextWorldButton = Make("NextWorld", root);
 		s.stageStarNum = Add<UILabel>("StarNum", root);
+		s.rankingStarSprite = Add<UISprite>("RankingStar", root);
 		s.tapJoyObject = Make("Tapjoy", root);
 		s.animeFilter = Make("AnimeFilter", root);
 		s.animeFilter.SetActive(false);
@@ -178,6 +179,17 @@ public class StageSelectTests : GameTest
 		bg.SendMessage("SetSprite");
 		Assert.Same(bg.mapAtlasList[1], bg.sprite.atlas);
 		Assert.Equal("map_bg_3", bg.sprite.spriteName);
+		Assert.Empty(Host.Errors);
+	}
+
+	// The event worlds have no map scene of their own and show the first map.
+	[Fact]
+	public void AnEventWorldShowsTheFirstMap()
+	{
+		Boot();
+		WorldManager.SetWorld(WorldManager.Mode.Event1);
+		BuildStageSelect();
+		Assert.Contains("StageMap1", Host.LevelLoads);
 		Assert.Empty(Host.Errors);
 	}
 
