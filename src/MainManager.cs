@@ -1624,13 +1624,13 @@ public class MainManager : MonoBehaviour {
 		}
 		
 		//日本語
-		Cross.Android.Notification.Parameter parameter = Parameters[(int)MainManager.languageJapanese];
+		Cross.Android.Notification.Parameter parameter = Parameters[MainManager.languageJapanese];
 		
 		// Index 0 is Japanese and index 1 is English, matching languageJapanese and
 		// languageEnglish.
 		if(!instance.GetLanguageIsJapanese(false) && Parameters.Length >= 1) {
 			//英語
-			parameter = Parameters[(int)MainManager.languageEnglish];
+			parameter = Parameters[MainManager.languageEnglish];
 		}
 		
 		// 通知をオフってないとき、ライフが全回復していないとき通知を設定します。
