@@ -714,7 +714,7 @@ public class MainManager : MonoBehaviour {
 		// discarded and the timer restarts full.
 		while(SaveData.instance.data.addChanceTimer < 0){
 			// チャンスポイントが５以下の時だけ貯める
-			if(SaveData.instance.data.chancePoint < (5 + SaveData.instance.data.addChance)){
+			if(SaveData.instance.data.chancePoint < (SaveData.chanceMax + SaveData.instance.data.addChance)){
 				// ポイントがたまった時１加算
 				SaveData.instance.data.chancePoint ++;
 				
@@ -733,7 +733,7 @@ public class MainManager : MonoBehaviour {
 	/// </summary>
 	void UpdateChancePoint(){
 		// チャンスポイントが５以下の時だけ貯める
-		if(SaveData.instance.data.chancePoint < (5 + SaveData.instance.data.addChance)){
+		if(SaveData.instance.data.chancePoint < (SaveData.chanceMax + SaveData.instance.data.addChance)){
 			// タイマー
 			SaveData.instance.data.addChanceTimer -= Time.deltaTime;
 			
@@ -1634,12 +1634,12 @@ public class MainManager : MonoBehaviour {
 		}
 		
 		// 通知をオフってないとき、ライフが全回復していないとき通知を設定します。
-		if(parameter != null && SaveData.instance.data.notificationFlag == false && SaveData.instance.data.chancePoint < (5 + SaveData.instance.data.addChance)){
+		if(parameter != null && SaveData.instance.data.notificationFlag == false && SaveData.instance.data.chancePoint < (SaveData.chanceMax + SaveData.instance.data.addChance)){
 			// Seconds until the cap is reached: the lives still missing after the one now
 			// charging, times the interval, plus the time left on the current timer. For example,
 			// a cap of 5 with 2 lives, a 600 s interval and 120 s left gives (5-2-1)*600+120 =
 			// 1320 s, scheduled as 1320000 ms.
-			float v = (5 + SaveData.instance.data.addChance) - SaveData.instance.data.chancePoint - 1f;
+			float v = (SaveData.chanceMax + SaveData.instance.data.addChance) - SaveData.instance.data.chancePoint - 1f;
 			v *= DiamondShop.HeartRecoverNum;
 			v += SaveData.instance.data.addChanceTimer;
 			long tl = (long)(v * 1000f);
