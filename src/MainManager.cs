@@ -260,7 +260,7 @@ public class MainManager : MonoBehaviour {
 	/// <summary>
 	/// 表示種別ごとの表示済みフラグ
 	/// </summary>
-	private bool[] incentiveMessageEndFlags = new bool[4];
+	private bool[] incentiveMessageEndFlags = new bool[(int)IncentiveParamsType.Max];
 	
 	/// <summary>
 	/// 各広告表示間隔の中間部分
@@ -699,13 +699,13 @@ public class MainManager : MonoBehaviour {
 		// Ticks are 100 ns, so dividing by 10^7 gives whole seconds offline. The integer division
 		// drops the fraction before the float conversion. If logoutTime is in the future (the
 		// clock was set back), sabun is not positive and no time is credited.
-		float sabun = ((System.DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / 10000000L);
+		float sabun = ((System.DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / TimeSpan.TicksPerSecond);
 		
 		if (sabun > 0f){
 			SaveData.instance.data.addChanceTimer -= sabun;
 			// The credited seconds are used up, so a second call (the engine's resume at start,
 			// then Start) credits only the time since.
-			SaveData.instance.data.logoutTime += (long)sabun * 10000000L;
+			SaveData.instance.data.logoutTime += (long)sabun * TimeSpan.TicksPerSecond;
 		}
 		
 		// This credits offline time one life at a time, carrying the overshoot forward. For
