@@ -856,7 +856,7 @@ public class MainManager : MonoBehaviour {
 			// user achieve
 			if (!string.IsNullOrEmpty(status.userAchieve)){
 				// ユーザー報酬
-				int array = 1;
+				int star = 1;
 				bool isSet = false;
 				int chapter = 0;
 				// Each character is the star count of one stage. The local value is kept if it is
@@ -865,13 +865,13 @@ public class MainManager : MonoBehaviour {
 				// FormatException and stops the merge.
 				for(int i = 0,max = status.userAchieve.Length ; i < max ; i++) {
 					char c = status.userAchieve[i];
-					array = int.Parse(c.ToString());
+					star = int.Parse(c.ToString());
 					isSet = false;
 					if(SaveData.instance.data.stageStars.Count < i + 1) {
-						SaveData.instance.data.stageStars.Add(array);
+						SaveData.instance.data.stageStars.Add(star);
 						isSet = true;
-					}else if(SaveData.instance.data.stageStars[i] < array) {
-						SaveData.instance.data.stageStars[i] = array;
+					}else if(SaveData.instance.data.stageStars[i] < star) {
+						SaveData.instance.data.stageStars[i] = star;
 						isSet = true;
 					}
 					
@@ -886,23 +886,23 @@ public class MainManager : MonoBehaviour {
 			// user event
 			if (!string.IsNullOrEmpty(status.userEvent)){
 				int eventStage1Data = 1;
-				bool eventStage1 = false;
+				bool isEventSet = false;
 				int eventStage1Chapter = 2;
 				for(int i = 0,  max = status.userEvent.Length ; i < max ; i++) {
 					char c = status.userEvent[i];
 					eventStage1Data = int.Parse(c.ToString());
-					eventStage1 = false;
+					isEventSet = false;
 					
 					if(SaveData.instance.stageStarsData.eventStage1.Count < i + 1) {
 						SaveData.instance.stageStarsData.eventStage1.Add(eventStage1Data);
-						eventStage1 = true;
+						isEventSet = true;
 					}
 					else if(SaveData.instance.stageStarsData.eventStage1[i] < eventStage1Data) {
 						SaveData.instance.stageStarsData.eventStage1[i] = eventStage1Data;
-						eventStage1 = true;
+						isEventSet = true;
 					}
 					
-					if (eventStage1){
+					if (isEventSet){
 						SaveData.instance.StageSave(eventStage1Chapter, i+1, SaveData.instance.stageStarsData.eventStage1[i]);
 					}
 				}
@@ -910,23 +910,23 @@ public class MainManager : MonoBehaviour {
 			}
 			// user difficult
 			if (!string.IsNullOrEmpty(status.userDifficult)){
-				int arraDifficult = 1;
-				bool difficult = false;
+				int difficultStar = 1;
+				bool isDifficultSet = false;
 				int difficultChapter = 1;
 				for(int i = 0,  max = status.userDifficult.Length ; i < max ; i++) {
-					arraDifficult = int.Parse(status.userDifficult[i].ToString());
-					difficult = false;
+					difficultStar = int.Parse(status.userDifficult[i].ToString());
+					isDifficultSet = false;
 					
 					if(SaveData.instance.stageStarsData.difficult.Count < i + 1) {
-						SaveData.instance.stageStarsData.difficult.Add(arraDifficult);
-						difficult = true;
+						SaveData.instance.stageStarsData.difficult.Add(difficultStar);
+						isDifficultSet = true;
 					}
-					else if(SaveData.instance.stageStarsData.difficult[i] < arraDifficult) {
-						SaveData.instance.stageStarsData.difficult[i] = arraDifficult;
-						difficult = true;
+					else if(SaveData.instance.stageStarsData.difficult[i] < difficultStar) {
+						SaveData.instance.stageStarsData.difficult[i] = difficultStar;
+						isDifficultSet = true;
 					}
 					
-					if (difficult){
+					if (isDifficultSet){
 						SaveData.instance.StageSave(difficultChapter, i+1, SaveData.instance.stageStarsData.difficult[i]);
 					}
 				}
