@@ -1431,29 +1431,29 @@ public class MainManager : MonoBehaviour {
 		#endregion
 		
 		#region 広告視聴対応
-		int p;
-		int q;
+		int digitIndex;
+		int digitPlace;
 		int i1;
 		int incentiveParam;
 		
 		if (!verCheck){
 			// 広告視聴回数
 			incentiveParam = SaveData.instance.data.incentiveParam;
-			// Ids of 0 or below give p < 0 and are not tracked in incentiveParam. Ids above 10
-			// would need q = 10^10, which is beyond int range, so the scheme holds ids 1 to 10.
-			p = attribute.id - 1;
-			q = 1;
-			if (attribute.isOneTimeOnly == -1 && p >= 0){
-				for (i1 = 0 ; i1 < p ; i1++){
-					q *= 10;
+			// Ids of 0 or below give digitIndex < 0 and are not tracked in incentiveParam. Ids above 10
+			// would need digitPlace = 10^10, which is beyond int range, so the scheme holds ids 1 to 10.
+			digitIndex = attribute.id - 1;
+			digitPlace = 1;
+			if (attribute.isOneTimeOnly == -1 && digitIndex >= 0){
+				for (i1 = 0 ; i1 < digitIndex ; i1++){
+					digitPlace *= 10;
 				}
 				
 				// Each incentive id owns one decimal digit of incentiveParam: id 1 is the units
-				// digit, id 3 the hundreds digit (q = 100). A digit of 1 means the reward was
+				// digit, id 3 the hundreds digit (digitPlace = 100). A digit of 1 means the reward was
 				// already taken. For example, incentiveParam 101 with id 3 gives 101 / 100 = 1,
 				// and 1 % 10 = 1, so the dialog is skipped.
-				if (incentiveParam >= q){
-					incentiveParam /= q;
+				if (incentiveParam >= digitPlace){
+					incentiveParam /= digitPlace;
 					if((incentiveParam % 10) == 1){
 						CheckLatestVersion(verCheck);
 						return;
@@ -1559,24 +1559,24 @@ public class MainManager : MonoBehaviour {
 		
 		// 広告視聴回数
 		int incentiveParam = SaveData.instance.data.incentiveParam;
-		int p = attribute.id - 1;
-		int q = 1;
+		int digitIndex = attribute.id - 1;
+		int digitPlace = 1;
 		
-		if (p >= 0){
-			for (int i = 0 ; i < p ; i++){
-				q *= 10;
+		if (digitIndex >= 0){
+			for (int i = 0 ; i < digitIndex ; i++){
+				digitPlace *= 10;
 			}
 			
-			// If incentiveParam is below q, this id's digit is still 0. Either way q is added
+			// If incentiveParam is below digitPlace, this id's digit is still 0. Either way digitPlace is added
 			// once, so the digit only goes from 0 to 1 and never carries into the next id's digit.
-			if (incentiveParam >= q){
-				incentiveParam /= q;
+			if (incentiveParam >= digitPlace){
+				incentiveParam /= digitPlace;
 				if((incentiveParam % 10) == 0){
-					SaveData.instance.data.incentiveParam += q;
+					SaveData.instance.data.incentiveParam += digitPlace;
 				}
 			}
 			else{
-				SaveData.instance.data.incentiveParam += q;
+				SaveData.instance.data.incentiveParam += digitPlace;
 			}
 		}
 		
