@@ -1639,13 +1639,13 @@ public class MainManager : MonoBehaviour {
 			// charging, times the interval, plus the time left on the current timer. For example,
 			// a cap of 5 with 2 lives, a 600 s interval and 120 s left gives (5-2-1)*600+120 =
 			// 1320 s, scheduled as 1320000 ms.
-			float v = (SaveData.chanceMax + SaveData.instance.data.addChance) - SaveData.instance.data.chancePoint - 1f;
-			v *= DiamondShop.HeartRecoverNum;
-			v += SaveData.instance.data.addChanceTimer;
-			long tl = (long)(v * 1000f);
+			float secondsToFull = (SaveData.chanceMax + SaveData.instance.data.addChance) - SaveData.instance.data.chancePoint - 1f;
+			secondsToFull *= DiamondShop.HeartRecoverNum;
+			secondsToFull += SaveData.instance.data.addChanceTimer;
+			long delayMs = (long)(secondsToFull * 1000f);
 			
 			// ライフが全回復するまでの時間分の通知をさせる
-			Cross.Android.Notification.SetNotificationSchedule (parameter.id, parameter.ticker, parameter.title, parameter.text, tl);
+			Cross.Android.Notification.SetNotificationSchedule (parameter.id, parameter.ticker, parameter.title, parameter.text, delayMs);
 		}
 	}
 	
