@@ -128,10 +128,10 @@ public class TapjoyPlacement : MonoBehaviour {
 	// Callback implementation for the GetCurrencyBalance API
 	public void HandleGetCurrencyBalanceResponse(string currencyName, int balance)
 	{
-		Debug.Log ("C#: HandleGetCurrencyBalanceResponse: currencyName: " + currencyName + ", balance: " + (int)balance);
+		Debug.Log ("C#: HandleGetCurrencyBalanceResponse: currencyName: " + currencyName + ", balance: " + balance);
 
 		// The full balance is spent, so each point becomes one diamond.
-		ExchangeTapPointsToDiamond ((int)balance);
+		ExchangeTapPointsToDiamond (balance);
 	}
 	
 	// Callback implementation for the GetCurrencyBalance API when operation fails
