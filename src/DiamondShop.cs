@@ -616,7 +616,7 @@ public class DiamondShop : MonoBehaviour
         for (int i = 0, l = diamondInfoList.Count; i < l; i++)
         {
             if (diamondInfoList[i] == null) continue;
-            item = (DiamondShopItem)MonoBehaviour.Instantiate(diamondShopItemBase);
+            item = MonoBehaviour.Instantiate(diamondShopItemBase);
             // Reparenting keeps the world transform, so the local scale and rotation are copied
             // again after the parent is set.
             item.transform.parent = diamondShopItemBase.transform.parent;
