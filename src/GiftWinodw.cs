@@ -232,7 +232,7 @@ public class GiftWinodw : MonoBehaviour {
 
 		//取得した一覧を複製し、座標をずらしてそれぞれのパネルにアタッチ
 		for( int i = 0; i < data.present_list.Length; i ++ ){
-			GiftIndex giftIndex								= GameObject.Instantiate( indexOriginal ) as GiftIndex;
+			GiftIndex giftIndex								= GameObject.Instantiate( indexOriginal );
 			giftIndex.transform.parent						= indexOriginal.transform.parent;
 			giftIndex.transform.localScale					= indexOriginal.transform.localScale;
 			// Each new entry goes 105 units below the last one in the target list, e.g. the third
