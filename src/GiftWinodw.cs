@@ -219,7 +219,7 @@ public class GiftWinodw : MonoBehaviour {
 	}
 
 	//取得してきたリストから画面に表示する項目をインスタンス化する
-	private void CreateIndex( Data data, List< GiftIndex > indexList ){
+	private void CreateIndex( Data data, List< GiftIndex > targetList ){
 		// The reply may arrive after this window is destroyed; Unity's destroyed-object check
 		// stops cloning into it.
 		if( this == null ){
@@ -237,7 +237,7 @@ public class GiftWinodw : MonoBehaviour {
 			giftIndex.transform.localScale					= indexOriginal.transform.localScale;
 			// Each new entry goes 105 units below the last one in the target list, e.g. the third
 			// entry sits 210 below the template.
-			giftIndex.transform.localPosition				= indexOriginal.transform.localPosition + Vector3.down * indexHeight * indexList.Count;
+			giftIndex.transform.localPosition				= indexOriginal.transform.localPosition + Vector3.down * indexHeight * targetList.Count;
 			giftIndex.gameObject.SetActive( true );
 
 			giftIndex.textLabel.text						= data.present_list[i].userMessage;
@@ -257,7 +257,7 @@ public class GiftWinodw : MonoBehaviour {
 				Destroy( giftIndex.getButton.gameObject );
 			}
 
-			indexList.Add( giftIndex );
+			targetList.Add( giftIndex );
 		}
 	}
 
