@@ -153,26 +153,26 @@ public class GearSetting : MonoBehaviour {
 
 	//歯車のフレームアクションで座標を変更する
 	private void SetAlphaAndPos(){
-		float tempf	= 0.0f;
+		float curveValue	= 0.0f;
 		for( int i = 0, max = gearComponentList.Count; i < max; i ++ ){
 			if( gearComponentList[i] == null || gearComponentList[i].target == null ){
 				continue;
 			}
 			// The position curve also drives alpha, so a curve reaching 1 at the end gives full
 			// opacity in place.
-			tempf			= gearComponentList[i].posCurve.Evaluate( alpha );
+			curveValue			= gearComponentList[i].posCurve.Evaluate( alpha );
 			if( gearComponentList[i].sprite != null ){
-				gearComponentList[i].sprite.alpha			= tempf;
+				gearComponentList[i].sprite.alpha			= curveValue;
 			}
 			if( gearComponentList[i].spriteSub != null ){
-				gearComponentList[i].spriteSub.alpha			= tempf;
+				gearComponentList[i].spriteSub.alpha			= curveValue;
 			}
 			if( gearComponentList[i].label != null ){
-				gearComponentList[i].label.alpha			= tempf;
+				gearComponentList[i].label.alpha			= curveValue;
 			}
 
 			//変更フレームで始まるオブジェクトの座標が変更される
-			gearComponentList[i].target.transform.localPosition	= tempf * gearComponentList[i].pos;
+			gearComponentList[i].target.transform.localPosition	= curveValue * gearComponentList[i].pos;
 
 			//Xスケールの歯車のフレームに応じて拡大、収縮を行う場合
 			Vector3	pos2		= Vector3.zero;
@@ -184,11 +184,11 @@ public class GearSetting : MonoBehaviour {
 		}
 
 		// The frame follows the last listed item's curve value, or 0 when the list is empty.
-		frame.height		= (int)( tempf * frameSize.y );
-		frame.alpha			= tempf;
+		frame.height		= (int)( curveValue * frameSize.y );
+		frame.alpha			= curveValue;
 		if( frame2 != null ){
-			frame2.transform.localScale			= new Vector3( 1.0f, tempf * 1.0f, 1.0f );
-			frame2.alpha			= tempf;
+			frame2.transform.localScale			= new Vector3( 1.0f, curveValue * 1.0f, 1.0f );
+			frame2.alpha			= curveValue;
 		}
 	}
 
