@@ -175,12 +175,12 @@ public class GearSetting : MonoBehaviour {
 			gearComponentList[i].target.transform.localPosition	= curveValue * gearComponentList[i].pos;
 
 			//Xスケールの歯車のフレームに応じて拡大、収縮を行う場合
-			Vector3	pos2		= Vector3.zero;
+			Vector3	scale		= Vector3.zero;
 			// Scale curves give an offset from 1, so a curve of 0 keeps normal size.
-			pos2.x				= 1.0f + gearComponentList[i].sclXCurve.Evaluate( alpha );
-			pos2.y				= 1.0f + gearComponentList[i].sclYCurve.Evaluate( alpha );
-			pos2.z				= 1.0f;
-			gearComponentList[i].target.transform.localScale		= pos2;
+			scale.x				= 1.0f + gearComponentList[i].sclXCurve.Evaluate( alpha );
+			scale.y				= 1.0f + gearComponentList[i].sclYCurve.Evaluate( alpha );
+			scale.z				= 1.0f;
+			gearComponentList[i].target.transform.localScale		= scale;
 		}
 
 		// The frame follows the last listed item's curve value, or 0 when the list is empty.
