@@ -120,9 +120,9 @@ public static class WorldManager
 
 	public static int getStageStarsNum(Mode mode)
 	{
-		int num = 0;
-		foreach (var star in GetStageStars(mode)) num += star;
-		return num;
+		int total = 0;
+		foreach (var star in GetStageStars(mode)) total += star;
+		return total;
 	}
 
 	/// <summary>
@@ -130,9 +130,9 @@ public static class WorldManager
 	/// </summary>
 	public static int getStageStarsNumAll()
 	{
-		int num = 0;
-		foreach (Mode mode in System.Enum.GetValues(typeof(Mode))) num += getStageStarsNum(mode);
-		return num;
+		int total = 0;
+		foreach (Mode mode in System.Enum.GetValues(typeof(Mode))) total += getStageStarsNum(mode);
+		return total;
 	}
 
 	/// <summary>
