@@ -548,7 +548,7 @@ public class SaveData : MonoBehaviour
 				"action_state02",	catNo.ToString(),
 				"action_state03",	identityNo.ToString(),
                 "user_state01",	    scale.ToString(),
-                "action_category",	((int)6).ToString(),
+                "action_category",	6.ToString(),
 				"app_ver",			"1",
 			}
 		);
@@ -648,10 +648,10 @@ public class SaveData : MonoBehaviour
         var json = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(Global.API + "insertUserAction",
             new string[]{
                         "device_id",        Global.deviceId,
-                        "action_category",	((int)9).ToString(),
+                        "action_category",	9.ToString(),
                         "action_state01",    "" + before,
                         "action_state02",   ((int)playUnlockType).ToString(),
-				        "action_state03",	((int)0).ToString(),
+				        "action_state03",	0.ToString(),
                         "app_ver",			"1",
                         }
         );
