@@ -109,7 +109,7 @@ public class SaveData : MonoBehaviour
 		public string	resisteredId;
 		public int		level = 1;
 		public int		newUser = 1;
-		public int		playLockStage = 35;
+		public int		playLockStage = playLockStageStart;
 		public int		incentiveParam;
 		public int		stageClearTotal;
 		public int		stageGameOverTotal;
