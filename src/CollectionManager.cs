@@ -180,7 +180,7 @@ public class CollectionManager : MonoBehaviour {
         // compared to the thresholds for 23 balls and 6 lanes.
         if (currentCollectionList.Count > collectionNum)
         {
-            for (int i = 0; i < 23; i++)
+            for (int i = 0; i < BallButton.BallMax; i++)
             {
                 if (BallButton.openCollectionList[i] == currentCollectionList.Count)
                 {
@@ -189,7 +189,7 @@ public class CollectionManager : MonoBehaviour {
                     break;
                 }
             }
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < LaneButton.LaneMax; i++)
             {
                 if (LaneButton.openCollectionList[i] == currentCollectionList.Count)
                 {
