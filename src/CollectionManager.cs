@@ -153,15 +153,15 @@ public class CollectionManager : MonoBehaviour {
         gachaPanel.gameObject.SetActive(true);
         gachaAnimationFlag = true;
         // The upper bound of Random.Range is exclusive, so ids 1 to 40 match MaxCollection.
-        int n = UnityEngine.Random.Range(1, 41);
+        int itemId = UnityEngine.Random.Range(1, 41);
 
         // UpdateCollection's result drives the new-item labels on both the animation and result
         // views.
-        newLabel.SetActive( SaveData.instance.oRMAccess.UpdateCollection(n) );
+        newLabel.SetActive( SaveData.instance.oRMAccess.UpdateCollection(itemId) );
         newLabel2.SetActive(newLabel.activeSelf);
         MainManager.instance.PlaySound(MainManager.SoundType.Gacha);
-        animationItemSprite.spriteName = "c_" + n;
-        ItemSprite.spriteName = "c_" + n;
+        animationItemSprite.spriteName = "c_" + itemId;
+        ItemSprite.spriteName = "c_" + itemId;
         currentCollectionList = SaveData.instance.oRMAccess.GetCollection();
         SetItem();
 
