@@ -43,7 +43,7 @@ public class TouchParticle : MonoBehaviour {
 		// パーティクルを複製
 		for (int i=1; i < ParticleMax; i++) {
 			// 生成
-			addparticle = Instantiate (particleBase) as ParticleSystem;
+			addparticle = Instantiate (particleBase);
 			addparticle.name = "Particle_" + i;
 			// Copies share the base's parent and local transform so they appear in the same space.
 			addparticle.transform.parent = particleBase.transform.parent;
