@@ -81,7 +81,7 @@ public class TouchParticle : MonoBehaviour {
 			touchPos = touchCamera.ScreenToWorldPoint (touchPos);
 		} else {
 			//パーティクル再生が終わったら
-			bool finish = this.particle.isPlaying;
+			bool anyPlaying = this.particle.isPlaying;
 
 			for (int i=0, max = particleList.Count; i < max; i++) {
 				if (particleList[i] == null) {
@@ -89,13 +89,13 @@ public class TouchParticle : MonoBehaviour {
 				}
 
 				if (particleList[i].isPlaying) {
-					finish = true;
+					anyPlaying = true;
 					break;
 				}
 			}
 
 			// 表示非表示
-			activeFalse.SetActive (finish );
+			activeFalse.SetActive (anyPlaying );
 		}
 
 		// 押された最初にパーティクル発生
