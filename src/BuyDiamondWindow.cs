@@ -319,12 +319,10 @@ public class BuyDiamondWindow : MonoBehaviour
 	//cash_history
 	public static void SendUserItemsData(int itemCategory, int itemId, int stageNumber, int itemNum, int itemBefore, int itemAfter, int diamondValue, int diamondBefore, int diamondAfter)
 	{
-		JsonOperation json = null;
-		
 		// The history server reuses its coin_* and user_state fields: coin_type holds stageNumber,
 		// coin_usage and coin_before/after hold the diamond amounts, and user_state01-03 hold the
 		// item count and before/after values.
-		json = JsonManager.Create(
+		JsonOperation json = JsonManager.Create(
 			"https://history.example/SmartBowling_2Web/rest/history/insertUserItems",
 			"device_id", Global.deviceId,	
 			"item_category" , itemCategory.ToString(), 
@@ -377,9 +375,7 @@ public class BuyDiamondWindow : MonoBehaviour
 
     private static string GetItemSpriteName(UISprite sprite, int itemId, Category category)
     {
-        string name = string.Empty;
-
-        return name;
+        return string.Empty;
     }
 
     /// <summary>
