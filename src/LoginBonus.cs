@@ -135,7 +135,7 @@ public class LoginBonus : MonoBehaviour {
 		if( !catBonusFlag )	{
 			// The app version and lower-cased country code go with the device id; failure leaves
 			// the bonus unshown.
-			JsonManager.Create( "https://api.game-server.example/SmartBowling_2Web/rest/user/checkUtil", LoginBonusFlagSuccess, LoginBonusFlaggFailure, (System.Action<JsonOperation>)null, "device_id", Global.deviceId, "app_ver", 34.ToString(), "country_code", Global.country.ToLower() ).Start();
+			JsonManager.Create( "https://api.game-server.example/SmartBowling_2Web/rest/user/checkUtil", LoginBonusFlagSuccess, LoginBonusFlaggFailure, null, "device_id", Global.deviceId, "app_ver", 34.ToString(), "country_code", Global.country.ToLower() ).Start();
 		}
 		else{
 			LoginBonusFlagSuccess( null );
@@ -255,7 +255,7 @@ public class LoginBonus : MonoBehaviour {
 		//日付のカレンダー分ログボの項目を買ってにコピーし、日が進むたびに座標を変更して配置する
 		for( int j = 0; j < bonusTotalY; j ++ ){
 			for ( int k = 0; k < lineItems; k ++ ) {
-				bonusList.Add (GameObject.Instantiate( bonusBase ) as LoginBonusBase );
+				bonusList.Add (GameObject.Instantiate( bonusBase ) );
 				// Row-major index, so cells must be added in this same order for bonusList[count]
 				// to be the cell just made.
 				count	= k + j * lineItems;
