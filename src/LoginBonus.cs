@@ -157,16 +157,16 @@ public class LoginBonus : MonoBehaviour {
 
 	//ログイン成功
 	private void LoginBonusFlagSuccess( JsonOperation jo ){
-		int nisFlag = 0;
+		int bonusFlag = 0;
 
 		if( jo != null ){
 			loginBonusFlag	= jo.GetJson<LoginBonusFlag>();
-			nisFlag			= loginBonusFlag.bonus_flg;
+			bonusFlag			= loginBonusFlag.bonus_flg;
 			continueFlag	= loginBonusFlag.is_renzoku;
 		}
 
 		//日にちが変わっていたら更新
-		if ( nisFlag == 1 ) {
+		if ( bonusFlag == 1 ) {
 			isBonus		= true;
 			// The daily ad counter is reset on the same day change that grants the bonus.
 			SaveData.instance.data.unityAdsDaily	= 0;
