@@ -18,10 +18,10 @@ public class StageIcon : MonoBehaviour {
 	/// Makes this the current stage, which the ready window then shows.
 	/// </summary>
 	public void SetStageData() {
-		int num = stageNumber;
-		if (num <= 0) {
-			int.TryParse(gameObject.name, out num);
+		int number = stageNumber;
+		if (number <= 0) {
+			int.TryParse(gameObject.name, out number);
 		}
-		WorldManager.SetStageNumber(num);
+		WorldManager.SetStageNumber(number);
 	}
 }
