@@ -668,7 +668,7 @@ public class StageSelectManager : MonoBehaviour
 
         int starsCount = 0;
 
-        int num = WorldManager.GetStageNumber();
+        int stageNumber = WorldManager.GetStageNumber();
 
         List<int> stages;
 
@@ -677,15 +677,15 @@ public class StageSelectManager : MonoBehaviour
             //星獲得数の取得
             stages = WorldManager.GetStageStars();
 
-            // Stage numbers are 1-based, so stage num reads index num-1. A stage beyond the list
+            // Stage numbers are 1-based, so stageNumber reads index stageNumber-1. A stage beyond the list
             // has no entry and shows 0 stars.
-            if (stages != null && stages.Count > num - 1)
+            if (stages != null && stages.Count > stageNumber - 1)
             {
-                starsCount = stages[num - 1];
+                starsCount = stages[stageNumber - 1];
             }
 
             //stageのラベルを設定
-            stageNumLabel.text = "STAGE:" + num;
+            stageNumLabel.text = "STAGE:" + stageNumber;
         }
         else
         {
@@ -719,7 +719,7 @@ public class StageSelectManager : MonoBehaviour
         itemHelpLabel.text = MainManager.instance.GetLanguageIsJapanese() ? "アイテムを選択してください" : "Choose items";
 
         //PlayLock用情報取得
-        bool isPlayLock = num >= SaveData.instance.data.playLockStage && WorldManager.worldMode == WorldManager.Mode.Normal;
+        bool isPlayLock = stageNumber >= SaveData.instance.data.playLockStage && WorldManager.worldMode == WorldManager.Mode.Normal;
         if (isPlayLock)
         {
             stageMin = SaveData.instance.CheckPlayLockStageMinNum();
