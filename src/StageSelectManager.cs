@@ -792,26 +792,26 @@ public class StageSelectManager : MonoBehaviour
 	
 	private void Play()
 	{
-        bool flag = false;
+        bool free = false;
         // Free Difficult stages can be played with zero lives. The flag is passed on so the heart
         // animation does not use up a life.
         if(WorldManager.worldMode == WorldManager.Mode.Difficult && DiamondShop.DifficultStageFree)
         {
-            flag = true;
+            free = true;
         }
 
 		// Without lives and outside free Difficult mode, the life purchase window opens instead,
 		// but only if its button is active in the hierarchy.
-		if (SaveData.instance.data.chancePoint > 0 || flag) 
+		if (SaveData.instance.data.chancePoint > 0 || free) 
         {
             //ステージをロードする
             if (StageData.EndlessEventFlag)
             {
-                heart.PlayAnimation(gameObject, "PlayStage", playButton, flag);
+                heart.PlayAnimation(gameObject, "PlayStage", playButton, free);
             }
             else 
             {
-                heart.PlayAnimation(gameObject, "PlayStage", playButton, flag);
+                heart.PlayAnimation(gameObject, "PlayStage", playButton, free);
             }
             readyWindow.endMyFillter.SetActive(true);
             animeFilter.SetActive(true);
