@@ -785,9 +785,7 @@ public class StageSelectManager : MonoBehaviour
             return false;
         }
 
-		bool moveFlag = true;
-		
-		return moveFlag;
+		return true;
 	}
 	
 	private void Play()
