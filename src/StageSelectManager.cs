@@ -1032,13 +1032,13 @@ public class StageSelectManager : MonoBehaviour
         if (playLockWindow.openFlag)
         {
             float minutes = 0;
-            string temp = string.Empty;
+            string timeText = string.Empty;
 
             if (MainManager.instance.GetLanguageIsJapanese())
             {
                 unlockTitleLabel.text = "ステージをアンロック！";
                 unlockTimeTitleLabel.text = "時間でアンロック";
-                unlockTimeLabel.text = temp;
+                unlockTimeLabel.text = timeText;
                 unlockDiamondTitleLabel.text = "ジュエルでアンロック";
                 unlockDiamondLabel.text = "x" + DiamondShop.StageUnlockDiamondNum;
                 unlockStarTitleLabel.text = "ステージ" + stageMin + "～" + stageMax + "の★の数";
@@ -1052,7 +1052,7 @@ public class StageSelectManager : MonoBehaviour
             {
                 unlockTitleLabel.text = "Stage unlock！";
                 unlockTimeTitleLabel.text = "Unlock time";
-                unlockTimeLabel.text = temp;
+                unlockTimeLabel.text = timeText;
                 unlockDiamondTitleLabel.text = "Unlock Jewel";
                 unlockDiamondLabel.text = "x" + DiamondShop.StageUnlockDiamondNum;
                 unlockStarTitleLabel.text = "Unlock stars";
