@@ -210,9 +210,9 @@ public class TouchMove : MonoBehaviour
 
 			// Bounds are half the difference between background and visible extent: background
 			// width 960 at size 1 allows x from -240 to 240.
-			float temp = 1 / (camera.orthographicSize == 0 ? 1 : camera.orthographicSize);
-			float checkPosX = (defaultScale.x * temp - DisplaySizeX) * 0.5f / temp;
-			float checkPosY = (defaultScale.y * temp - DisplaySizeY) * 0.5f / temp;
+			float zoom = 1 / (camera.orthographicSize == 0 ? 1 : camera.orthographicSize);
+			float checkPosX = (defaultScale.x * zoom - DisplaySizeX) * 0.5f / zoom;
+			float checkPosY = (defaultScale.y * zoom - DisplaySizeY) * 0.5f / zoom;
 
 			if (pos.x < -checkPosX) {
 				pos.x = -checkPosX;
