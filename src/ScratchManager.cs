@@ -10,8 +10,8 @@ public class ScratchManager : MonoBehaviour {
     public UISprite getItem;
     public GameObject newLabel;
 
-    int x = 128;
-    int y = 130;
+    int columnSpacing = 128;
+    int rowSpacing = 130;
 
     void Start()
     {
@@ -41,7 +41,7 @@ public class ScratchManager : MonoBehaviour {
                     scratch.transform.localScale = scratchBase.transform.localScale;
                     // Columns are 128 units apart and rows 130 units apart, e.g. the bottom-right
                     // card sits at base plus 256, minus 260.
-                    scratch.transform.localPosition = new Vector3(scratchBase.transform.localPosition.x + n * x, scratchBase.transform.localPosition.y - i * y, 1.0f);
+                    scratch.transform.localPosition = new Vector3(scratchBase.transform.localPosition.x + n * columnSpacing, scratchBase.transform.localPosition.y - i * rowSpacing, 1.0f);
                     // Prizes are fixed when the grid is built, ids 1 to 40.
                     scratch.itemNo = Random.Range(1, 41);
                     scratchList.Add(scratch);
