@@ -22,7 +22,7 @@ public class StarManager : MonoBehaviour
 	public bool newStarFlag;
 
 	private List<StarBase> starList = new List<StarBase> ();
-	private List<UISprite> starLFrameist = new List<UISprite>();
+	private List<UISprite> starFrameList = new List<UISprite>();
 
 	private List<StarBase> newStarList = new List<StarBase> ();
 
@@ -93,13 +93,13 @@ public class StarManager : MonoBehaviour
 			newStarList [i].transform.localPosition = pos; 
 			newStarList [i].name = "NewStar_" + (i + 1);
 
-			starLFrameist.Add ((UISprite)Instantiate (starFrameBase));
+			starFrameList.Add ((UISprite)Instantiate (starFrameBase));
 
-			starLFrameist [i].transform.parent = starFrameBase.transform.parent;
-			starLFrameist [i].transform.localScale = starFrameBase.transform.localScale;
-			starLFrameist [i].transform.localEulerAngles = rot;
-			starLFrameist [i].transform.localPosition = pos; 
-			starLFrameist [i].name = "StarFrame_" + (i + 1);
+			starFrameList [i].transform.parent = starFrameBase.transform.parent;
+			starFrameList [i].transform.localScale = starFrameBase.transform.localScale;
+			starFrameList [i].transform.localEulerAngles = rot;
+			starFrameList [i].transform.localPosition = pos; 
+			starFrameList [i].name = "StarFrame_" + (i + 1);
 
 		}
 
