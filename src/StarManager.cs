@@ -70,7 +70,7 @@ public class StarManager : MonoBehaviour
 
 			// The clones copy the template's inactive state because the template is deactivated
 			// first, and UpdateStar turns them on one by one.
-			starList.Add ((StarBase)Instantiate (starBase));
+			starList.Add (Instantiate (starBase));
 
 			pos = starBase.transform.localPosition;
 			pos.x = pos.x * (1 - i);
@@ -85,7 +85,7 @@ public class StarManager : MonoBehaviour
 			starList [i].transform.localPosition = pos;
 			starList [i].name = "Star_" + (i + 1);
 
-			newStarList.Add ((StarBase)Instantiate (newStarBase));
+			newStarList.Add (Instantiate (newStarBase));
 
 			newStarList [i].transform.parent = newStarBase.transform.parent;
 			newStarList [i].transform.localScale = newStarBase.transform.localScale;
@@ -93,7 +93,7 @@ public class StarManager : MonoBehaviour
 			newStarList [i].transform.localPosition = pos; 
 			newStarList [i].name = "NewStar_" + (i + 1);
 
-			starFrameList.Add ((UISprite)Instantiate (starFrameBase));
+			starFrameList.Add (Instantiate (starFrameBase));
 
 			starFrameList [i].transform.parent = starFrameBase.transform.parent;
 			starFrameList [i].transform.localScale = starFrameBase.transform.localScale;
