@@ -8,7 +8,7 @@ public class BallChangeManager : MonoBehaviour {
 		int collectionNum = SaveData.instance.oRMAccess.GetCollectionNum ();
 
 		for(int num=0;num<BallButton.BallMax;num++){
-			BallButton newButton = (BallButton)Instantiate (baseButton);
+			BallButton newButton = Instantiate (baseButton);
 			newButton.transform.parent = baseButton.transform.parent;
 			newButton.transform.localScale = Vector3.one;
 			// Three columns 125 apart, rows going down: num 4 sits at +125, -125 from the
