@@ -28,18 +28,18 @@ public class UIInputCheckIllegal : UnityEngine.MonoBehaviour
 		//新規文字列生成
 		string result = string.Empty;
 		
-		bool add = false;
+		bool illegal = false;
 		for (int i=0, iMax = text.Length; i < iMax; i++) {
 			// 違反していないものは新しい文字列に追加
-			add = false;
+			illegal = false;
 			for (int j=0, jMax = IllegalList.Count; j < jMax; j++) {
 				if (text[i] == IllegalList[j]) {
-					add = true;
+					illegal = true;
 					break;
 				}
 			}
 
-			if (!add) {
+			if (!illegal) {
 				// String concatenation copies each time, so cost grows with the square of the
 				// length.
 				result += text[i];
