@@ -66,7 +66,7 @@ public class CoinShop : MonoBehaviour
 		CoinShopItemBase.gameObject.SetActive(false);
         // Index 5 of TapjoyAndCARewardList controls the Tapjoy entry here, so that list must have
         // at least six entries.
-        tapJoyObject.SetActive(DiamondShop.TapjoyAndCARewardList[5].show);
+        tapJoyObject.SetActive(DiamondShop.TapjoyAndCARewardList[(int)DiamondShop.TapjoyPlace.CoinShop].show);
 	}
 
 	public void BuyCoin(DiamondShop.DiamondInfo diamondInfo)
