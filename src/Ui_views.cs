@@ -107,7 +107,7 @@ public class Setting : MonoBehaviour {
 		}
 		create = true;
 			
-		bool flag = false;
+		bool notAndroid = false;
 		
 		bool contentsDelete = false;
 		// If any entry is marked delete, the whole relayout pass below runs, even when catFlag is
@@ -128,7 +128,7 @@ public class Setting : MonoBehaviour {
 		//ガチャネコ非取得で、設定項目表示がApple製ではないAndroidで
 		//コンテンツ削除フラグがない場合は通常通り表示
 		//それ以外はガチャネコ取得ありやApple製、Android組み込みに応じて差し替えする
-		if(!MainManager.instance.catFlag || flag || contentsDelete)
+		if(!MainManager.instance.catFlag || notAndroid || contentsDelete)
 		{
 			//表示位置の差を保存
 			for(int i = contentsList.Count-1; i > 0; --i)
@@ -159,11 +159,11 @@ public class Setting : MonoBehaviour {
 					continue;
 				}
 
-				// An entry is hidden if it is cat-only without catFlag, Android-only while flag is
-				// set, or marked delete. Hidden entries do not move n, so the next visible entry
+				// An entry is hidden if it is cat-only without catFlag, Android-only while notAndroid
+				// is set, or marked delete. Hidden entries do not move n, so the next visible entry
 				// closes the gap.
 				if((contentsList[i].catOnly && !MainManager.instance.catFlag) || 
-				   (contentsList[i].androidOnly && flag != false) || 
+				   (contentsList[i].androidOnly && notAndroid != false) || 
 				   contentsList[i].delete)
 				{
 					contentsList[i].col.SetActive(false);
