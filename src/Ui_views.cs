@@ -789,10 +789,10 @@ public class BuyDiamondButton : MonoBehaviour
 			// The button's itemType field is used here, not the category argument.
 			int useItemNum = (int)itemType;
 			
-			int num = 15;
+			int num = SaveData.playLockStageSpan;
 			// The count is decided before AddPlayLockStage changes playLockStage. It is 25 only
 			// when the current value is exactly 35, and 15 otherwise.
-			if(SaveData.instance.data.playLockStage == 35)
+			if(SaveData.instance.data.playLockStage == SaveData.playLockStageStart)
 			{
 				num = 25;
 			}
