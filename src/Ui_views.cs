@@ -789,18 +789,18 @@ public class BuyDiamondButton : MonoBehaviour
 			// The button's itemType field is used here, not the category argument.
 			int useItemNum = (int)itemType;
 			
-			int num = SaveData.playLockStageSpan;
+			int unlockCount = SaveData.playLockStageSpan;
 			// The count is decided before AddPlayLockStage changes playLockStage. It is 25 only
 			// when the current value is exactly 35, and 15 otherwise.
 			if(SaveData.instance.data.playLockStage == SaveData.playLockStageStart)
 			{
-				num = 25;
+				unlockCount = 25;
 			}
 			
 			SaveData.instance.AddPlayLockStage(SaveData.PlayUnlockType.Diamond);
 			
 			//ステージロック解除は拡張データはロック解除した量で挑戦したステージ量で表示する。
-			BuyDiamondWindow.SendUserItemsData((int)BuyDiamondButton.itemList[useItemNum].category, 0, 0, num, SaveData.instance.data.playLockStage-num, SaveData.instance.data.playLockStage, BuyDiamondButton.itemList[useItemNum].itemPrice, SaveData.instance.data.diamondPoint+BuyDiamondButton.itemList[useItemNum].itemPrice, SaveData.instance.data.diamondPoint);
+			BuyDiamondWindow.SendUserItemsData((int)BuyDiamondButton.itemList[useItemNum].category, 0, 0, unlockCount, SaveData.instance.data.playLockStage-unlockCount, SaveData.instance.data.playLockStage, BuyDiamondButton.itemList[useItemNum].itemPrice, SaveData.instance.data.diamondPoint+BuyDiamondButton.itemList[useItemNum].itemPrice, SaveData.instance.data.diamondPoint);
 			
 			// StageUnlock and unknown categories return -1, since there is no count to report.
 			return -1;
