@@ -122,7 +122,7 @@ public class UnityAdsButton : MonoBehaviour {
 		//ハートゲージ
 		if (heartSprite != null && heartSprite.gameObject.activeInHierarchy) {
 			//いざ処理に入れ込もうとすると、ゲームクリアの直前に処理が実行されてないことがあってラグってしまいます。
-			heartPercent = (float)SaveData.instance.data.unityAdsHeartNum / (float)DiamondShop.UnityAdsHeartMaxNum;
+			heartPercent = (float)SaveData.instance.data.unityAdsHeartNum / DiamondShop.UnityAdsHeartMaxNum;
 
 			bool animationFlag = false;
 			if (heartDispPercent < heartPercent) {
