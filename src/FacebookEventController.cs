@@ -250,10 +250,10 @@ public sealed class FacebookEventController : MonoBehaviour
         {
         }
 
-        public FBAlreadyInvitedList(string[] _list, bool _b)
+        public FBAlreadyInvitedList(string[] _list, bool _eof)
         {
             id_list = _list;
-            eof = _b;
+            eof = _eof;
         }
 
         public string[] id_list { get; set; }
