@@ -46,7 +46,7 @@ public class AdTests : GameTest
 		return b;
 	}
 
-	// Job 19: each Unity Ads video adds a heart; at the maximum the life is granted and the day's showing used.
+	// Each Unity Ads video adds a heart; at the maximum the life is granted and the day's showing used.
 	[Fact]
 	public void UnityAdsVideoFillsGaugeAndGrantsLife()
 	{
@@ -146,7 +146,7 @@ public class AdTests : GameTest
 		Assert.Equal(shown || level != "" ? 120f : 0f, Get<GameObject>(b, "buttonObjectCenter").transform.localPosition.x);
 	}
 
-	// Job 19: the offer wall (Tapjoy, for English) turns earned points into jewels with a message on closing.
+	// The offer wall (Tapjoy, for English) turns earned points into jewels with a message on closing.
 	[Fact]
 	public void OfferWallTurnsEarnedPointsIntoJewels()
 	{
@@ -208,7 +208,7 @@ public class AdTests : GameTest
 		SaveData.instance.data.user_id = id;
 	}
 
-	// Job 19: the banner registers its controller and shows as the shop setting and purchase state say.
+	// The banner registers its controller and shows as the shop setting and purchase state say.
 	[Fact]
 	public void BannerFollowsShopSetting()
 	{
@@ -243,7 +243,7 @@ public class AdTests : GameTest
 		Assert.False(banner.activeSelf);
 	}
 
-	// Job 19: a special ad asked of MainManager plays once on its next frame, of the kind asked.
+	// A special ad asked of MainManager plays once on its next frame, of the kind asked.
 	[Fact]
 	public void SpecialAdPlaysOnceOnNextFrame()
 	{
@@ -255,7 +255,7 @@ public class AdTests : GameTest
 		Assert.Equal(new[] { "Video" }, AdNetwork.Shown.Skip(shown));
 	}
 
-	// Job 19: a listed referrer type at start plays the interstitial and clears the type; from the third on the flag stays off.
+	// A listed referrer type at start plays the interstitial and clears the type; from the third on the flag stays off.
 	[Theory]
 	[InlineData(1, 0, true)]
 	[InlineData(2, 2, false)]

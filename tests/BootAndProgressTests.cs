@@ -5,7 +5,7 @@ using Xunit;
 
 public class BootAndProgressTests : GameTest
 {
-	// Job 1: the first scene asks for the title once, behind an opaque fade, then fades in and plays the map music.
+	// The first scene asks for the title once, behind an opaque fade, then fades in and plays the map music.
 	[Fact]
 	public void Boot_LoadsTitleBehindFadeAndPlaysMapMusic()
 	{
@@ -24,7 +24,7 @@ public class BootAndProgressTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 2: SceneManager shows the first root after the load cover faded out, and swaps roots only while covered.
+	// SceneManager shows the first root after the load cover faded out, and swaps roots only while covered.
 	[Fact]
 	public void SceneManager_SwapsRootsBehindTheLoadFade()
 	{
@@ -69,7 +69,7 @@ public class BootAndProgressTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 3: progress saved when the app goes to the background is there on the next start.
+	// Progress saved when the app goes to the background is there on the next start.
 	[Fact]
 	public void Progress_SavedOnPause_IsLoadedOnTheNextRun()
 	{
@@ -115,7 +115,7 @@ public class BootAndProgressTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 4: a life comes back after 600 s of play and for time away; the pause schedules the "full" notice, the resume cancels it.
+	// A life comes back after 600 s of play and for time away; the pause schedules the "full" notice, the resume cancels it.
 	[Fact]
 	public void Lives_RefillOverTimeAndWhileAway_NotifiedOnPause()
 	{

@@ -18,7 +18,7 @@ public class DialogAndSettingsTests : GameTest
 		Assert.False(boot.informationDialog.openFlag);
 	}
 
-	// Job 6: at start the server's information dialog shows its texts; its positive button pays the reward.
+	// At start the server's information dialog shows its texts; its positive button pays the reward.
 	[Fact]
 	public void InformationDialogShowsServerMessageAndPositiveButtonPaysReward()
 	{
@@ -85,7 +85,7 @@ public class DialogAndSettingsTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 7: the settings screen switches sound, effects, notifications and language.
+	// The settings screen switches sound, effects, notifications and language.
 	[Fact]
 	public void SettingsScreenSwitchesSoundNotificationsAndLanguage()
 	{
@@ -184,7 +184,7 @@ public class DialogAndSettingsTests : GameTest
 		Assert.Equal("bt_pass_en", pass.spriteName);
 	}
 
-	// Job 8: name entry drops the illegal characters as typed, shows the name, saves it and sends it.
+	// Name entry drops the illegal characters as typed, shows the name, saves it and sends it.
 	[Fact]
 	public void NameEntryFiltersIllegalCharactersAndSavesName()
 	{

@@ -56,7 +56,7 @@ public class GiftAndResultTests : GameTest
 		return w.draggablePanel.GetComponentsInChildren<GiftIndex>().ToArray();
 	}
 
-	// Job 17: the server's presents are listed; claiming one grants it, and it moves to history.
+	// The server's presents are listed; claiming one grants it, and it moves to history.
 	[Fact]
 	public void GiftBoxListsPresentsAndClaimMovesToHistory()
 	{
@@ -194,7 +194,7 @@ public class GiftAndResultTests : GameTest
 		RunUntil(() => Mine("user/requestPresentItem", before).Length == 2);
 	}
 
-	// Job 18: the score counts up, the result window opens with it, and the earned stars appear, new ones marked.
+	// The score counts up, the result window opens with it, and the earned stars appear, new ones marked.
 	[Fact]
 	public void ResultScreenShowsScoreAndStars()
 	{

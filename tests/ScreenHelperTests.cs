@@ -14,7 +14,7 @@ public class ScreenHelperTests : GameTest
 		for (int i = 0; i < n; i++) Host.Frame(dt);
 	}
 
-	// Job 21: the gear menu slides its items out to their places and back, with the filter behind.
+	// The gear menu slides its items out to their places and back, with the filter behind.
 	[Fact]
 	public void GearMenuOpensAndCloses()
 	{
@@ -52,7 +52,7 @@ public class ScreenHelperTests : GameTest
 		Assert.Equal(0f, label.alpha);
 	}
 
-	// Job 21: the map camera ignores touches under a window, pans within the background and pinch-zooms in limits.
+	// The map camera ignores touches under a window, pans within the background and pinch-zooms in limits.
 	[Fact]
 	public void CameraPansAndZoomsInsideTheBackground()
 	{
@@ -107,7 +107,7 @@ public class ScreenHelperTests : GameTest
 		Assert.InRange(cam.transform.localPosition.x, -240f, 240f);
 	}
 
-	// Job 21: on the stage map a press bursts particles and a ring at the finger, a held finger trails copies; elsewhere nothing.
+	// On the stage map a press bursts particles and a ring at the finger, a held finger trails copies; elsewhere nothing.
 	[Fact]
 	public void TouchParticlesFollowTheFingerOnTheMap()
 	{
@@ -166,7 +166,7 @@ public class ScreenHelperTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 21: tap animation, timer faces, texture cycling, render queue and viewport.
+	// Tap animation, timer faces, texture cycling, render queue and viewport.
 	[Fact]
 	public void SmallHelpersDoTheirOneThing()
 	{
@@ -237,7 +237,7 @@ public class ScreenHelperTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 21: the game scene switches to the game music, muted plays nothing; labels follow the language setting.
+	// The game scene switches to the game music, muted plays nothing; labels follow the language setting.
 	[Fact]
 	public void MusicSwitchAndLabelLanguage()
 	{

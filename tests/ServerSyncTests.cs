@@ -47,7 +47,7 @@ public class ServerSyncTests : GameTest
 		}
 	}
 
-	// Job 5: first start loads then registers; the status goes up on pause; a device change takes over the old account.
+	// First start loads then registers; the status goes up on pause; a device change takes over the old account.
 	[Fact]
 	public void UserStatus_SyncAndDeviceChange()
 	{

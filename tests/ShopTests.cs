@@ -64,7 +64,7 @@ public class ShopTests : GameTest
 		return button;
 	}
 
-	// Job 9: spending jewels on lives through the buy button and its window.
+	// Spending jewels on lives through the buy button and its window.
 	[Fact]
 	public void BuyButtonSpendsJewelsOnLives()
 	{
@@ -135,7 +135,7 @@ public class ShopTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 10: the jewel shop lists the server's products; a purchase reaches the store unpaid and adds nothing.
+	// The jewel shop lists the server's products; a purchase reaches the store unpaid and adds nothing.
 	[Fact]
 	public void JewelShopPurchaseReachesStoreAndStaysUnpaid()
 	{
@@ -185,7 +185,7 @@ public class ShopTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 11: the coin shop lists the server's coin packs and trades jewels for coins.
+	// The coin shop lists the server's coin packs and trades jewels for coins.
 	[Fact]
 	public void CoinShopTradesJewelsForCoins()
 	{

@@ -38,7 +38,7 @@ public class SocialTests : GameTest
 		return fb;
 	}
 
-	// Job 20: a tweet is shared, counted by the server and rewarded with a life; a LINE share tells its target.
+	// A tweet is shared, counted by the server and rewarded with a life; a LINE share tells its target.
 	[Fact]
 	public void TweetAndLineShare()
 	{
@@ -76,7 +76,7 @@ public class SocialTests : GameTest
 		Assert.Empty(Host.Errors);
 	}
 
-	// Job 20: login hides the button and posts the score; a friend's icon loads and ticks; inviting rewards a jewel per friend, 3 at most.
+	// Login hides the button and posts the score; a friend's icon loads and ticks; inviting rewards a jewel per friend, 3 at most.
 	[Fact]
 	public void FacebookLoginIconsInvitesAndScore()
 	{
