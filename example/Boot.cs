@@ -119,7 +119,6 @@ public static class Boot
 		return a;
 	}
 
-	// A child that is active itself; it wakes when the inactive root above it is activated.
 	/// <summary>
 	/// The local database and progress object under the parent, its database parts set before its
 	/// Awake; a scene reload builds it again the same way.
@@ -135,6 +134,7 @@ public static class Boot
 		return s;
 	}
 
+	// A child that is active itself; it wakes when the inactive root above it is activated.
 	static GameObject Make(string name, GameObject parent)
 	{
 		GameObject g = new GameObject(name);
