@@ -595,7 +595,7 @@ public class DiamondShop : MonoBehaviour
         if (tapJoyObject != null)
         {
             // Entry 0 is the DiamondShop place by list order.
-            tapJoyObject.SetActive( TapjoyAndCARewardList[0].show);
+            tapJoyObject.SetActive( TapjoyAndCARewardList[(int)TapjoyPlace.DiamondShop].show);
         }
 
 

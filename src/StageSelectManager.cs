@@ -265,7 +265,7 @@ public class StageSelectManager : MonoBehaviour
             StageData.EndlessEventFlag = false;
 
         //タップジョイ
-        tapJoyObject.SetActive(DiamondShop.TapjoyAndCARewardList[2].show);
+        tapJoyObject.SetActive(DiamondShop.TapjoyAndCARewardList[(int)DiamondShop.TapjoyPlace.StageSelect].show);
 
         //星色
         if (WorldManager.worldMode == WorldManager.Mode.Event1)
