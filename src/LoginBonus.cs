@@ -135,7 +135,7 @@ public class LoginBonus : MonoBehaviour {
 		if( !catBonusFlag )	{
 			// The app version and lower-cased country code go with the device id; failure leaves
 			// the bonus unshown.
-			JsonManager.Create( "https://api.game-server.example/SmartBowling_2Web/rest/user/checkUtil", LoginBonusFlagSuccess, LoginBonusFlaggFailure, null, "device_id", Global.deviceId, "app_ver", 34.ToString(), "country_code", Global.country.ToLower() ).Start();
+			JsonManager.Create( "https://api.game-server.example/SmartBowling_2Web/rest/user/checkUtil", LoginBonusFlagSuccess, LoginBonusFlaggFailure, null, "device_id", Global.deviceId, "app_ver", Post.AppVerCode.ToString(), "country_code", Global.country.ToLower() ).Start();
 		}
 		else{
 			LoginBonusFlagSuccess( null );
